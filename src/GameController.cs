@@ -518,7 +518,7 @@ public class GameController : MonoBehaviour
 
         // Re-checked after the wait, because a bomb cut during the wait ends the game and must not
         // be followed by a completion.
-        if (levelController.gameOverType == LevelController.GameOverType.NotGameOver)
+        if (levelController.gameOverType == LevelController.GameOverType.None)
         {
             levelController.BreakBonuses();
             yield return new WaitForSeconds(0.5f);
@@ -675,7 +675,7 @@ public class GameController : MonoBehaviour
         }
 
         // Re-checked after the wait for the same reason as in OnTargetCompletedCoroutine.
-        if (levelController.gameOverType == LevelController.GameOverType.NotGameOver)
+        if (levelController.gameOverType == LevelController.GameOverType.None)
         {
             levelController.BreakBonuses();
             yield return new WaitForSeconds(0.5f);
@@ -792,9 +792,9 @@ public class GameController : MonoBehaviour
         // Blades stay disabled from this point through the end-of-level dialogs.
         disableBlades = true;
 
-        // Any game-over type other than NotGameOver is treated as a failure. It costs a life and
+        // Any game-over type other than None is treated as a failure. It costs a life and
         // is logged with the bomb reason.
-        if (levelController.gameOverType != LevelController.GameOverType.NotGameOver)
+        if (levelController.gameOverType != LevelController.GameOverType.None)
         {
             Achievement.Increment("ACHIEVEMENT_ID_RESIST_MASTER", 1);
             PlayerData.RemoveLife(levelNumber);
@@ -1880,7 +1880,7 @@ public class GameController : MonoBehaviour
                                 if ((levelController.LevelMode != LevelController.ModeType.OrderByCount) 
                                     || levelController.OrderBar.Contain(model.ItemType) || model.isBonus)
                                 {
-                                    model.Cut(Vector3.zero);
+                                    model.Cut(Vector3.zero, 0);
                                     // Other pumpkins are cut without re-entering OnModelHit. This
                                     // stops one pumpkin from setting off another and recursing
                                     // through the same list.

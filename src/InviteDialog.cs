@@ -127,7 +127,7 @@ public class InviteDialog : Dialog
             // is no longer than AllFriends.
             for (messageConter = 0; messageConter < PlayerData.Friends.Count; messageConter++)
             {
-                if (PlayerData.Friends[messageConter].UID.Equals(PlayerData.AllFriends[messageConter]))
+                if (PlayerData.Friends[messageConter].UID.Equals(PlayerData.AllFriends[messageConter].UID))
                 {
                     friends.Remove(PlayerData.Friends[messageConter]);
                 }

@@ -170,7 +170,7 @@ public class LeaderboardDialog : ScrollableDialog
     {
         ResultState = Dialog.Result.Next;
 
-        while (CurrentState != State.HIDDEN)
+        while (CurrentState != State.Off)
         {
             yield return null;
         }

@@ -290,7 +290,7 @@ public class LevelCompletedDialog : Dialog {
 	protected override void OnShow() {
 		base.OnShow();
 		isFinalAnim = true;
-        if (LevelFriendsListScrollableArea.CurrentState == PanelArea.AreaState.Closed) {
+        if (LevelFriendsListScrollableArea.CurrentState == Area.State.Off) {
             LevelFriendsListScrollableArea.Show();
         }
 	}

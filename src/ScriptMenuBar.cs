@@ -70,7 +70,7 @@ public class ScriptMenuBar : MonoBehaviour
     {
         // Brings the bar back only when the settings dialog has finished hiding after a Close
         // result.
-        if (sender.CurrentState == Dialog.State.Hide && sender.ResultState == Dialog.Result.Close)
+        if (sender.CurrentState == Dialog.State.Off && sender.ResultState == Dialog.Result.Close)
         {
             Show();
         }

@@ -141,7 +141,7 @@ public class WayPointAttribs : MonoBehaviour {
 			} else if( Mode == LevelController.ModeType.Order ) {
 				Vrchnak.renderer.material = materials[3];
 				Krabica.renderer.material = materials[3];
-			} else if( Mode == LevelController.ModeType.Normal ) {
+			} else if( Mode == LevelController.ModeType.Time ) {
 				Vrchnak.renderer.material = materials[0];
 				Krabica.renderer.material = materials[0];
 			} else if( Mode == LevelController.ModeType.Target || Mode == LevelController.ModeType.Count ) {

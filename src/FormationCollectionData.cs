@@ -1,0 +1,6 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FormationCollectionData { }

@@ -1,0 +1,6 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ScriptFlameHole : ScriptFeature { public void Init(float startDelay, float duration, float delay) => throw null; }
