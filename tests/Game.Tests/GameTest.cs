@@ -1,0 +1,27 @@
+// Base of the tests: every test starts on a fresh engine with its own persistent data folder.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(DataDir);
+        EngineSettings.PersistentDataPath = DataDir;
+        EngineLoop.Reset();
+        Scenes.RegisterAll();
+    }
+
+    public virtual void Dispose()
+    {
+        EngineLoop.Reset();
+        try { Directory.Delete(DataDir, true); } catch (IOException) { }
+    }
+}
