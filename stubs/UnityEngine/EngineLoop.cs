@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 
 namespace UnityEngine
@@ -18,7 +19,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), Func<MonoBehaviour, object, object>> methods = new Dictionary<(Type, string), Func<MonoBehaviour, object, object>>();
         internal static int templateDepth, deferDepth;
         internal static string pendingLevel;
         static float fixedAccumulator;
@@ -121,29 +122,39 @@ namespace UnityEngine
                 .SelectMany(o => o.comps.OfType<T>()).Where(c => !c.destroyed).ToList();
 
         // ---- messages ----
-        internal static MethodInfo Method(Type type, string name)
+        // A message of a behaviour type, compiled once: (behaviour, argument) -> result. Null if the type has none.
+        internal static Func<MonoBehaviour, object, object> Method(Type type, string name)
         {
-            if (methods.TryGetValue((type, name), out MethodInfo m)) return m;
+            if (methods.TryGetValue((type, name), out var call)) return call;
+            MethodInfo m = null;
             for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition);
-            return methods[(type, name)] = m;
+            if (m != null)
+            {
+                ParameterExpression target = Expression.Parameter(typeof(MonoBehaviour)), arg = Expression.Parameter(typeof(object));
+                ParameterInfo[] ps = m.GetParameters();
+                Expression body = Expression.Call(Expression.Convert(target, m.DeclaringType), m,
+                    ps.Select(p => (Expression)Expression.Convert(
+                        p.ParameterType.IsValueType ? Expression.Coalesce(arg, Expression.Convert(Expression.Default(p.ParameterType), typeof(object))) : arg,
+                        p.ParameterType)));
+                body = m.ReturnType == typeof(void) ? Expression.Block(body, Expression.Constant(null)) : Expression.Convert(body, typeof(object));
+                call = Expression.Lambda<Func<MonoBehaviour, object, object>>(body, target, arg).Compile();
+            }
+            return methods[(type, name)] = call;
         }
 
         // Calls a message if the behaviour has it; returns whether it had it. Exceptions are logged, as Unity does.
         internal static bool Send(MonoBehaviour mb, string name, object arg = null)
         {
-            MethodInfo m = Method(mb.GetType(), name);
-            if (m == null) return false;
-            ParameterInfo[] ps = m.GetParameters();
-            object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
+            var call = Method(mb.GetType(), name);
+            if (call == null) return false;
             try
             {
-                object r = m.Invoke(mb, args);
+                object r = call(mb, arg);
                 if (r is IEnumerator e && !mb.destroyed && mb.go.activeInHierarchy) mb.StartCoroutine(e);
             }
-            catch (TargetInvocationException ex) { Report(ex.InnerException ?? ex); }
-            catch (ArgumentException ex) { Report(ex); }
+            catch (Exception ex) { Report(ex); }
             return true;
         }
 
@@ -162,14 +173,18 @@ namespace UnityEngine
             if (!any) Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
+        // Objects made during the broadcast wait for the next one, as in Unity.
         static void Broadcast(string name, bool startedOnly, object arg = null)
         {
-            foreach (GameObject go in objects.ToArray())
+            int count = objects.Count;
+            for (int i = 0; i < count && i < objects.Count; i++)
             {
+                GameObject go = objects[i];
                 if (go.destroyed || !go.activeInHierarchy) continue;
-                foreach (Component c in go.comps.ToArray())
-                    if (c is MonoBehaviour mb && !mb.destroyed && mb.m_Enabled && mb.awoken && (mb.started || !startedOnly)
-                        && go.activeInHierarchy)
+                List<Component> comps = go.comps;
+                for (int j = 0; j < comps.Count; j++)
+                    if (comps[j] is MonoBehaviour mb && !mb.destroyed && mb.m_Enabled && mb.awoken && (mb.started || !startedOnly)
+                        && Method(mb.GetType(), name) != null && go.activeInHierarchy)
                         Send(mb, name, arg);
             }
         }

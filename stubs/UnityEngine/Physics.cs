@@ -38,25 +38,31 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var colliders = new List<Collider>();
-            foreach (GameObject go in EngineLoop.objects.ToArray())
+            var triggers = new List<Collider>();
+            for (int i = 0, n = EngineLoop.objects.Count; i < n; i++)
             {
+                GameObject go = EngineLoop.objects[i];
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (Component c in go.comps.ToArray())
                 {
                     if (c is Rigidbody rb && !rb.destroyed) rb.Integrate(dt);
-                    else if (c is Collider col && col.enabled && !col.destroyed) colliders.Add(col);
+                    else if (c is Collider col && col.enabled && !col.destroyed) (col.isTrigger ? triggers : colliders).Add(col);
                 }
             }
+            // pairs with at least one trigger
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            for (int i = 0; i < triggers.Count; i++)
+            {
+                Bounds tb = triggers[i].bounds;
+                for (int j = 0; j < colliders.Count + i; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    if (a.go == b.go || !(a.isTrigger || b.isTrigger) || !a.bounds.Intersects(b.bounds)) continue;
+                    Collider a = triggers[i], b = j < colliders.Count ? colliders[j] : triggers[j - colliders.Count];
+                    if (a.go == b.go || !tb.Intersects(b.bounds)) continue;
                     now.Add((a, b));
                     if (!overlaps.Contains((a, b))) entered.Add((a, b));
                 }
+            }
             overlaps = now;
             foreach (var (a, b) in entered)
             {
