@@ -45,8 +45,9 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type)
         {
-            foreach (GameObject go in EngineLoop.objects.ToArray())
+            for (int i = 0; i < EngineLoop.objects.Count; i++)
             {
+                GameObject go = EngineLoop.objects[i];
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) return go;
                 foreach (Component c in go.comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
