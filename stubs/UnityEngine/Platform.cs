@@ -1,75 +1,36 @@
-// Stand-in for Unity 4's platform side: settings, device info, PlayerPrefs, WWW, AssetBundle, Android bridge.
+// Stand-in for Unity 4's device side: SystemInfo, QualitySettings, UnityEngine.UI.Text, the SocialPlatforms
+// namespace and Game Center's achievement reset. Values come from EngineSettings and this machine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
     public static class SystemInfo
     {
-        public static int graphicsMemorySize => throw null;
-        public static int systemMemorySize => throw null;
-        public static int processorCount => throw null;
-        public static string processorType => throw null;
-        public static string deviceModel => throw null;
-        public static string operatingSystem => throw null;
-        public static string graphicsDeviceName => throw null;
-        public static int graphicsShaderLevel => throw null;
-        public static int graphicsPixelFillrate => throw null;
+        // A phone shares its memory with the GPU; a quarter of it is what such a device reports as VRAM.
+        public static int graphicsMemorySize => EngineSettings.SystemMemory / 4;
+        public static int systemMemorySize => EngineSettings.SystemMemory;
+        public static int processorCount => Environment.ProcessorCount;
+        public static string processorType => RuntimeInformation.ProcessArchitecture.ToString();
+        public static string deviceModel => "Stand-in device";
+        public static string operatingSystem => "Android OS stand-in (" + RuntimeInformation.OSDescription + ")";
+        public static string graphicsDeviceName => "Stand-in GPU";
+        public static int graphicsShaderLevel => 30;
+        // Unity answers -1 when the fill rate is unknown.
+        public static int graphicsPixelFillrate => -1;
     }
 
     public static class QualitySettings
     {
-        public static int masterTextureLimit { set => throw null; }
+        public static int masterTextureLimit { get; set; }
     }
-
-    public static class PlayerPrefs
-    {
-        public static int GetInt(string key) => throw null;
-        public static int GetInt(string key, int defaultValue) => throw null;
-        public static void SetInt(string key, int value) => throw null;
-        public static string GetString(string key, string defaultValue) => throw null;
-        public static void SetString(string key, string value) => throw null;
-    }
-
-    public sealed class WWW
-    {
-        public WWW(string url) => throw null;
-        public string error => throw null;
-        public string text => throw null;
-        public AssetBundle assetBundle => throw null;
-        public static WWW LoadFromCacheOrDownload(string url, int version) => throw null;
-    }
-
-    public sealed class AssetBundle : Object
-    {
-        public bool Contains(string name) => throw null;
-        public Object Load(string name, Type type) => throw null;   // Unity 4 (later LoadAsset)
-    }
-
-    public class AndroidJavaObject : IDisposable
-    {
-        public void Dispose() => throw null;
-        public void Call(string methodName, params object[] args) => throw null;
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) => throw null;
-        public FieldType Get<FieldType>(string fieldName) => throw null;
-        public FieldType GetStatic<FieldType>(string fieldName) => throw null;
-        public void CallStatic(string methodName, params object[] args) => throw null;
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) => throw null;
-    }
-
-    public sealed class AndroidJavaException : Exception { }
 }
 
 namespace UnityEngine.UI
 {
     public class Text : UnityEngine.MonoBehaviour
     {
-        public string text { set => throw null; }
+        public string text { get; set; }
     }
 }
 
@@ -83,7 +44,14 @@ namespace UnityEngine.SocialPlatforms.GameCenter
 {
     public class GameCenterPlatform
     {
-        public static void ResetAllAchievements(System.Action<bool> callback) => throw null;
+        // How many times the achievements were reset (read by tests).
+        public static int ResetCount { get; private set; }
+
+        public static void ResetAllAchievements(Action<bool> callback)
+        {
+            ResetCount++;
+            if (callback != null)
+                callback(true);
+        }
     }
 }
-

@@ -1,0 +1,1 @@
+{"data":"http://levels.example/pns/levels/2.zip"}
