@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             get
             {
-                if (bundle == null && data != null && failure == null)
+                if (bundle is null && data != null && failure == null)
                     bundle = new AssetBundle(data);
                 return bundle;
             }
