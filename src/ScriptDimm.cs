@@ -1,6 +1,54 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
+using System.Collections;
 
-public class ScriptDimm : MonoBehaviour { public void Show(float alpha) => throw null; }
+/// <summary>
+/// A black sprite over the whole screen that fades in to the given alpha to dim the scene behind
+/// a dialog.
+/// </summary>
+public class ScriptDimm : MonoBehaviour
+{
+    #region Inspector
+
+    [SerializeField] private tk2dSprite sprite;
+
+    #endregion Inspector
+
+    private float alpha = 0f;
+
+    #region Properties
+
+    /// <summary>
+    /// The alpha the dimming has, or goes to.
+    /// </summary>
+    public float Alpha
+    {
+        get { return alpha; }
+    }
+
+    #endregion Properties
+
+    public void Show(float alpha)
+    {
+        float startAlpha = this.alpha;
+        this.alpha = alpha;
+        gameObject.SetActive(true);
+        StopAllCoroutines();
+        StartCoroutine(AnimFade(startAlpha, alpha));
+    }
+
+    private IEnumerator AnimFade(float startAlpha, float finalAlpha)
+    {
+        // At 2 per second the fade takes 0.5 s.
+        for (float t = 0f; t < 1f; t += 2f * Time.deltaTime)
+        {
+            SetSpriteAlpha(Mathf.Lerp(startAlpha, finalAlpha, t));
+            yield return null;
+        }
+        SetSpriteAlpha(finalAlpha);
+    }
+
+    private void SetSpriteAlpha(float a)
+    {
+        sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, a);
+    }
+}

@@ -1,17 +1,59 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for the EasyFont text mesh: keeps its text, size, colours and anchor and estimates the text's size.
 using UnityEngine;
 
-// ---- EasyFont ----
 public class EasyFontTextMesh : MonoBehaviour
 {
     public enum TEXT_ANCHOR { UpperLeft, UpperRight, UpperCenter, MiddleLeft, MiddleRight, MiddleCenter, LowerLeft, LowerRight, LowerCenter }
-    public string Text { get => throw null; set => throw null; }
-    public float Size { get => throw null; set => throw null; }
-    public float FontColorAlpha { set => throw null; }
-    public TEXT_ANCHOR Textanchor { get => throw null; set => throw null; }
-    public void SetColor(Color color) => throw null;
-    public void SetShadowColor(Color color) => throw null;
-    public Bounds GetEstimatedMeshBoundsForString(string text) => throw null;
+
+    // Estimated width of one character as a share of the font size; a line is one size high.
+    public const float CHAR_WIDTH_RATIO = 0.5f;
+
+    [SerializeField] private string text = "";
+    [SerializeField] private float size = 32f;
+    [SerializeField] private Color fontColor = Color.white;
+    [SerializeField] private Color shadowColor = Color.white;
+    [SerializeField] private TEXT_ANCHOR textAnchor = TEXT_ANCHOR.UpperLeft;
+
+    public string Text
+    {
+        get { return text; }
+        set { text = value; }
+    }
+
+    public float Size
+    {
+        get { return size; }
+        set { size = value; }
+    }
+
+    public Color FontColor { get { return fontColor; } }
+
+    public Color ShadowColor { get { return shadowColor; } }
+
+    // Replaces only the alpha of the font colour.
+    public float FontColorAlpha
+    {
+        set { fontColor = new Color(fontColor.r, fontColor.g, fontColor.b, value); }
+    }
+
+    public TEXT_ANCHOR Textanchor
+    {
+        get { return textAnchor; }
+        set { textAnchor = value; }
+    }
+
+    public void SetColor(Color color)
+    {
+        fontColor = color;
+    }
+
+    public void SetShadowColor(Color color)
+    {
+        shadowColor = color;
+    }
+
+    public Bounds GetEstimatedMeshBoundsForString(string text)
+    {
+        return TextSize.Estimate(text, size * CHAR_WIDTH_RATIO, size);
+    }
 }
