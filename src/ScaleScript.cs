@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// A dialog button that pulses once to draw the eye: it grows by a third and shrinks back.
+/// A dialog button that pulses once to draw the eye: it grows by the amplitude (30 %) and shrinks back.
 /// </summary>
 public class ScaleScript : MonoBehaviour
 {

@@ -41,7 +41,8 @@ public abstract class tk2dUIBaseItemControl : MonoBehaviour
         set { isOn = value; }
     }
 
-    private void Awake()
+    // Protected, so the engine finds it on the derived toggles.
+    protected void Awake()
     {
         tk2dUIItem uiItem = GetComponent<tk2dUIItem>();
         if (uiItem == null)
