@@ -1,8 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
+using System.Collections;
 
+/// <summary>
+/// One in-game tutorial: the cook shown at the start of a level (pose, place, facing) with its
+/// bubble text (already localized) and optional icon sprite names.
+/// </summary>
 public class Tutorial
 {
     public int Level;
