@@ -59,6 +59,10 @@ public class ScriptText : MonoBehaviour
 
     public string Text
     {
+        get
+        {
+            return textMesh.Text;
+        }
         set
         {
             isTextSet = true;
