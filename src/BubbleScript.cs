@@ -1,6 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class BubbleScript : MonoBehaviour { public void Puk() => throw null; }
+/// <summary>
+/// The bubble that carries a rebounded item back up (the sword's Bubble ability). Puk pops it.
+/// </summary>
+public class BubbleScript : MonoBehaviour
+{
+    public void Puk()
+    {
+        gameObject.SetActive(false);
+    }
+}

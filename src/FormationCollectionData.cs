@@ -1,6 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class FormationCollectionData { }
+/// <summary>
+/// A set of formations shared by the levels (Resources/Formations/*). Waves refer to its entries
+/// by index.
+/// </summary>
+public class FormationCollectionData : MonoBehaviour
+{
+    [SerializeField]
+    private Formation[] formations;
+
+    public Formation GetFormation(int formationEntryID)
+    {
+        return formations[formationEntryID];
+    }
+}

@@ -1,6 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
-public class ScriptFlameHole : ScriptFeature { public void Init(float startDelay, float duration, float delay) => throw null; }
+/// <summary>
+/// Hazard whose body is the flame, shown in a cycle. The flame is a trigger tagged BurnItem:
+/// ScriptModel burns the items that enter it.
+/// </summary>
+public class ScriptFlameHole : ScriptFeature
+{
+    public void Init(float startDelay, float duration, float delay)
+    {
+        InitCycle(startDelay, duration, delay);
+    }
+}

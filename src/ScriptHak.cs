@@ -1,6 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
-public class ScriptHak : ScriptFeature { public void Init(float startDelay, float duration, float delay) => throw null; }
+/// <summary>
+/// Hazard whose body is the hook, shown in a cycle.
+/// </summary>
+public class ScriptHak : ScriptFeature
+{
+    public void Init(float startDelay, float duration, float delay)
+    {
+        InitCycle(startDelay, duration, delay);
+    }
+}

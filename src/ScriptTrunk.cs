@@ -1,6 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
-public class ScriptTrunk : ScriptFeature { public void Init(float startDelay, float duration, float delay) => throw null; }
+/// <summary>
+/// Hazard whose body is the log, shown in a cycle.
+/// </summary>
+public class ScriptTrunk : ScriptFeature
+{
+    public void Init(float startDelay, float duration, float delay)
+    {
+        InitCycle(startDelay, duration, delay);
+    }
+}
