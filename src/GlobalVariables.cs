@@ -3,7 +3,16 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Static configuration.
+/// </summary>
 public static class GlobalVariables
 {
-    public static string HeyzapPublisherID => throw null;
+    /// <summary>
+    /// A placeholder: the real publisher id is not part of the project.
+    /// </summary>
+    public static string HeyzapPublisherID
+    {
+        get { return "PUBLISHER_ID_PLACEHOLDER"; }
+    }
 }

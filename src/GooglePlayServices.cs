@@ -3,12 +3,78 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Play Games wrapper. The player is signed in once per run; achievements keep their increments and
+/// unlocks per id.
+/// </summary>
 public class GooglePlayServices
 {
-    public static bool IsAchievementsShown => throw null;
-    public static GooglePlayServices getSingleton() => throw null;
-    public bool ShouldAutoConnect() => throw null;
-    public void Connect(string reason) => throw null;
-    public void AchievementIncrement(string id, int value) => throw null;
-    public void AchievementUnlock(string id) => throw null;
+    #region Fields
+    private static GooglePlayServices singleton;
+
+    private bool isConnected = false;
+    private Dictionary<string, int> achievementSteps = new Dictionary<string, int>();
+    private HashSet<string> unlockedAchievements = new HashSet<string>();
+    #endregion Fields
+
+    #region Properties
+    /// <summary>
+    /// True while the achievements screen is in front; it is never opened here.
+    /// </summary>
+    public static bool IsAchievementsShown { get; private set; }
+    #endregion Properties
+
+    #region Methods
+    public static GooglePlayServices getSingleton()
+    {
+        if (singleton == null)
+        {
+            singleton = new GooglePlayServices();
+        }
+        return singleton;
+    }
+
+    public bool ShouldAutoConnect()
+    {
+        return !isConnected;
+    }
+
+    public void Connect(string reason)
+    {
+        isConnected = true;
+        Debug.Log("Play Games connected (" + reason + ")");
+        Analytics.LogGoogleConnect(reason);
+    }
+
+    public void AchievementIncrement(string id, int value)
+    {
+        int steps;
+        achievementSteps.TryGetValue(id, out steps);
+        achievementSteps[id] = steps + value;
+        Debug.Log("Achievement " + id + " +" + value + " = " + achievementSteps[id]);
+    }
+
+    public void AchievementUnlock(string id)
+    {
+        if (unlockedAchievements.Add(id))
+        {
+            Debug.Log("Achievement " + id + " unlocked");
+        }
+    }
+
+    /// <summary>
+    /// The steps incremented so far for an achievement id (for the host and tests).
+    /// </summary>
+    public int GetAchievementSteps(string id)
+    {
+        int steps;
+        achievementSteps.TryGetValue(id, out steps);
+        return steps;
+    }
+
+    public bool IsAchievementUnlocked(string id)
+    {
+        return unlockedAchievements.Contains(id);
+    }
+    #endregion Methods
 }
