@@ -14,22 +14,22 @@ public class SwordController
     #region Fields
     private static SwordController sword;
 
-    // Unlock level, then the value at ability levels 1, 2 and 3: seconds for the bonus effects and
+    // Unlock level (all within the eight shipped levels, so each works on level 8), then the value at ability levels 1, 2 and 3: seconds for the bonus effects and
     // the pumpkin interval, counts for deflects and lives, points for combos and criticals, coins
     // per money bag, spring-wave size for the egg, rebound percent for bubbles.
     private static List<SwordFeature> features = new List<SwordFeature>
     {
         new SwordFeature(Type.Double,   2, 5, 7, 9),
         new SwordFeature(Type.Freeze,   3, 5, 7, 9),
-        new SwordFeature(Type.Freedom,  4, 5, 7, 9),
-        new SwordFeature(Type.Pumpkin,  5, 20, 16, 12),
-        new SwordFeature(Type.Deflect,  5, 1, 2, 3),
-        new SwordFeature(Type.Combo,    6, 5, 10, 15),
-        new SwordFeature(Type.Critical, 6, 10, 15, 20),
-        new SwordFeature(Type.Money,    7, 25, 50, 75),
-        new SwordFeature(Type.Vajce,    7, 1, 2, 3),
-        new SwordFeature(Type.Lives,    8, 1, 2, 3),
-        new SwordFeature(Type.Bubble,   8, 10, 15, 20),
+        new SwordFeature(Type.Freedom,  3, 5, 7, 9),
+        new SwordFeature(Type.Pumpkin,  4, 20, 16, 12),
+        new SwordFeature(Type.Deflect,  4, 1, 2, 3),
+        new SwordFeature(Type.Combo,    5, 5, 10, 15),
+        new SwordFeature(Type.Critical, 5, 10, 15, 20),
+        new SwordFeature(Type.Money,    6, 25, 50, 75),
+        new SwordFeature(Type.Vajce,    6, 1, 2, 3),
+        new SwordFeature(Type.Lives,    7, 1, 2, 3),
+        new SwordFeature(Type.Bubble,   7, 10, 15, 20),
     };
     #endregion Fields
 
