@@ -14,9 +14,10 @@ public class SwordController
     #region Fields
     private static SwordController sword;
 
-    // Unlock level (all within the eight shipped levels, so each works on level 8), then the value at ability levels 1, 2 and 3: seconds for the bonus effects and
-    // the pumpkin interval, counts for deflects and lives, points for combos and criticals, coins
-    // per money bag, spring-wave size for the egg, rebound percent for bubbles.
+    // Unlock level (all before level 8, the last shipped, so each works there), then the value at
+    // ability levels 1, 2 and 3: seconds for the bonus effects and the pumpkin interval, counts for
+    // deflects and lives, points for combos and criticals, coins per money bag, spring-wave size
+    // for the egg, rebound percent for bubbles.
     private static List<SwordFeature> features = new List<SwordFeature>
     {
         new SwordFeature(Type.Double,   2, 5, 7, 9),
