@@ -3,7 +3,16 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The device's vibration; the last request is kept for the host to show.
+/// </summary>
 public static class VibrationManager
 {
-    public static void Vibrate(long milliseconds) => throw null;
+    public static long LastVibration { get; private set; }
+
+    public static void Vibrate(long milliseconds)
+    {
+        LastVibration = milliseconds;
+        Debug.Log("Vibrate " + milliseconds + " ms");
+    }
 }
