@@ -29,7 +29,7 @@ namespace UnityEngine
                 return null;
             string key = name + "|" + type.FullName;
             if (!loaded.TryGetValue(key, out Object asset) || asset == null)
-                loaded[key] = asset = ResourcesTemp.LoadPrefabFromJson(json, name, type);
+                loaded[key] = asset = Resources.LoadPrefabFromJson(json, name, type);
             return asset;
         }
     }

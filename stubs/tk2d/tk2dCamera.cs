@@ -9,6 +9,6 @@ public class tk2dCamera : MonoBehaviour
     // The visible area in world units (pixels), origin at the screen centre.
     public Rect ScreenExtents
     {
-        get { return UiKitTemp.NewRect(-nativeResolutionWidth / 2f, -nativeResolutionHeight / 2f, nativeResolutionWidth, nativeResolutionHeight); }
+        get { return new Rect(-nativeResolutionWidth / 2f, -nativeResolutionHeight / 2f, nativeResolutionWidth, nativeResolutionHeight); }
     }
 }
