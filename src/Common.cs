@@ -154,7 +154,11 @@ public class Common
 					using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
 					{
 						byte[] plainTextBytes = new byte[cipherTextBytes.Length];
-						int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+						// A single Read may return only part of the text, so it reads until the end.
+						int decryptedByteCount = 0;
+						int readCount;
+						while ((readCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+							decryptedByteCount += readCount;
 						return Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
 					}
 				}

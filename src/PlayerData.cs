@@ -46,7 +46,7 @@ public static class PlayerData
     private static DateTime lifeTimeBefore;
     private static SyncScript syncScript = new SyncScript();
     private static Friend player;
-    private static string playerName = "";
+    private static string playerName = "You";
     private static List<Friend> virtualFriends;
 
     #endregion Private vars
@@ -352,10 +352,9 @@ public static class PlayerData
         {
             player = new Friend(uid, playerName, false, "");
         }
-        player.Scores.Clear();
         for (int i = 0; i < scores.Count; i++)
         {
-            player.Scores[i + 1] = scores[i];
+            SetFriendScore(player, i + 1, scores[i]);
         }
         return player;
     }
@@ -375,11 +374,23 @@ public static class PlayerData
         LevelController lc = ScriptLevelUpdater.GetLevel(level);
         if (lc != null)
         {
-            virtualFriends[0].Scores[level] = lc.GetScoreTarget3();
-            virtualFriends[1].Scores[level] = lc.GetScoreTarget2();
-            virtualFriends[2].Scores[level] = lc.GetScoreTarget1();
+            SetFriendScore(virtualFriends[0], level, lc.GetScoreTarget3());
+            SetFriendScore(virtualFriends[1], level, lc.GetScoreTarget2());
+            SetFriendScore(virtualFriends[2], level, lc.GetScoreTarget1());
         }
         return virtualFriends;
+    }
+
+    /// <summary>
+    /// Writes only a changed score, so a Cups count walking the same scores is not disturbed.
+    /// </summary>
+    private static void SetFriendScore(Friend friend, int level, int score)
+    {
+        int old;
+        if (!friend.Scores.TryGetValue(level, out old) || old != score)
+        {
+            friend.Scores[level] = score;
+        }
     }
 
     private static List<Friend> GetEveryone(int level)

@@ -163,7 +163,7 @@ public static class ScriptLevelUpdater
                             int newScore = calculateNewScore(levelNumber, PlayerData.scores[levelNumber - 1], oldStars, newContr);
 
                             PlayerData.scores[levelNumber - 1] = newScore;
-                            PlayerData.dbStars[levelNumber - 1] = Common.getStars(levelNumber - 1, newScore);
+                            PlayerData.dbStars[levelNumber - 1] = Common.getStars(levelNumber, newScore);
 						}
 						
 					}
