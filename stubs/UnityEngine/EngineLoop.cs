@@ -136,12 +136,21 @@ namespace UnityEngine
                 ParameterInfo[] ps = m.GetParameters();
                 Expression body = Expression.Call(Expression.Convert(target, m.DeclaringType), m,
                     ps.Select(p => (Expression)Expression.Convert(
-                        p.ParameterType.IsValueType ? Expression.Coalesce(arg, Expression.Convert(Expression.Default(p.ParameterType), typeof(object))) : arg,
+                        Expression.Call(typeof(EngineLoop).GetMethod(nameof(Coerce), BindingFlags.Static | BindingFlags.NonPublic), arg, Expression.Constant(p.ParameterType)),
                         p.ParameterType)));
                 body = m.ReturnType == typeof(void) ? Expression.Block(body, Expression.Constant(null)) : Expression.Convert(body, typeof(object));
                 call = Expression.Lambda<Func<MonoBehaviour, object, object>>(body, target, arg).Compile();
             }
             return methods[(type, name)] = call;
+        }
+
+        // A message argument as the parameter's type (a missing one is the default; numbers and names convert).
+        static object Coerce(object a, Type t)
+        {
+            if (a == null || t.IsInstanceOfType(a)) return a ?? (t.IsValueType ? Activator.CreateInstance(t) : null);
+            if (t.IsEnum) return a is string s ? Enum.Parse(t, s, true) : Enum.ToObject(t, a);
+            if (a is IConvertible && (t.IsPrimitive || t == typeof(string))) return System.Convert.ChangeType(a, t, System.Globalization.CultureInfo.InvariantCulture);
+            return a;
         }
 
         // Calls a message if the behaviour has it; returns whether it had it. Exceptions are logged, as Unity does.
@@ -168,8 +177,9 @@ namespace UnityEngine
         internal static void SendMessage(GameObject go, string name, object arg, bool hasArg)
         {
             bool any = false;
-            foreach (Component c in go.comps.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) any |= Send(mb, name, arg);
+            if (go.activeInHierarchy)   // messages are not sent to inactive objects
+                foreach (Component c in go.comps.ToArray())
+                    if (c is MonoBehaviour mb && !mb.destroyed) any |= Send(mb, name, arg);
             if (!any) Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
