@@ -22,7 +22,7 @@ public class GlowScript : MonoBehaviour
     private void Update()
     {
         phase += speed * Time.deltaTime;
-        float alpha = 0.6f + 0.4f * (float)System.Math.Cos(phase * 2f * Mathf.PI);
+        float alpha = 0.6f + 0.4f * Mathf.Cos(phase * 2f * Mathf.PI);
         glow.color = new Color(glow.color.r, glow.color.g, glow.color.b, alpha);
     }
 }

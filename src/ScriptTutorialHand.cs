@@ -32,6 +32,6 @@ public class ScriptTutorialHand : MonoBehaviour
     private void Update()
     {
         float phase = (Time.realtimeSinceStartup - startTime) * speed * 2f * Mathf.PI;
-        transform.position = centre + Vector3.right * (swipeLength * (float)System.Math.Sin(phase));
+        transform.position = centre + Vector3.right * (swipeLength * Mathf.Sin(phase));
     }
 }

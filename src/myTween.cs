@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -42,8 +41,8 @@ public static class myTween
     /// </summary>
     public static Vector3 easeSpring(Vector3 start, Vector3 end, float t)
     {
-        t = Clamp01(t);
-        float f = ((float)Math.Sin(t * Math.PI * (0.2f + 2.5f * t * t * t)) * (float)Math.Pow(1f - t, 2.2f) + t) * (1f + 1.2f * (1f - t));
+        t = Mathf.Clamp01(t);
+        float f = (Mathf.Sin(t * Mathf.PI * (0.2f + 2.5f * t * t * t)) * Mathf.Pow(1f - t, 2.2f) + t) * (1f + 1.2f * (1f - t));
         return start + (end - start) * f;
     }
 
@@ -53,14 +52,9 @@ public static class myTween
     /// </summary>
     public static Vector3 easePulse(Vector3 value, float amplitude, float t)
     {
-        t = Clamp01(t);
-        return value * (1f + amplitude * (float)Math.Sin(t * Math.PI));
+        t = Mathf.Clamp01(t);
+        return value * (1f + amplitude * Mathf.Sin(t * Mathf.PI));
     }
 
     #endregion Curves
-
-    private static float Clamp01(float t)
-    {
-        return t < 0f ? 0f : (t > 1f ? 1f : t);
-    }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the EasyFont text mesh: keeps its text, size, colours and anchor and estimates the text's size.
 using UnityEngine;
 
+// Draws through the object's MeshRenderer, as the real component does.
+[RequireComponent(typeof(MeshRenderer))]
 public class EasyFontTextMesh : MonoBehaviour
 {
     public enum TEXT_ANCHOR { UpperLeft, UpperRight, UpperCenter, MiddleLeft, MiddleRight, MiddleCenter, LowerLeft, LowerRight, LowerCenter }

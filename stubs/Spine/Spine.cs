@@ -18,6 +18,7 @@ namespace Spine
         public float R { get; private set; } = 1f;
         public float G { get; private set; } = 1f;
         public float B { get; private set; } = 1f;
+        public float A { get; private set; } = 1f;
 
         // A spine-unity extension method in the real runtime.
         public void SetColor(Color color)
@@ -25,6 +26,7 @@ namespace Spine
             R = color.r;
             G = color.g;
             B = color.b;
+            A = color.a;
         }
     }
 

@@ -65,7 +65,7 @@ static class TextSize
         int longest = 0;
         foreach (string line in lines)
         {
-            longest = System.Math.Max(longest, line.Length);
+            longest = Mathf.Max(longest, line.Length);
         }
         return new Bounds(Vector3.zero, new Vector3(longest * charWidth, lines.Length * lineHeight, 0f));
     }
