@@ -321,7 +321,7 @@ public static class PlayerData
             request.PlayerUID = r.From;
             request.FriendUID = uid;
             request.Type = r.Type;
-            request.Reserved = string.Empty;
+            request.Reserved = r.Data;
             PlayerRequests.Add(request);
         }
         Save();

@@ -3,7 +3,7 @@
 // File format:
 //   { "id": "100", "name": "Ann",
 //     "friends":  [ { "id": "101", "name": "Bob", "installed": true } ],     // installed = already plays the game
-//     "requests": [ { "from": "101", "type": 2 } ] }                          // type as the game's RequestData.Type
+//     "requests": [ { "from": "101", "type": 5, "data": "4" } ] }   // type and data as the game's RequestData.Type and Reserved
 // AppRequest records the invites sent (SentRequests).
 using System;
 using System.Collections.Generic;
@@ -23,6 +23,7 @@ public static class FB
     {
         public string From;
         public int Type;
+        public string Data;
     }
 
     public sealed class SentRequest
@@ -58,7 +59,7 @@ public static class FB
                     foreach (JSONNode f in user["friends"].Childs)
                         friends.Add(new Friend { Id = f["id"], Name = f["name"], Installed = f["installed"].Value == "true" });
                     foreach (JSONNode r in user["requests"].Childs)
-                        requests.Add(new Request { From = r["from"], Type = r["type"].AsInt });
+                        requests.Add(new Request { From = r["from"], Type = r["type"].AsInt, Data = r["data"] });
                     IsLoggedIn = true;
                 }
             }
