@@ -151,7 +151,7 @@ public class ScriptBlade : MonoBehaviour
     {
         foreach (Collider c in target.GetComponentsInChildren<Collider>())
         {
-            if (c.gameObject.activeInHierarchy && Crosses(new Bounds(c.transform.position, Vector3.one * 120f), from, to))
+            if (c.gameObject.activeInHierarchy && c.enabled && Crosses(c.bounds, from, to))
             {
                 return true;
             }

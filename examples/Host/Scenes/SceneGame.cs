@@ -14,7 +14,9 @@ public static class SceneGame
         List<GameObject> roots = new List<GameObject>();
 
         GameObject camera = Root(roots, "Main Camera");
-        camera.AddComponent<Camera>();
+        // Items fly at depths 0 to 5000 and splashes lie at 5150; the game area spans the clip range.
+        camera.transform.position = new Vector3(0, 0, -10);
+        camera.AddComponent<Camera>().farClipPlane = 6000f;
         camera.AddComponent<tk2dCamera>();
         ScriptShake shake = camera.AddComponent<ScriptShake>();
 
@@ -39,7 +41,7 @@ public static class SceneGame
         GameObject pauseButton = Root(roots, "PauseButton");
         pauseButton.AddComponent<Collider>();
 
-        Dialog noLivesDialog = Root(roots, "NoLivesDialog").AddComponent<NoLivesDialog>();
+        Dialog noLivesDialog = Root(roots, "NoLivesDialog").AddComponent<Dialog>();
         LevelFailedDialog failedDialog = Root(roots, "LevelFailedDialog").AddComponent<LevelFailedDialog>();
         Set(failedDialog, "noLivesDialog", noLivesDialog);
         Set(failedDialog, "LevelFriendsListScrollableArea", friendList);
@@ -49,12 +51,22 @@ public static class SceneGame
         LevelRewardItem[] rewardItems = new LevelRewardItem[3];
         for (int i = 0; i < rewardItems.Length; i++)
         {
-            rewardItems[i] = Child(completed, "Reward" + (i + 1)).AddComponent<LevelRewardItem>();
+            GameObject reward = Child(completed, "Reward" + (i + 1));
+            rewardItems[i] = reward.AddComponent<LevelRewardItem>();
+            // The coin sprite sits in a group that the item shows and hides.
+            Set(rewardItems[i], "cointsSprite", Child(Child(reward, "Coins"), "Coin").AddComponent<tk2dSprite>());
         }
         Set(completedDialog, "rewardItems", rewardItems);
         Set(completedDialog, "panel", panel);
+        Set(completedDialog, "LevelFriendsListScrollableArea", friendList);
 
         GameController game = Root(roots, "GameController").AddComponent<GameController>();
+        tk2dUIItem pauseItem = pauseButton.AddComponent<tk2dUIItem>();
+        pauseItem.sendMessageTarget = game.gameObject;
+        pauseItem.SendMessageOnClickMethodName = "Pause";
+        TextController texts = Root(roots, "TextController").AddComponent<TextController>();
+        Set(texts, "textPrefab", Child(prefabs, "Text").AddComponent<ScriptText>());
+        Set(game, "textController", texts);
         Set(game, "goTextPrefab", Child(prefabs, "GoText").AddComponent<ScriptText>());
         Set(game, "finalTextPrefab", Child(prefabs, "FinalText").AddComponent<ScriptText>());
         Set(game, "screenFlashPrefab", Child(prefabs, "ScreenFlash").AddComponent<ScriptScreenFlash>());
@@ -67,7 +79,9 @@ public static class SceneGame
         Set(game, "levelCompletedDialog", completedDialog);
         Set(game, "levelFailedDialog", failedDialog);
         Set(game, "expiredDialog", Root(roots, "ExpiredDialog").AddComponent<ExpiredDialog>());
-        Set(game, "playDialog", Root(roots, "PlayDialog").AddComponent<PlayDialog>());
+        PlayDialog playDialog = Root(roots, "PlayDialog").AddComponent<PlayDialog>();
+        Set(playDialog, "noLivesDialog", noLivesDialog);
+        Set(game, "playDialog", playDialog);
         Set(game, "noLivesDialog", noLivesDialog);
         Set(game, "pauseDialog", Root(roots, "PausedDialog").AddComponent<PausedDialog>());
         Set(game, "friendListArea", friendList);
