@@ -143,8 +143,9 @@ public class MapController : MonoBehaviour
 	{
 		if (Dialog.GetActiveDialog() == null)
 		{
-			inviteDialog.Init();
+			// Shown first, so the list's new entries start up as they are made.
 			inviteDialog.ShowDialog();
+			inviteDialog.Init();
 		}
 	}
 

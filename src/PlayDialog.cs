@@ -24,6 +24,10 @@ public class PlayDialog : Dialog
     public void Init(int level)
     {
         this.level = level;
+    }
+
+    protected override void OnShow()
+    {
         levelText.ChangeText(string.Format(LanguageManager.Instance.GetTextValue("Common.Level"), level.ToString()));
     }
 

@@ -19,17 +19,23 @@ public class ResetDataDialog : Dialog
     private LocalizedTextMesh levelText;
     #endregion Inspector
 
+    private int oldLevel;
+
     public bool isOldVersion()
     {
         return PlayerPrefs.GetString(OLD_SCORES_KEY, string.Empty) != string.Empty;
     }
 
     /// <summary>
-    /// Shows the level the old save had reached; call it before resetData.
+    /// Keeps the level the old save had reached, for the dialog to show; call it before resetData.
     /// </summary>
     public void Init()
     {
-        int oldLevel = PlayerPrefs.GetString(OLD_SCORES_KEY, string.Empty).Split(',').Length + 1;
+        oldLevel = PlayerPrefs.GetString(OLD_SCORES_KEY, string.Empty).Split(',').Length + 1;
+    }
+
+    protected override void OnShow()
+    {
         levelText.ChangeText(string.Format(LanguageManager.Instance.GetTextValue("Common.Level"), oldLevel.ToString()));
     }
 
