@@ -1,7 +1,13 @@
-// Builder of the sceneLoading scene (placeholder until the scene's helper writes it).
+// The loading scene (sceneLoading): LoadingScript loads the scene the previous one asked for.
+using UnityEngine;
+using static SceneParts;
+
 public static class SceneLoading
 {
     public static void Build()
     {
+        MainCamera();
+        LoadingScript loading = Add<LoadingScript>("LoadingScript");
+        EngineLoop.Fill(loading.gameObject);
     }
 }

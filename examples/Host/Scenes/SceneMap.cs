@@ -1,7 +1,147 @@
-// Builder of the sceneMap scene (placeholder until the scene's helper writes it).
+// The map scene (sceneMap): MapController, one waypoint per shipped level, the play, no-lives,
+// leaderboard and invite dialogs, the country panel and the menu bar.
+using UnityEngine;
+using static SceneParts;
+
 public static class SceneMap
 {
+    // The gate stands on level 19 as on the full map, or on the last level when fewer ship.
+    private const int GATE_LEVEL = 19;
+    private const float MAP_WIDTH = 1100;
+
     public static void Build()
     {
+        MainCamera();
+        MapController map = Add<MapController>("MapController");
+
+        int levels = 0;
+        while (Resources.Load<LevelController>("LevelData/level-" + (levels + 1)) != null)
+        {
+            levels++;
+        }
+        WayPointsController wayPoints = Add<WayPointsController>("WayPoints");
+        for (int level = 1; level <= levels; level++)
+        {
+            WayPoint(wayPoints, level, levels, level == System.Math.Min(GATE_LEVEL, levels));
+        }
+
+        PlayDialog playDialog = SceneMenu.HiddenDialog<PlayDialog>("playDialog");
+        NoLivesDialog noLivesDialog = SceneMenu.HiddenDialog<NoLivesDialog>("noLivesDialog");
+        Set(playDialog, "noLivesDialog", noLivesDialog);
+        Button("playButton", playDialog, playDialog, "OnPlayPressed");
+        Button("refillButton", noLivesDialog, noLivesDialog, "OnRefillPressed");
+
+        // The leaderboard dialog starts up shown; the country panel's Start hides it.
+        LeaderboardDialog leaderboardDialog = SceneMenu.HiddenDialog<LeaderboardDialog>("leaderboardDialog");
+        leaderboardDialog.gameObject.SetActive(true);
+        Button("connectButton", leaderboardDialog, leaderboardDialog, "OnClickConnectButton");
+        LeaderboardCountryPanel panel = CountryPanel(leaderboardDialog);
+
+        InviteDialog inviteDialog = SceneMenu.HiddenDialog<InviteDialog>("inviteDialog");
+        inviteDialog.FriendInstantiate = InviteEntry(inviteDialog);
+        Button("acceptButton", inviteDialog, inviteDialog, "OnAcceptClick");
+
+        ScriptMenuBar menuBar = Add<ScriptMenuBar>("menuBar");
+        menuBar.transform.localPosition = new Vector3(-230, 0, -10);
+
+        Set(map, "wayPoints", wayPoints);
+        Set(map, "playDialog", playDialog);
+        Set(map, "leaderboardPanel", panel);
+        Set(map, "inviteDialog", inviteDialog);
+        Set(map, "menuBar", menuBar);
+
+        foreach (Component root in new Component[] { map, wayPoints, playDialog, noLivesDialog, leaderboardDialog, panel, inviteDialog, menuBar })
+        {
+            EngineLoop.Fill(root.gameObject);
+        }
+
+        SceneMenu.MenuBarButtons(menuBar);
+        Button(Get<ScriptMenuButton>(menuBar, "backButton").gameObject, menuBar, "Close");
+        // Settings open from the menu scene only; here the bar's settings dialog stays hidden.
+        Get<SettingsDialog>(menuBar, "settingsDialog").gameObject.SetActive(false);
+        Toggle(Get<tk2dUIToggleControl>(inviteDialog, "CheckAllButton"), inviteDialog, "OnCheckAllClick");
+    }
+
+    /// <summary>
+    /// A waypoint as WayPointAttribs finds its parts: nine mode materials, the lid and box it
+    /// colours, and the gate (Lock/Gate with three key photos, Lock/Close/Lock, Lock/Open).
+    /// </summary>
+    private static void WayPoint(WayPointsController wayPoints, int level, int levels, bool locked)
+    {
+        WayPointAttribs point = Add<WayPointAttribs>("WayPoint" + level, wayPoints);
+        point.transform.localPosition = new Vector3(-MAP_WIDTH / 2 + MAP_WIDTH * (level - 1) / levels, 0, 0);
+        point.gameObject.AddComponent<tk2dUIItem>();
+        point.Level = level;
+        Set(point, "Locked", locked);
+        Set(point, "materials", new Material[9]);
+        Set(point, "keyIcons", new tk2dSprite[3]);
+        Set(point, "GateAnimations", new tk2dSpriteAnimator[2]);
+
+        GameObject lid = Child("Vrchnak", point);
+        lid.AddComponent<MeshRenderer>();
+        GameObject box = Child("Krabica", point);
+        box.AddComponent<MeshRenderer>();
+        Set(point, "Vrchnak", lid);
+        Set(point, "Krabica", box);
+
+        GameObject gateLock = Child("Lock", point);
+        GameObject gate = Child("Gate", gateLock.transform);
+        gate.AddComponent<Collider>();
+        gate.AddComponent<tk2dUIItem>();
+        for (int i = 0; i < 3; i++)
+        {
+            Add<tk2dSprite>("Photo" + i, gate.transform);
+        }
+        Add<tk2dSprite>("Lock", Child("Close", gateLock.transform).transform);
+        Child("Open", gateLock.transform);
+        Set(point, "Lock", gateLock);
+    }
+
+    /// <summary>
+    /// The country panel: wooden bars top and bottom, the global row (in a row holder the panel
+    /// moves) and the country row it copies. A row's button sits on the row itself.
+    /// </summary>
+    private static LeaderboardCountryPanel CountryPanel(LeaderboardDialog leaderboardDialog)
+    {
+        LeaderboardCountryPanel panel = Add<LeaderboardCountryPanel>("leaderboardPanel");
+        panel.transform.localPosition = new Vector3(-450, 0, -20);
+        Set(panel, "leaderboardDialog", leaderboardDialog);
+        Set(leaderboardDialog, "PanelLeaderboard", panel);
+
+        GameObject woodTop = Child("WoodTop", panel);
+        woodTop.AddComponent<MeshRenderer>().size = new Vector3(360, 60, 0);
+        GameObject woodBottom = Child("WoodBottom", panel);
+        woodBottom.AddComponent<MeshRenderer>().size = new Vector3(360, 60, 0);
+        Set(panel, "WoodTop", woodTop);
+        Set(panel, "WoodBottom", woodBottom);
+
+        Set(panel, "CountryItem", CountryRow("CountryItem", panel));
+        Set(panel, "GlobalItem", CountryRow("GlobalItem", Child("GlobalRow", panel).transform));
+        return panel;
+    }
+
+    private static LeaderboardCountrySetter CountryRow(string name, Component parent)
+    {
+        LeaderboardCountrySetter row = Add<LeaderboardCountrySetter>(name, parent);
+        Set(row, "UIButton", row.gameObject.AddComponent<tk2dUIItem>());
+        tk2dSlicedSprite background = Add<tk2dSlicedSprite>("SpriteBackground", row);
+        background.gameObject.AddComponent<MeshRenderer>().size = new Vector3(340, 154, 0);
+        Set(row, "SpriteBackground", background);
+        return row;
+    }
+
+    /// <summary>
+    /// One friend of the invite list: a toggle with the request it makes, Content/Ramcek/Avatar and
+    /// Content/Name.
+    /// </summary>
+    private static GameObject InviteEntry(InviteDialog inviteDialog)
+    {
+        GameObject entry = Child("FriendInstantiate", inviteDialog);
+        entry.AddComponent<tk2dUIToggleControl>();
+        entry.AddComponent<RequestData>();
+        GameObject content = Child("Content", entry.transform);
+        Add<tk2dSprite>("Avatar", Child("Ramcek", content.transform).transform);
+        Add<SmartLocalization.Editor.LocalizedTextMesh>("Name", content.transform);
+        return entry;
     }
 }
