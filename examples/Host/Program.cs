@@ -145,7 +145,33 @@ public static class Program
                     }
                 }
         }
-        ScriptScorebar bar = EngineLoop.FindAll<ScriptScorebar>().FirstOrDefault();
+        // The friend list's rows in place order, and the cook (its cup on a won first place).
+        foreach (FriendListAreaPlayer row in EngineLoop.FindAll<FriendListAreaPlayer>().OrderBy(r => r.iPosition))
+        {
+            Console.WriteLine("  row " + row.iPosition + " " + Try(() => row.transform.FindChild("Name").GetComponent<EasyFontTextMesh>().Text) + " " + row.iScore);
+        }
+        foreach (ScriptCook cook in EngineLoop.FindAll<ScriptCook>())
+        {
+            Transform cup = cook.transform.FindChild("cup");
+            Console.WriteLine("  cook " + cook.CookType + " " + cook.CurrentState + (cup != null && cup.gameObject.activeSelf ? " with cup" : ""));
+        }
+        // Flying items at their screen position (what a swipe must cross).
+        foreach (ScriptModel m in LevelController.ActiveItems.Where(m => m != null))
+        {
+            Vector3 p = m.transform.position;
+            Console.WriteLine("  item " + (m.isBonus ? m.BonusType.ToString() : m.ItemType.ToString()) + (m.isFreezed ? " (frozen)" : "")
+                + (m.isBurned ? " (burned)" : "") + " at " + (int)(p.x + Screen.width / 2) + " " + (int)(p.y + Screen.height / 2));
+        }
+        // In a level: cut pieces and splashes on screen, the chain level, the running bonus effects, time scale.
+        ScriptBlitzEffect chain = EngineLoop.FindAll<ScriptBlitzEffect>(true).FirstOrDefault();
+        if (chain != null)
+        {
+            string effects = string.Join(" ", new Type[] { typeof(ScriptBonusFreeze), typeof(ScriptBonusDouble), typeof(ScriptBonusFreedom), typeof(ScriptBonusFrenzy) }
+                .Where(t => EngineLoop.FindAll<MonoBehaviour>().Any(b => b.GetType() == t)).Select(t => t.Name.Substring(11)));
+            Console.WriteLine("  pieces " + EngineLoop.FindAll<ScriptModelCut>().Count + ", splashes " + EngineLoop.FindAll<ScriptSplash>().Count
+                + ", chain " + chain.Level + ", bonuses [" + effects + "], time scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture));
+        }
+        ScriptScorebar bar = EngineLoop.FindAll<ScriptScorebar>(true).FirstOrDefault();
         Console.WriteLine("  score " + (bar == null ? "-" : Try(() => bar.Score)) + ", gold " + Try(() => PlayerData.gold)
             + ", lives " + Try(() => PlayerData.Lives) + ", level " + Try(() => PlayerData.currentLevel));
     }

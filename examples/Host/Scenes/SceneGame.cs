@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
+using static SceneParts;
 
 /// <summary>
 /// Builds sceneGame: the camera, GameController with its dialogs, the HUD bars, the bonus effects
@@ -37,53 +37,64 @@ public static class SceneGame
         prefabs.SetActive(false);
 
         FriendListArea friendList = Root(roots, "FriendListArea").AddComponent<FriendListArea>();
+        Set(friendList, "rowPrefab", Add<FriendListAreaPlayer>("FriendRow", prefabs.transform));
         PanelArea panel = Root(roots, "Panel").AddComponent<PanelArea>();
         GameObject pauseButton = Root(roots, "PauseButton");
         pauseButton.AddComponent<Collider>();
 
-        Dialog noLivesDialog = Root(roots, "NoLivesDialog").AddComponent<Dialog>();
-        LevelFailedDialog failedDialog = Root(roots, "LevelFailedDialog").AddComponent<LevelFailedDialog>();
+        // Dialogs the scene keeps hidden until the game shows them.
+        NoLivesDialog noLivesDialog = Hidden<NoLivesDialog>(roots, "NoLivesDialog");
+        Button("refillButton", noLivesDialog, noLivesDialog, "OnRefillPressed");
+        PlayDialog playDialog = Hidden<PlayDialog>(roots, "PlayDialog");
+        Button("playButton", playDialog, playDialog, "OnPlayPressed");
+        Set(playDialog, "noLivesDialog", noLivesDialog);
+        FacebookDialog facebookDialog = Hidden<FacebookDialog>(roots, "FacebookDialog");
+        Button("connectButton", facebookDialog, facebookDialog, "OnConnectPressed");
+        BuyDialog buyDialog = Hidden<BuyDialog>(roots, "BuyDialog");
+
+        // The result and pause dialogs: GameController hides them once their start-up has run.
+        LevelFailedDialog failedDialog = NewDialog<LevelFailedDialog>(roots, "LevelFailedDialog");
         Set(failedDialog, "noLivesDialog", noLivesDialog);
         Set(failedDialog, "LevelFriendsListScrollableArea", friendList);
 
-        GameObject completed = Root(roots, "LevelCompletedDialog");
-        LevelCompletedDialog completedDialog = completed.AddComponent<LevelCompletedDialog>();
+        LevelCompletedDialog completedDialog = NewDialog<LevelCompletedDialog>(roots, "LevelCompletedDialog");
         LevelRewardItem[] rewardItems = new LevelRewardItem[3];
         for (int i = 0; i < rewardItems.Length; i++)
         {
-            GameObject reward = Child(completed, "Reward" + (i + 1));
-            rewardItems[i] = reward.AddComponent<LevelRewardItem>();
+            rewardItems[i] = Add<LevelRewardItem>("Reward" + (i + 1), completedDialog);
             // The coin sprite sits in a group that the item shows and hides.
-            Set(rewardItems[i], "cointsSprite", Child(Child(reward, "Coins"), "Coin").AddComponent<tk2dSprite>());
+            Set(rewardItems[i], "cointsSprite", Add<tk2dSprite>("Coin", Child("Coins", rewardItems[i]).transform));
         }
         Set(completedDialog, "rewardItems", rewardItems);
         Set(completedDialog, "panel", panel);
         Set(completedDialog, "LevelFriendsListScrollableArea", friendList);
 
+        ExpiredDialog expiredDialog = NewDialog<ExpiredDialog>(roots, "ExpiredDialog");
+        Set(expiredDialog, "buyDialog", buyDialog);
+        PausedDialog pausedDialog = NewDialog<PausedDialog>(roots, "PausedDialog");
+        Button("endGameButton", pausedDialog, pausedDialog, "OnEndGamePressed");
+
         GameController game = Root(roots, "GameController").AddComponent<GameController>();
-        tk2dUIItem pauseItem = pauseButton.AddComponent<tk2dUIItem>();
-        pauseItem.sendMessageTarget = game.gameObject;
-        pauseItem.SendMessageOnClickMethodName = "Pause";
+        Button(pauseButton, game, "Pause");
         TextController texts = Root(roots, "TextController").AddComponent<TextController>();
-        Set(texts, "textPrefab", Child(prefabs, "Text").AddComponent<ScriptText>());
+        Set(texts, "textPrefab", Add<ScriptText>("Text", prefabs.transform));
         Set(game, "textController", texts);
-        Set(game, "goTextPrefab", Child(prefabs, "GoText").AddComponent<ScriptText>());
-        Set(game, "finalTextPrefab", Child(prefabs, "FinalText").AddComponent<ScriptText>());
-        Set(game, "screenFlashPrefab", Child(prefabs, "ScreenFlash").AddComponent<ScriptScreenFlash>());
-        Set(game, "CoinsAnimPrefab", Child(prefabs, "CoinsAnim").AddComponent<CoinsScript>());
-        Set(game, "bladePrefab", Child(prefabs, "Blade").AddComponent<ScriptBlade>());
-        Set(game, "chainTextPrefab", Child(prefabs, "ChainText").AddComponent<ScriptChainText>());
-        Set(game, "criticalFlash", Child(prefabs, "CriticalFlash").AddComponent<ScriptCriticalFlash>());
-        Set(game, "tutorialHandPrefab", Child(prefabs, "TutorialHand").AddComponent<ScriptTutorialHand>());
+        Set(game, "goTextPrefab", Add<ScriptText>("GoText", prefabs.transform));
+        Set(game, "finalTextPrefab", Add<ScriptText>("FinalText", prefabs.transform));
+        Set(game, "screenFlashPrefab", Add<ScriptScreenFlash>("ScreenFlash", prefabs.transform));
+        Set(game, "CoinsAnimPrefab", Add<CoinsScript>("CoinsAnim", prefabs.transform));
+        Set(game, "bladePrefab", Add<ScriptBlade>("Blade", prefabs.transform));
+        Set(game, "chainTextPrefab", Add<ScriptChainText>("ChainText", prefabs.transform));
+        Set(game, "criticalFlash", Add<ScriptCriticalFlash>("CriticalFlash", prefabs.transform));
+        Set(game, "tutorialHandPrefab", Add<ScriptTutorialHand>("TutorialHand", prefabs.transform));
         Set(game, "cameraShake", shake);
+        Set(game, "facebookDialog", facebookDialog);
         Set(game, "levelCompletedDialog", completedDialog);
         Set(game, "levelFailedDialog", failedDialog);
-        Set(game, "expiredDialog", Root(roots, "ExpiredDialog").AddComponent<ExpiredDialog>());
-        PlayDialog playDialog = Root(roots, "PlayDialog").AddComponent<PlayDialog>();
-        Set(playDialog, "noLivesDialog", noLivesDialog);
+        Set(game, "expiredDialog", expiredDialog);
         Set(game, "playDialog", playDialog);
         Set(game, "noLivesDialog", noLivesDialog);
-        Set(game, "pauseDialog", Root(roots, "PausedDialog").AddComponent<PausedDialog>());
+        Set(game, "pauseDialog", pausedDialog);
         Set(game, "friendListArea", friendList);
         Set(game, "panel", panel);
         Set(game, "pauseButton", pauseButton.AddComponent<PauseButton>());
@@ -92,6 +103,17 @@ public static class SceneGame
         {
             EngineLoop.Fill(root);
         }
+
+        // Buttons on the parts the fill made.
+        Button(Get<ScaleScript>(completedDialog, "buttonNext").gameObject, completedDialog, "OnNextPressed");
+        Button(Get<ScaleScript>(completedDialog, "buttonRetry").gameObject, completedDialog, "OnRetryPressed");
+        Button(Get<ScaleScript>(completedDialog, "buttonClose").gameObject, completedDialog, "OnClosePressed");
+        Button(Get<ScaleScript>(failedDialog, "buttonRetry").gameObject, failedDialog, "OnRetryPressed");
+        Button(Get<ScaleScript>(failedDialog, "buttonClose").gameObject, failedDialog, "OnClosePressed");
+        Button(Get<GameObject>(expiredDialog, "buttonPlayOn"), expiredDialog, "OnPlayOnPressed");
+        Button(Get<VideoButton>(expiredDialog, "buttonVideo").gameObject, Get<VideoButton>(expiredDialog, "buttonVideo"), "OnVideoPressed");
+        Toggle(Get<tk2dUIToggleButton>(pausedDialog, "buttonMusic"), pausedDialog, "OnToogleMusic");
+        Toggle(Get<tk2dUIToggleButton>(pausedDialog, "buttonSounds"), pausedDialog, "OnToogleSounds");
     }
 
     private static GameObject Root(List<GameObject> roots, string name)
@@ -101,18 +123,20 @@ public static class SceneGame
         return go;
     }
 
-    private static GameObject Child(GameObject parent, string name)
+    /// <summary>
+    /// A dialog root with its close button.
+    /// </summary>
+    private static T NewDialog<T>(List<GameObject> roots, string name) where T : Dialog
     {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
+        T dialog = Root(roots, name).AddComponent<T>();
+        Button("closeButton", dialog, dialog, "OnClosePressed");
+        return dialog;
     }
 
-    /// <summary>
-    /// Sets a serialized field, as the scene file would.
-    /// </summary>
-    private static void Set(Object target, string field, object value)
+    private static T Hidden<T>(List<GameObject> roots, string name) where T : Dialog
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        T dialog = NewDialog<T>(roots, name);
+        dialog.gameObject.SetActive(false);
+        return dialog;
     }
 }
