@@ -1873,7 +1873,7 @@ public class GameController : MonoBehaviour
                         pumpkinCount++;
                         // The pumpkin cuts every sliceable non-bomb, non-fruit, non-balloon item.
                         // In OrderByCount this only covers items the order needs, plus bonuses.
-                        foreach (ScriptModel model in LevelController.ActiveItems)
+                        foreach (ScriptModel model in LevelController.ActiveItems.ToArray())
                         {
                             if ((!model.isBomb) && (!model.isFruit) && (model.ItemType != FormationItem.ItemType.Balloon) && (model.canSlice))
                             {
