@@ -104,6 +104,15 @@ public static class SceneGame
             EngineLoop.Fill(root);
         }
 
+        // The texts the fill made are the ones the code writes; they have no key of their own.
+        foreach (GameObject root in roots)
+        {
+            foreach (SmartLocalization.Editor.LocalizedTextMesh text in root.GetComponentsInChildren<SmartLocalization.Editor.LocalizedTextMesh>(true))
+            {
+                Set(text, "localizedKey", "");
+            }
+        }
+
         // Buttons on the parts the fill made.
         Button(Get<ScaleScript>(completedDialog, "buttonNext").gameObject, completedDialog, "OnNextPressed");
         Button(Get<ScaleScript>(completedDialog, "buttonRetry").gameObject, completedDialog, "OnRetryPressed");
