@@ -123,7 +123,8 @@ namespace UnityEngine
 
         internal void Integrate(float dt)
         {
-            if (isKinematic) { force = torque = Vector3.zero; return; }
+            // A kinematic body keeps no motion of its own: made dynamic again, it starts from rest.
+            if (isKinematic) { force = torque = velocity = angularVelocity = Vector3.zero; return; }
             velocity += (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
             velocity *= Mathf.Clamp01(1f - drag * dt);
             angularVelocity += torque / mass * dt;
