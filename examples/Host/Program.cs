@@ -160,7 +160,7 @@ public static class Program
         {
             Vector3 p = m.transform.position;
             Console.WriteLine("  item " + (m.isBonus ? m.BonusType.ToString() : m.ItemType.ToString()) + (m.isFreezed ? " (frozen)" : "")
-                + (m.isBurned ? " (burned)" : "") + " at " + (int)(p.x + Screen.width / 2) + " " + (int)(p.y + Screen.height / 2));
+                + (m.isBurned ? " (burned)" : "") + (m.Rebounded ? " (bubble)" : "") + " at " + (int)(p.x + Screen.width / 2) + " " + (int)(p.y + Screen.height / 2));
         }
         // In a level: cut pieces and splashes on screen, the chain level, the running bonus effects, time scale.
         ScriptBlitzEffect chain = EngineLoop.FindAll<ScriptBlitzEffect>(true).FirstOrDefault();
