@@ -38,7 +38,7 @@ public static class SceneMap
         LeaderboardCountryPanel panel = CountryPanel(leaderboardDialog);
 
         InviteDialog inviteDialog = SceneMenu.HiddenDialog<InviteDialog>("inviteDialog");
-        inviteDialog.FriendInstantiate = InviteEntry(inviteDialog);
+        inviteDialog.FriendInstantiate = Prefab<GameObject>(INVITE_ENTRY);
         Button("acceptButton", inviteDialog, inviteDialog, "OnAcceptClick");
 
         ScriptMenuBar menuBar = Add<ScriptMenuBar>("menuBar");
@@ -97,9 +97,30 @@ public static class SceneMap
         Set(point, "Lock", gateLock);
     }
 
+    // The prefabs the map's lists copy: a country row (its button on the row itself), a
+    // leaderboard row and an invite entry (a toggle with its request, Content/Ramcek/Avatar and
+    // Content/Name).
+    private const string COUNTRY_ROW = """
+        { "name": "CountryItem",
+          "components": [ { "type": "LeaderboardCountrySetter", "SpriteBackground": "#SpriteBackground", "UIButton": "#" },
+                          { "type": "tk2dUIItem" } ],
+          "children": [ { "name": "SpriteBackground",
+                          "components": [ { "type": "tk2dSlicedSprite" }, { "type": "MeshRenderer", "size": [340, 154, 0] } ] } ] }
+        """;
+    private const string LEADERBOARD_ROW = """
+        { "name": "LeaderboardFriend", "components": [ { "type": "LeaderboardFriendScript" } ] }
+        """;
+    private const string INVITE_ENTRY = """
+        { "name": "FriendInstantiate",
+          "components": [ { "type": "tk2dUIToggleControl" }, { "type": "RequestData" } ],
+          "children": [ { "name": "Content", "children": [
+                            { "name": "Ramcek", "children": [ { "name": "Avatar", "components": [ { "type": "tk2dSprite" } ] } ] },
+                            { "name": "Name", "components": [ { "type": "LocalizedTextMesh" } ] } ] } ] }
+        """;
+
     /// <summary>
     /// The country panel: wooden bars top and bottom, the global row (in a row holder the panel
-    /// moves) and the country row it copies. A row's button sits on the row itself.
+    /// moves) and the country row it copies.
     /// </summary>
     private static LeaderboardCountryPanel CountryPanel(LeaderboardDialog leaderboardDialog)
     {
@@ -107,6 +128,7 @@ public static class SceneMap
         panel.transform.localPosition = new Vector3(-450, 0, -20);
         Set(panel, "leaderboardDialog", leaderboardDialog);
         Set(leaderboardDialog, "PanelLeaderboard", panel);
+        Set(leaderboardDialog, "LeaderboardFriend", Prefab<LeaderboardFriendScript>(LEADERBOARD_ROW));
 
         GameObject woodTop = Child("WoodTop", panel);
         woodTop.AddComponent<MeshRenderer>().size = new Vector3(360, 60, 0);
@@ -115,33 +137,12 @@ public static class SceneMap
         Set(panel, "WoodTop", woodTop);
         Set(panel, "WoodBottom", woodBottom);
 
-        Set(panel, "CountryItem", CountryRow("CountryItem", panel));
-        Set(panel, "GlobalItem", CountryRow("GlobalItem", Child("GlobalRow", panel).transform));
+        LeaderboardCountrySetter countryRow = Prefab<LeaderboardCountrySetter>(COUNTRY_ROW);
+        LeaderboardCountrySetter globalRow = (LeaderboardCountrySetter)UnityEngine.Object.Instantiate(countryRow);
+        globalRow.name = "GlobalItem";
+        globalRow.transform.parent = Child("GlobalRow", panel).transform;
+        Set(panel, "CountryItem", countryRow);
+        Set(panel, "GlobalItem", globalRow);
         return panel;
-    }
-
-    private static LeaderboardCountrySetter CountryRow(string name, Component parent)
-    {
-        LeaderboardCountrySetter row = Add<LeaderboardCountrySetter>(name, parent);
-        Set(row, "UIButton", row.gameObject.AddComponent<tk2dUIItem>());
-        tk2dSlicedSprite background = Add<tk2dSlicedSprite>("SpriteBackground", row);
-        background.gameObject.AddComponent<MeshRenderer>().size = new Vector3(340, 154, 0);
-        Set(row, "SpriteBackground", background);
-        return row;
-    }
-
-    /// <summary>
-    /// One friend of the invite list: a toggle with the request it makes, Content/Ramcek/Avatar and
-    /// Content/Name.
-    /// </summary>
-    private static GameObject InviteEntry(InviteDialog inviteDialog)
-    {
-        GameObject entry = Child("FriendInstantiate", inviteDialog);
-        entry.AddComponent<tk2dUIToggleControl>();
-        entry.AddComponent<RequestData>();
-        GameObject content = Child("Content", entry.transform);
-        Add<tk2dSprite>("Avatar", Child("Ramcek", content.transform).transform);
-        Add<SmartLocalization.Editor.LocalizedTextMesh>("Name", content.transform);
-        return entry;
     }
 }
