@@ -149,12 +149,8 @@ public class Dialog : MonoBehaviour
         }
         transform.localPosition = restPosition;
 
-        state = State.On;
+        SetState(State.On);
         OnSlidedOn();
-        if (state == State.On && OnStatusChanged != null)
-        {
-            OnStatusChanged(this);
-        }
     }
 
     private IEnumerator SlideOff()
