@@ -121,7 +121,8 @@ public class MapController : MonoBehaviour
 	{
 		WayPointAttribs point = item.transform.parent.parent.GetComponent<WayPointAttribs>();
 		int price = point.getUnlockPrice();
-		if (point.Level != PlayerData.currentLevel || point.IsOpen() || PlayerData.GetGold() < price)
+		// A gate already paid for (maybe still opening) is not paid again.
+		if (point.Level != PlayerData.currentLevel || point.IsOpen() || PlayerPrefs.GetInt(GATE_KEY + point.Level, 0) == 1 || PlayerData.GetGold() < price)
 		{
 			return;
 		}
