@@ -1,0 +1,276 @@
+// The game scene (jobs 6-11) through the scene the host builds: a level started by loading sceneGame,
+// swipes fed as mouse input frame by frame, buttons clicked, the app paused; results read from the game.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SmartLocalization.Editor;
+using UnityEngine;
+using Xunit;
+using static SceneParts;
+
+public class GameSceneTests : GameTest
+{
+    // ---- helpers ----
+
+    /// <summary>Levels done with these scores, then gold and lives.</summary>
+    private static void Progress(int gold, int lives, params int[] scores)
+    {
+        for (int i = 0; i < scores.Length; i++)
+        {
+            PlayerData.SetScore(i + 1, scores[i]);
+        }
+        PlayerData.gold = gold;
+        PlayerData.lives = lives;
+        PlayerData.Save();
+    }
+
+    /// <summary>Opens a level as the play dialog does: PlayerPrefs "level", then the game scene.</summary>
+    private static GameController Play(int level)
+    {
+        PlayerPrefs.SetInt("level", level);
+        EngineLoop.LoadScene("sceneGame");
+        EngineLoop.Step();
+        return UnityEngine.Object.FindObjectOfType<GameController>();
+    }
+
+    private static LevelController Level => LevelController.SINGLETON;
+
+    private static T Find<T>(string name) where T : Component => EngineLoop.FindAll<T>(true).First(c => c.name == name);
+
+    private static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++)
+        {
+            EngineLoop.Step();
+        }
+        return done();
+    }
+
+    private static bool IsOn(Dialog dialog) => dialog.gameObject.activeSelf && dialog.CurrentState == Dialog.State.On;
+
+    private static void Click(Component button) => button.GetComponent<tk2dUIItem>().SimulateClick();
+
+    private static Vector3 ScreenOf(Component c) => c.transform.position + new Vector3(640, 360, 0);
+
+    private static bool OnScreen(Component c)
+    {
+        Vector3 p = ScreenOf(c);
+        return p.x > 40 && p.x < 1240 && p.y > 60 && p.y < 680;
+    }
+
+    /// <summary>A mouse drag over frames, as a finger or mouse makes it.</summary>
+    private static void Swipe(Vector3 from, Vector3 to)
+    {
+        Input.SetMouse(from, true);
+        EngineLoop.Step();
+        for (int i = 1; i <= 10; i++)
+        {
+            Input.SetMouse(Vector3.Lerp(from, to, i / 10f), true);
+            EngineLoop.Step();
+        }
+        Input.SetMouse(to, false);
+        EngineLoop.Step();
+    }
+
+    /// <summary>Swipes through the item, vertically or across, keeping 150 px from the items to avoid.</summary>
+    private static bool SwipeThrough(ScriptModel item, IEnumerable<ScriptModel> avoid, float length = 250)
+    {
+        Vector3 p = ScreenOf(item);
+        foreach (Vector3 d in new[] { Vector3.up, Vector3.right, new Vector3(0.7f, 0.7f), new Vector3(0.7f, -0.7f) })
+        {
+            Vector3 a = p - d * length, b = p + d * length;
+            if (avoid.All(m => m == null || Distance(ScreenOf(m), a, b) > 150))
+            {
+                Swipe(a, b);
+                return true;
+            }
+        }
+        return false;
+    }
+
+    private static float Distance(Vector3 p, Vector3 a, Vector3 b)
+    {
+        Vector3 ab = b - a;
+        float t = Mathf.Clamp01(Vector3.Dot(p - a, ab) / Vector3.Dot(ab, ab));
+        return (a + ab * t - p).magnitude;
+    }
+
+    /// <summary>Slices flying ingredients one by one (never bombs or fruit) until done.</summary>
+    private static bool SliceUntil(Func<bool> done, float seconds)
+    {
+        for (int frame = 0; frame < seconds * 60 && !done(); frame++)
+        {
+            ScriptModel item = LevelController.ActiveItems.FirstOrDefault(m => m != null && m.canSlice && !m.isBomb && !m.isFruit && OnScreen(m));
+            if (item == null || !SwipeThrough(item, LevelController.ActiveItems.Where(m => m != null && m.isBomb)))
+            {
+                EngineLoop.Step();
+            }
+        }
+        return done();
+    }
+
+    private static bool Started => Level.isPausedFormations == false;
+
+    // ---- one test per job ----
+
+    [Fact]
+    public void Job6_LevelStartsWithItsBarsCookGoWavesFeaturesAndBonuses()
+    {
+        Progress(0, 5, 400, 400, 400, 400, 400, 400, 400);
+        GameController game = Play(8);
+
+        // Level 8 is a Target level in India with a flame hole, played for the first time.
+        Assert.Equal(LevelController.ModeType.Target, Level.LevelMode);
+        Assert.True(Level.ScoreBar.gameObject.activeSelf);
+        Assert.False(Level.Countbar.gameObject.activeSelf || Level.Lifebar.gameObject.activeSelf || Level.OrderBar.gameObject.activeSelf);
+        Assert.Same(Get<Sprite>(Level.Background, "backgroundIndia"), Level.Background.GetComponent<SpriteRenderer>().sprite);
+        Assert.Contains(ScriptFeature.Features, f => f is ScriptFlameHole);
+
+        ScriptCook cook = Get<ScriptCook>(game, "tutorialKuchar");
+        Assert.True(RunUntil(() => cook.gameObject.activeSelf && cook.CurrentState == ScriptCook.State.On, 3));
+        Assert.Empty(LevelController.ActiveItems);
+        Assert.True(RunUntil(() => EngineLoop.Find("GoText(Clone)") != null, 2));
+        Assert.Empty(LevelController.ActiveItems);
+
+        // Waves fly once "Go" is shown; the sword's abilities bring every bonus within 25 s.
+        HashSet<FormationItem.BonusType> seen = new HashSet<FormationItem.BonusType>();
+        RunUntil(() =>
+        {
+            seen.UnionWith(LevelController.ActiveItems.Where(m => m != null).Select(m => m.BonusType));
+            return false;
+        }, 25);
+        Assert.True(Level.TotalItems > 10);
+        Assert.Contains(FormationItem.BonusType.None, seen);
+        Assert.Contains(FormationItem.BonusType.Pumpkin, seen);
+        Assert.Contains(FormationItem.BonusType.DragonEgg, seen);
+        Assert.Contains(FormationItem.BonusType.MoneyBag, seen);
+        Assert.Contains(seen, b => b == FormationItem.BonusType.Double || b == FormationItem.BonusType.Freeze || b == FormationItem.BonusType.Freedom);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void Job7_ASwipeAcrossThreeItemsCutsThemWithPiecesSplashesAndCombo()
+    {
+        Progress(0, 5, 400, 400, 400);
+        Play(3);
+        List<ScriptModel> row = null;
+        Assert.True(RunUntil(() =>
+        {
+            List<ScriptModel> up = LevelController.ActiveItems.Where(m => m != null && !m.isBomb && OnScreen(m)).ToList();
+            row = up.Where(m => up.Count(o => Mathf.Abs(o.transform.position.y - m.transform.position.y) < 30) >= 3).ToList();
+            // Swiped at the top of their flight, where they hardly move.
+            return row.Count >= 3 && row.All(m => Mathf.Abs(m.rigidbody.velocity.y) < 150) && !LevelController.ActiveItems.Any(m => m != null && m.isBomb);
+        }, 30));
+
+        float y = ScreenOf(row[0]).y;
+        Swipe(new Vector3(0, y), new Vector3(1280, y));
+
+        Assert.All(row, m => Assert.False(m.canSlice));
+        Assert.True(RunUntil(() => EngineLoop.FindAll<ScriptModelCut>().Count >= row.Count, 0.5f));
+        Assert.NotEmpty(EngineLoop.FindAll<ScriptSplash>());
+        // 10 per item, and as much again for the combo.
+        Assert.True(Level.ScoreBar.Score >= 2 * 10 * row.Count);
+        Assert.Contains(EngineLoop.FindAll<ScriptText>(), t => t.Text.StartsWith("Combo"));
+    }
+
+    [Fact]
+    public void Job8_WinningPaysTheRewardsSavesScoreAndStarsMovesThePlayerUpAndNextOpensTheMap()
+    {
+        Progress(100, 5, 400, 400, 100);
+        GameController game = Play(3);
+        LevelCompletedDialog dialog = Get<LevelCompletedDialog>(game, "levelCompletedDialog");
+
+        Assert.True(RunUntil(() => Started, 5));
+        Assert.True(SliceUntil(() => dialog.gameObject.activeSelf, 60));
+        Assert.True(RunUntil(() => IsOn(dialog) && !dialog.isFinalAnim, 10));
+
+        int score = Level.ScoreBar.Score;
+        Assert.True(score >= 150);
+        Assert.Equal(score, PlayerData.scores[2]);
+        Assert.Equal(Common.getStars(3, score), PlayerData.dbStars[2]);
+        Assert.True(dialog.GetTotalReward() > 0);
+        Assert.Equal(100 + dialog.GetTotalReward(), PlayerData.gold);
+        // The player's row climbed from 4th (100 was below all three friends).
+        FriendListAreaPlayer you = EngineLoop.FindAll<FriendListAreaPlayer>().Single(r => r.transform.FindChild("Name").GetComponent<EasyFontTextMesh>().Text == "You");
+        Assert.True(you.iPosition < 4);
+        Assert.Equal(score, you.iScore);
+
+        Click(Get<ScaleScript>(dialog, "buttonNext"));
+        Assert.True(RunUntil(() => Application.loadedLevelName == "sceneMap", 5));
+        Assert.Equal(1, PlayerPrefs.GetInt("next"));
+    }
+
+    [Fact]
+    public void Job9_LivesLostThenClosingCostsALifeAndRetryWithoutLivesOpensTheNoLivesDialog()
+    {
+        Progress(0, 1, 400, 400, 400, 400, 400, 400);
+        GameController game = Play(6);
+        ExpiredDialog expired = Get<ExpiredDialog>(game, "expiredDialog");
+        LevelFailedDialog failed = Get<LevelFailedDialog>(game, "levelFailedDialog");
+
+        // Nothing sliced: three ingredients fall and the lives bar runs out.
+        Assert.True(RunUntil(() => IsOn(expired), 30));
+        Assert.Equal(0, Level.Lifebar.Lives);
+        Assert.Equal(1, PlayerData.Lives);
+
+        Click(expired.transform.FindChild("closeButton"));
+        Assert.True(RunUntil(() => IsOn(failed), 5));
+        Assert.Equal(0, PlayerData.Lives);
+
+        RunUntil(() => false, 3);
+        Click(Get<ScaleScript>(failed, "buttonRetry"));
+        Assert.True(RunUntil(() => IsOn(Get<Dialog>(failed, "noLivesDialog")), 2));
+        Assert.Equal("sceneGame", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Job10_PauseStopsTimeClosingResumesAndEndGameCostsALife()
+    {
+        Progress(0, 5, 400, 400, 400);
+        GameController game = Play(3);
+        PausedDialog pause = Get<PausedDialog>(game, "pauseDialog");
+        Assert.True(RunUntil(() => LevelController.ActiveItems.Count > 0, 10));
+
+        EngineLoop.SendApplicationPause(true);
+        EngineLoop.SendApplicationPause(false);
+        Assert.True(RunUntil(() => IsOn(pause), 2));
+        Vector3 at = LevelController.ActiveItems[0].transform.position;
+        RunUntil(() => false, 1);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(at, LevelController.ActiveItems[0].transform.position);
+
+        Click(pause.transform.FindChild("closeButton"));
+        Assert.True(RunUntil(() => !pause.gameObject.activeSelf, 2));
+        Assert.Equal(1f, Time.timeScale);
+
+        Input.PressKey(KeyCode.Escape);
+        Assert.True(RunUntil(() => IsOn(pause), 2));
+        Click(pause.transform.FindChild("endGameButton"));
+        Assert.True(RunUntil(() => IsOn(Get<Dialog>(game, "levelFailedDialog")), 3));
+        Assert.Equal(4, PlayerData.Lives);
+        Assert.DoesNotContain(LevelController.ActiveItems, m => m != null);
+    }
+
+    [Fact]
+    public void Job11_FirstCutTutorialHoldsTheItemUnderTheHandAndSendsStarsToTheBar()
+    {
+        GameController game = Play(1);
+        PopupDialog popup = Get<PopupDialog>(game, "popupDialog");
+
+        Assert.True(RunUntil(() => popup.gameObject.activeSelf && LevelController.ActiveItems.Count > 0, 10));
+        ScriptModel item = LevelController.ActiveItems.Single();
+        Assert.True(item.rigidbody.isKinematic);
+        Assert.NotNull(EngineLoop.Find("TutorialHand(Clone)"));
+        Vector3 at = item.transform.position;
+        RunUntil(() => false, 2);
+        Assert.Equal(at, item.transform.position);
+
+        Swipe(ScreenOf(item) + Vector3.left * 200, ScreenOf(item) + Vector3.right * 200);
+        Assert.Equal(0, Level.ScoreBar.Score);
+        Assert.NotEmpty(EngineLoop.FindAll<CoinsScript>());
+        Assert.Null(EngineLoop.Find("TutorialHand(Clone)"));
+        Assert.True(RunUntil(() => Level.ScoreBar.Score == 10, 2));
+        Assert.True(RunUntil(() => !popup.gameObject.activeSelf && Started, 5));
+        Assert.Equal(10, ScriptScorebar.ScorePerItem);
+    }
+}
