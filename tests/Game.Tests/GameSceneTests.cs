@@ -72,10 +72,11 @@ public class GameSceneTests : GameTest
         EngineLoop.Step();
     }
 
-    /// <summary>Swipes through the item, vertically or across, keeping 150 px from the items to avoid.</summary>
+    /// <summary>Swipes through where the item is halfway through the swipe, vertically or across, keeping
+    /// 150 px from the items to avoid.</summary>
     private static bool SwipeThrough(ScriptModel item, IEnumerable<ScriptModel> avoid, float length = 250)
     {
-        Vector3 p = ScreenOf(item);
+        Vector3 p = ScreenOf(item) + item.rigidbody.velocity * 0.1f;
         foreach (Vector3 d in new[] { Vector3.up, Vector3.right, new Vector3(0.7f, 0.7f), new Vector3(0.7f, -0.7f) })
         {
             Vector3 a = p - d * length, b = p + d * length;
@@ -272,5 +273,155 @@ public class GameSceneTests : GameTest
         Assert.True(RunUntil(() => Level.ScoreBar.Score == 10, 2));
         Assert.True(RunUntil(() => !popup.gameObject.activeSelf && Started, 5));
         Assert.Equal(10, ScriptScorebar.ScorePerItem);
+    }
+
+    // ---- the rules these jobs rest on ----
+
+    /// <summary>Ends a started Target level as reaching its target does, and waits for the paid rewards.</summary>
+    private static LevelCompletedDialog Complete(GameController game)
+    {
+        LevelCompletedDialog dialog = Get<LevelCompletedDialog>(game, "levelCompletedDialog");
+        Level.ScoreBar.Score = Level.ScoreTarget;
+        Assert.True(RunUntil(() => IsOn(dialog) && !dialog.isFinalAnim, 20));
+        return dialog;
+    }
+
+    private static List<KeyValuePair<string, int>> Rewards(LevelCompletedDialog dialog) =>
+        Get<LevelRewardItem[]>(dialog, "rewardItems").Where(r => r.RewardValue > 0)
+            .Select(r => new KeyValuePair<string, int>(Get<LocalizedTextMesh>(r, "rewardText").LocalizedKey, r.RewardValue)).ToList();
+
+    [Fact]
+    public void Rewards_AreRankedByValueAndTrimmedToThreeAtTheCutOff()
+    {
+        Progress(0, 5, 400, 400, 400);
+        GameController game = Play(3);
+        Assert.True(RunUntil(() => Started, 5));
+        // Everything sliced (40), a 6-combo (15), 15 ice cubes (15), no eggplant with Freeze had (15), no
+        // combo count (10): the 10 goes, and one of the three 15s.
+        Set(game, "totalItemsCut", 100);
+        Set(game, "maxCombo", 6);
+        Set(game, "freezedModelHit", 15);
+
+        List<KeyValuePair<string, int>> shown = Rewards(Complete(game));
+
+        Assert.Equal(3, shown.Count);
+        Assert.Equal(new KeyValuePair<string, int>("Reward.AllSliced", 40), shown[0]);
+        Assert.All(shown.Skip(1), r => Assert.Equal(15, r.Value));
+        Assert.Subset(new HashSet<string> { "Reward.ComboX6", "Reward.IceCubesHit15", "Reward.NoBonusEggplant" }, shown.Skip(1).Select(r => r.Key).ToHashSet());
+        Assert.NotEqual(shown[1].Key, shown[2].Key);
+        Assert.Equal(70, PlayerData.gold);
+    }
+
+    [Fact]
+    public void Rewards_AreMultipliedByFiveOnTheFirstWinOnly()
+    {
+        Progress(0, 5, 400, 400);
+        GameController game = Play(3);
+        Assert.True(RunUntil(() => Started, 5));
+        LevelCompletedDialog dialog = Complete(game);
+        int sum = Rewards(dialog).Sum(r => r.Value);
+        Assert.True(sum > 0);
+        Assert.Equal(5 * sum, dialog.GetTotalReward());
+        Assert.Equal(5 * sum, PlayerData.gold);
+        Assert.True(Get<EasyFontTextMesh>(dialog, "firstTimeWinText").gameObject.activeSelf);
+
+        int gold = PlayerData.gold;
+        game = Play(3);
+        Assert.True(RunUntil(() => Started, 5));
+        dialog = Complete(game);
+        sum = Rewards(dialog).Sum(r => r.Value);
+        Assert.Equal(sum, dialog.GetTotalReward());
+        Assert.Equal(gold + sum, PlayerData.gold);
+        Assert.False(Get<EasyFontTextMesh>(dialog, "firstTimeWinText").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Continue_Costs3440GoldAndOpensTheStoreWhenThereIsLess()
+    {
+        Progress(3439, 5, 400, 400, 400, 400, 400, 400);
+        GameController game = Play(6);
+        ExpiredDialog expired = Get<ExpiredDialog>(game, "expiredDialog");
+        Assert.True(RunUntil(() => IsOn(expired), 30));
+
+        Click(Get<GameObject>(expired, "buttonPlayOn").transform);
+        Dialog store = Get<Dialog>(expired, "buyDialog");
+        Assert.True(RunUntil(() => IsOn(store), 2));
+        Assert.Equal(3439, PlayerData.gold);
+        Assert.True(IsOn(expired));
+        store.CloseDialog();
+        Assert.True(RunUntil(() => !store.gameObject.activeSelf, 2));
+
+        PlayerData.gold = 3440;
+        Click(Get<GameObject>(expired, "buttonPlayOn").transform);
+        Assert.True(RunUntil(() => !expired.gameObject.activeSelf, 5));
+        Assert.Equal(0, PlayerData.gold);
+        Assert.Equal(3, Level.Lifebar.Lives);
+        Assert.Equal(1, Level.continue_used);
+        Assert.True(RunUntil(() => Started, 5));
+    }
+
+    [Fact]
+    public void VirtualLeaderboardPosition_IsThePlayersPlaceAmongTheThreeVirtualFriends()
+    {
+        Progress(0, 5, 400, 400, 400);
+        GameController game = Play(3);
+        FriendListArea friends = Get<FriendListArea>(game, "friendListArea");
+        // Level 3's friends hold 250, 200 and 150; a tie ranks the player first.
+        foreach (int score in new[] { 400, 250, 249, 200, 199, 150, 149, 0 })
+        {
+            Level.ScoreBar.Score = score;
+            PlayerData.scores[2] = score;
+            friends.Init(3);
+            int expected = Get<FriendListAreaPlayer>(friends, "playerRow").iPosition;
+            Assert.Equal(expected, Level.GetVirtualLeaderboardPosition());
+            Assert.Equal(1 + new[] { 250, 200, 150 }.Count(t => t > score), expected);
+        }
+    }
+
+    [Fact]
+    public void ScoreTargets_AreReadLowestMiddleHighestWhateverTheirOrder()
+    {
+        Play(3);
+        int[][] orders = { new[] { 150, 200, 250 }, new[] { 150, 250, 200 }, new[] { 200, 150, 250 },
+                           new[] { 200, 250, 150 }, new[] { 250, 150, 200 }, new[] { 250, 200, 150 } };
+        foreach (int[] targets in orders)
+        {
+            Set(Level, "scoreTarget1", targets[0]);
+            Set(Level, "scoreTarget2", targets[1]);
+            Set(Level, "scoreTarget3", targets[2]);
+            Assert.Equal(new[] { 150, 200, 250 }, new[] { Level.GetScoreTarget1(), Level.GetScoreTarget2(), Level.GetScoreTarget3() });
+            Level.ScoreBar.Score = 210;
+            Assert.Equal(2, Level.GetVirtualLeaderboardPosition());
+        }
+        Set(Level, "scoreTarget1", 200);
+        Set(Level, "scoreTarget2", 100);
+        Set(Level, "scoreTarget3", 200);
+        Assert.Equal(new[] { 100, 200, 200 }, new[] { Level.GetScoreTarget1(), Level.GetScoreTarget2(), Level.GetScoreTarget3() });
+    }
+
+    [Fact]
+    public void Pumpkin_CutsEveryIngredientInTheAirEvenWithADragonEggAmongThem()
+    {
+        Progress(0, 5, 400, 400, 400, 400, 400, 400, 400, 400);
+        Play(8);
+        ScriptModel pumpkin = null;
+        List<ScriptModel> others = null;
+        // The first pumpkin and dragon egg fly together; the swipe keeps clear of every other item.
+        for (int frame = 0; frame < 40 * 60; frame++)
+        {
+            pumpkin = LevelController.ActiveItems.FirstOrDefault(m => m != null && m.BonusType == FormationItem.BonusType.Pumpkin);
+            others = LevelController.ActiveItems.Where(m => m != null && m != pumpkin && m.canSlice && !m.isBomb && !m.isFruit
+                && m.ItemType != FormationItem.ItemType.Balloon && ScreenOf(m).y > -100).ToList();
+            if (pumpkin != null && OnScreen(pumpkin) && others.Count > 1 && others.Any(m => m.BonusType == FormationItem.BonusType.DragonEgg)
+                && SwipeThrough(pumpkin, LevelController.ActiveItems.Where(m => m != pumpkin), 80))
+            {
+                break;
+            }
+            EngineLoop.Step();
+        }
+
+        Assert.False(pumpkin.canSlice);
+        Assert.All(others, m => Assert.False(m.canSlice));
+        Assert.Empty(EngineLoop.Exceptions);
     }
 }
