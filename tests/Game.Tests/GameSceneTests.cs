@@ -153,7 +153,9 @@ public class GameSceneTests : GameTest
     public void Job7_ASwipeAcrossThreeItemsCutsThemWithPiecesSplashesAndCombo()
     {
         Progress(0, 5, 400, 400, 400);
-        Play(3);
+        GameController game = Play(3);
+        int chain = 0;
+        Get<ScriptBlitzEffect>(game, "blitzEffect").OnChainLevelChanged += b => chain += 50 * b.Level;
         List<ScriptModel> row = null;
         Assert.True(RunUntil(() =>
         {
@@ -163,14 +165,16 @@ public class GameSceneTests : GameTest
             return row.Count >= 3 && row.All(m => Mathf.Abs(m.rigidbody.velocity.y) < 150) && !LevelController.ActiveItems.Any(m => m != null && m.isBomb);
         }, 30));
 
+        List<ScriptModel> flying = LevelController.ActiveItems.ToList();
         float y = ScreenOf(row[0]).y;
         Swipe(new Vector3(0, y), new Vector3(1280, y));
 
         Assert.All(row, m => Assert.False(m.canSlice));
+        // 10 per item, as much again for the combo, and the chain meter's bonus if it rose.
+        int cut = flying.Count(m => !m.canSlice);
+        Assert.Equal(2 * 10 * cut + chain, Level.ScoreBar.Score);
         Assert.True(RunUntil(() => EngineLoop.FindAll<ScriptModelCut>().Count >= row.Count, 0.5f));
         Assert.NotEmpty(EngineLoop.FindAll<ScriptSplash>());
-        // 10 per item, and as much again for the combo.
-        Assert.True(Level.ScoreBar.Score >= 2 * 10 * row.Count);
         Assert.Contains(EngineLoop.FindAll<ScriptText>(), t => t.Text.StartsWith("Combo"));
     }
 
