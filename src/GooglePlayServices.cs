@@ -13,6 +13,7 @@ public class GooglePlayServices
     private static GooglePlayServices singleton;
 
     private bool isConnected = false;
+    private MonoBehaviour signIn;
     private Dictionary<string, int> achievementSteps = new Dictionary<string, int>();
     private HashSet<string> unlockedAchievements = new HashSet<string>();
     #endregion Fields
@@ -36,14 +37,27 @@ public class GooglePlayServices
 
     public bool ShouldAutoConnect()
     {
-        return !isConnected;
+        return !isConnected && signIn == null;
     }
 
+    /// <summary>
+    /// Signing in answers on a later frame, as the Play Games sign-in does; the caller goes on meanwhile.
+    /// </summary>
     public void Connect(string reason)
     {
+        GameObject holder = new GameObject("PlayGamesSignIn");
+        UnityEngine.Object.DontDestroyOnLoad(holder);
+        signIn = holder.AddComponent<MonoBehaviour>();
+        signIn.StartCoroutine(SignIn(reason));
+    }
+
+    private IEnumerator SignIn(string reason)
+    {
+        yield return null;
         isConnected = true;
         Debug.Log("Play Games connected (" + reason + ")");
         Analytics.LogGoogleConnect(reason);
+        UnityEngine.Object.Destroy(signIn.gameObject);
     }
 
     public void AchievementIncrement(string id, int value)
