@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -49,13 +50,21 @@ public abstract class GameTest : IDisposable
         Mixpanel.Reset();
         foreach (Type t in AppStatics)
         {
+            bool readOnly = false;
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (f.IsLiteral) continue;
                 if (!f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
                 else if (f.GetValue(null) is IList list) list.Clear();
+                readOnly |= f.IsInitOnly;
             }
-            t.TypeInitializer?.Invoke(null, null);
+            // A static constructor runs once per process; called through IL it runs again (not where it sets readonly fields).
+            if (t.TypeInitializer == null || readOnly) continue;
+            DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, t.Module, true);
+            ILGenerator il = rerun.GetILGenerator();
+            il.Emit(OpCodes.Call, t.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            rerun.Invoke(null, null);
         }
         Scenes.RegisterAll();
     }
