@@ -233,7 +233,8 @@ public class ServicesTests : GameTest
 
         PlayLevel(2);
         LevelController level = LevelController.SINGLETON;
-        SceneParts.Set(level, "scoreTarget1", 200);
+        SceneParts.Set(level, "scoreTarget1", 150);
+        SceneParts.Set(level, "scoreTarget2", 200);
         SceneParts.Set(level, "scoreTarget3", 100);
         level.ScoreBar.Score = 160;
         Assert.Equal(2, level.GetVirtualLeaderboardPosition());
@@ -243,10 +244,11 @@ public class ServicesTests : GameTest
     [Fact]
     public void Rule_AppUpdateReconcilesStarsAndScoresWithTheBuiltInLevels()
     {
-        PlayerData.SetScore(1, 100);
+        // Stored stars that disagree with the scores: level 1 more, level 2 fewer than its score gives.
+        PlayerData.SetScore(1, 70);
         PlayerData.SetScore(2, 170);
-        PlayerData.dbStars[0] = 1;
-        PlayerData.dbStars[1] = 3;
+        PlayerData.dbStars[0] = 3;
+        PlayerData.dbStars[1] = 1;
         PlayerData.Save();
         PlayerPrefs.SetString("appVer", "0.9");
         NewRun();
@@ -255,8 +257,8 @@ public class ServicesTests : GameTest
         RunUntil(() => ScriptLevelUpdater.isFinished);
 
         Assert.Equal(Common.BundleVersion, PlayerPrefs.GetString("appVer", ""));
-        Assert.Equal(new[] { 100, 200 }, PlayerData.scores);
-        Assert.Equal(new[] { 2, 3 }, PlayerData.dbStars);
+        Assert.Equal(new[] { 120, 150 }, PlayerData.scores);
+        Assert.Equal(new[] { 3, 2 }, PlayerData.dbStars);
     }
 
     [Fact]
