@@ -67,13 +67,6 @@ public abstract class GameTest : IDisposable
             rerun.Invoke(null, null);
         }
         Scenes.RegisterAll();
-        // The game's static state: the profile from this test's preferences, no items or features
-        // of an earlier level, the score per item a cut-short tutorial leaves at 0.
-        PlayerData.Load();
-        LevelController.ActiveItems.Clear();
-        ScriptFeature.Features.Clear();
-        ScriptScorebar.ScorePerItem = 10;
-        GameController.HZOnScreen = false;
     }
 
     public virtual void Dispose()
