@@ -300,20 +300,36 @@ public class GameSceneTests : GameTest
         Progress(0, 5, 400, 400, 400);
         GameController game = Play(3);
         Assert.True(RunUntil(() => Started, 5));
-        // Everything sliced (40), a 6-combo (15), 15 ice cubes (15), no eggplant with Freeze had (15), no
-        // combo count (10): the 10 goes, and one of the three 15s.
+        // Everything sliced (40); four rewards of 15: a 6-combo, 15 combos, 15 ice cubes, no eggplant with
+        // Freeze had; 10 burned (10). Kept: the 40 and two of the 15s, picked at random.
         Set(game, "totalItemsCut", 100);
         Set(game, "maxCombo", 6);
+        Set(game, "comboCount", 15);
         Set(game, "freezedModelHit", 15);
+        Set(game, "burnedModelHit", 10);
+        string[] ties = { "ComboX6", "MadeCombos15", "IceCubesHit15", "NoBonusEggplant" };
 
         List<KeyValuePair<string, int>> shown = Rewards(Complete(game));
 
         Assert.Equal(3, shown.Count);
         Assert.Equal(new KeyValuePair<string, int>("Reward.AllSliced", 40), shown[0]);
+        Assert.All(shown.Skip(1), r => Assert.Contains(r.Key, ties.Select(t => "Reward." + t)));
         Assert.All(shown.Skip(1), r => Assert.Equal(15, r.Value));
-        Assert.Subset(new HashSet<string> { "Reward.ComboX6", "Reward.IceCubesHit15", "Reward.NoBonusEggplant" }, shown.Skip(1).Select(r => r.Key).ToHashSet());
         Assert.NotEqual(shown[1].Key, shown[2].Key);
         Assert.Equal(70, PlayerData.gold);
+
+        // The same level's list again and again: the tie is broken at random, never past the cut-off.
+        HashSet<string> kept = new HashSet<string>();
+        for (int i = 0; i < 20; i++)
+        {
+            List<LevelCompletedDialog.RewardType> list = (List<LevelCompletedDialog.RewardType>)typeof(GameController)
+                .GetMethod("GetRewardList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(game, null);
+            Assert.Equal(3, list.Count);
+            Assert.Equal(LevelCompletedDialog.RewardType.AllSliced, list[0]);
+            Assert.Equal(2, list.Skip(1).Distinct().Count(r => ties.Contains(r.ToString())));
+            kept.UnionWith(list.Skip(1).Select(r => r.ToString()));
+        }
+        Assert.Equal(ties.Length, kept.Count);
     }
 
     [Fact]
