@@ -35,8 +35,6 @@ public class GameSceneTests : GameTest
 
     private static LevelController Level => LevelController.SINGLETON;
 
-    private static T Find<T>(string name) where T : Component => EngineLoop.FindAll<T>(true).First(c => c.name == name);
-
     private static bool RunUntil(Func<bool> done, float seconds)
     {
         for (int i = 0; i < seconds * 60 && !done(); i++)
