@@ -420,7 +420,6 @@ namespace UnityEngine
         static float scale = 1f;
 
         public static float deltaTime => inFixed ? fixedDeltaTime : FrameSeconds * scale;
-        public static float unscaledDeltaTime => FrameSeconds;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static float time { get; private set; }
@@ -449,7 +448,6 @@ namespace UnityEngine
         public static void Log(object message) => EngineLoop.Write(message?.ToString() ?? "Null");
         public static void LogWarning(object message) => EngineLoop.Write("[warning] " + message);
         public static void LogError(object message) => EngineLoop.Write("[error] " + message);
-        public static void LogException(Exception ex) => EngineLoop.Report(ex);
     }
 
     public static class Application
@@ -519,9 +517,7 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && Input.button && !wasButton;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !Input.button && wasButton;
         public static bool GetMouseButton(int button) => button == 0 && Input.button;
         public static Vector3 mousePosition => pos;
         public static int touchCount => current.Length;

@@ -10,9 +10,7 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float farClipPlane = 1000f;
-        public float nearClipPlane = 0.3f;
         public bool orthographic = true;
-        public float orthographicSize = 360f;
 
         public static Camera main => EngineLoop.FindMainCamera();
         public float aspect => (float)Screen.width / Screen.height;
@@ -21,12 +19,6 @@ namespace UnityEngine
         {
             Vector3 c = transform.position;
             return new Ray(new Vector3(c.x + position.x - Screen.width / 2f, c.y + position.y - Screen.height / 2f, c.z), Vector3.forward);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ScreenPointToRay(p).GetPoint(p.z);
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(w.x - c.x + Screen.width / 2f, w.y - c.y + Screen.height / 2f, w.z - c.z);
         }
     }
 
@@ -96,7 +88,6 @@ namespace UnityEngine
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) => Apply(ref force, ref velocity, f, mode);
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
@@ -153,7 +144,6 @@ namespace UnityEngine
                 return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
             }
         }
-        public Rigidbody attachedRigidbody => go.rigidbody;
     }
 
     public sealed class BoxCollider : Collider { }
@@ -211,7 +201,6 @@ namespace UnityEngine
             foreach (var kv in source.floats) floats[kv.Key] = kv.Value;
         }
         public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
-        public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float v) ? v : 0f;
     }
 
     public sealed class ParticleSystem : Component
@@ -229,7 +218,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute;
+        public bool loop;
         public bool isPlaying { get; private set; }
         /// <summary>Clips played with PlayClipAtPoint since the last EngineLoop.Reset.</summary>
         public static readonly List<AudioClip> ClipsPlayedAtPoint = new List<AudioClip>();

@@ -240,7 +240,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value.Normalized(); }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
 
         public Vector3 position
@@ -307,7 +306,6 @@ namespace UnityEngine
         }
         public Transform Find(string name) => FindChild(name);
 
-        public void Translate(Vector3 v) => position += rotation * v;
         public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles.x, eulerAngles.y, eulerAngles.z, Space.Self);
         public void Rotate(Vector3 eulerAngles, Space relativeTo) => Rotate(eulerAngles.x, eulerAngles.y, eulerAngles.z, relativeTo);
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)

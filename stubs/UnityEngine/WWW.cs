@@ -50,7 +50,6 @@ namespace UnityEngine
         // The engine's coroutine runner waits on this when a WWW is yielded.
         public bool isDone => done;
         public string error => failure;
-        public byte[] bytes => data;
         public string text => data == null ? "" : System.Text.Encoding.UTF8.GetString(data);
 
         public AssetBundle assetBundle
