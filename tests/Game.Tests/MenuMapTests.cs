@@ -196,15 +196,14 @@ public class MenuMapTests : GameTest
     }
 
     [Fact]
-    public void Escape_ClosesDialogThenBarElseAsksToQuit()
+    public void EscapeAndBackgroundTap_CloseDialogThenBarElseAskToQuit()
     {
         Start("sceneMenu");
         ScriptMenuBar bar = One<ScriptMenuBar>();
         Escape();
         EngineLoop.Run(1);
-        QuitDialog quit = One<QuitDialog>();
-        Assert.Same(quit, Dialog.GetActiveDialog());
-        Escape();
+        Assert.Same(One<QuitDialog>(), Dialog.GetActiveDialog());
+        Tap("background");
         EngineLoop.Run(1);
         Assert.Null(Dialog.GetActiveDialog());
 
@@ -217,7 +216,17 @@ public class MenuMapTests : GameTest
         Escape();
         EngineLoop.Run(1);
         Assert.Equal(ScriptMenuBar.State.Off, bar.state);
+        Tap("settingsButton");
+        EngineLoop.Run(1);
+        Tap("background");
+        EngineLoop.Run(1);
+        Assert.Equal(ScriptMenuBar.State.Off, bar.state);
 
+        Escape();
+        EngineLoop.Run(1);
+        Escape();
+        EngineLoop.Run(1);
+        Assert.Null(Dialog.GetActiveDialog());
         Escape();
         EngineLoop.Run(1);
         Tap("quitButton");
@@ -360,8 +369,11 @@ public class MenuMapTests : GameTest
     public void Leaderboard_SortsByCups_OverallAndInACountry(string scores, string order)
     {
         Start("sceneMap", ("pd_scores", scores));
-        Assert.Equal(order, string.Join(",", PlayerData.SortFriendsByCups().Select(f => f.Name)));
-        Assert.Equal(order, string.Join(",", PlayerData.SortFriendsByCupsInCountry(1).Select(f => f.Name)));
+        Tap("leaderboardButton");
+        List<string> lists = EngineLoop.FindAll<LeaderboardCountrySetter>().OrderBy(c => c.Index).Take(3)
+            .Select(c => string.Join(",", c.PlayersList.Select(f => f.Name))).ToList();
+        // The levels shipped are all in Italy; in the Usa nobody has cups, so the player stays first.
+        Assert.Equal(new[] { order, order, "You,Paolo,Giulia,Marco" }, lists);
     }
 
     [Theory]
