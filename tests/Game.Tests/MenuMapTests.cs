@@ -178,6 +178,8 @@ public class MenuMapTests : GameTest
         Assert.Null(Music());
         Assert.Equal(0, PlayerPrefs.GetInt("isMusic", 1));
         Assert.Equal(0, PlayerPrefs.GetInt("isSounds", 1));
+        Tap("musicButton");
+        Assert.Same(SceneParts.Get<AudioClip>(One<SceneMenuController>(), "music"), Music());
 
         Tap("settingsButton");
         EngineLoop.Run(1);
