@@ -3,52 +3,25 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection.Emit;
 using SmartLocalization;
 using UnityEngine;
 using Xunit;
 
 public class MenuMapTests : GameTest
 {
-    private readonly string language = EngineSettings.SystemLanguage;
-    private readonly int memory = EngineSettings.SystemMemory;
-    private readonly string signIn = EngineSettings.SignInFile;
-
-    public MenuMapTests()
-    {
-        FB.Logout();
-        Mixpanel.Reset();
-    }
-
-    public override void Dispose()
-    {
-        EngineSettings.SystemLanguage = language;
-        EngineSettings.SystemMemory = memory;
-        EngineSettings.SignInFile = signIn;
-        base.Dispose();
-    }
-
     #region Helpers
 
     /// <summary>
-    /// Starts the app with these saved preferences, its static state as a new process has it (the
-    /// static constructors run again), at the menu and then, if asked, in the map.
+    /// Starts the app with these saved preferences at the menu and then, if asked, goes to the map.
     /// </summary>
-    private static void Start(string scene, params (string key, object value)[] prefs)
+    private void Start(string scene, params (string key, object value)[] prefs)
     {
         foreach ((string key, object value) in prefs)
         {
             if (value is int i) PlayerPrefs.SetInt(key, i);
             else PlayerPrefs.SetString(key, (string)value);
         }
-        foreach (Type t in new[] { typeof(PlayerData), typeof(ScriptAudio), typeof(SceneMenuController), typeof(ScriptPriceUpdater) })
-        {
-            DynamicMethod rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, t.Module, true);
-            ILGenerator il = rerun.GetILGenerator();
-            il.Emit(OpCodes.Call, t.TypeInitializer);
-            il.Emit(OpCodes.Ret);
-            rerun.Invoke(null, null);
-        }
+        NewRun();
         EngineLoop.LoadScene("sceneMenu");
         EngineLoop.Run(1);
         if (scene != "sceneMenu")
@@ -245,7 +218,6 @@ public class MenuMapTests : GameTest
         Assert.False(button.activeSelf);
         Assert.Contains(Mixpanel.Events, e => e.Name == "FacebookConnect");
 
-        FB.Logout();
         Start("sceneMenu");
         Assert.Null(EngineLoop.Find("facebookButton"));
         Assert.True(FB.IsLoggedIn);
