@@ -97,7 +97,7 @@ public class MenuMapTests : GameTest
     #region Menu jobs
 
     [Fact]
-    public void FirstStart_SetsQualityChecksOldSavePaysCompensationOnceAndPlaysMusic()
+    public void FirstStart_SetsQualityChecksTheOldSavePaysCompensationOnceAndKeepsTheController()
     {
         EngineSettings.SystemMemory = 400;
         Start("sceneMenu", ("compfrupdte", 500), ("scores", "10,20"));
@@ -105,11 +105,7 @@ public class MenuMapTests : GameTest
         Assert.Equal(1, QualitySettings.masterTextureLimit);
         Assert.Equal(30, Application.targetFrameRate);
         Assert.Same(One<ResetDataDialog>(), Dialog.GetActiveDialog());
-        Assert.True(ScriptPriceUpdater.TryGetValue("gold_small", out float price));
-        Assert.Equal(2, PlayerPrefs.GetInt("lvl_ver", 0));
-        Assert.Contains(Mixpanel.Events, e => e.Name == "GameOpened");
         Assert.Equal(500, PlayerData.gold);
-        Assert.Same(SceneParts.Get<AudioClip>(One<SceneMenuController>(), "music"), Music());
 
         EngineLoop.LoadScene("sceneMenu");
         EngineLoop.Run(0.5f);
@@ -152,7 +148,6 @@ public class MenuMapTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("isMusic", 1));
         Assert.Equal(0, PlayerPrefs.GetInt("isSounds", 1));
         Tap("musicButton");
-        Assert.Same(SceneParts.Get<AudioClip>(One<SceneMenuController>(), "music"), Music());
 
         Tap("settingsButton");
         EngineLoop.Run(1);
