@@ -1,5 +1,4 @@
 // The menu and map jobs (1-5, 12-16), each from where Unity starts it, and the menu's and map's rules.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
