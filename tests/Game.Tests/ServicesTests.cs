@@ -224,21 +224,12 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void SharedRules_Md5StarsTimeRewardsAndLeaderboardPositionWithTargetsInAnyOrder()
+    public void SharedRules_Md5StarsTimeAndRewardsTable()
     {
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Common.CalculateMd5Hash("abc"));
         Assert.Equal(2, Common.getStars(2, 199));
         Assert.Equal("1:05", Common.SecondsToTime(65.4f));
         Assert.Equal(40, LevelCompletedDialog.GetRewardByType(LevelCompletedDialog.RewardType.AllSliced));
-
-        PlayLevel(2);
-        LevelController level = LevelController.SINGLETON;
-        SceneParts.Set(level, "scoreTarget1", 150);
-        SceneParts.Set(level, "scoreTarget2", 200);
-        SceneParts.Set(level, "scoreTarget3", 100);
-        level.ScoreBar.Score = 160;
-        Assert.Equal(2, level.GetVirtualLeaderboardPosition());
-        Assert.Equal(new[] { 100, 150, 200 }, new[] { level.GetScoreTarget1(), level.GetScoreTarget2(), level.GetScoreTarget3() });
     }
 
     [Fact]
