@@ -78,7 +78,7 @@ namespace Heyzap
                 instance = holder.AddComponent<HZAdRunner>();
             }
             foreach (string state in states)
-                instance.pending.Enqueue(() => deliver(state));
+                instance.pending.Enqueue(() => { Debug.Log("Ad: " + state); deliver(state); });
         }
 
         void Update()
