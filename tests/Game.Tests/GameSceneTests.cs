@@ -255,6 +255,26 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
+    public void Interstitial_AfterLevel8_TheAdsHideCarriesOutTheFailedDialogsRetry()
+    {
+        Progress(0, 5, 400, 400, 400, 400, 400, 400, 400, 400);
+        Heyzap.HZInterstitialAd.fetch();
+        GameController game = Play(3);
+        LevelFailedDialog failed = Get<LevelFailedDialog>(game, "levelFailedDialog");
+        Assert.True(RunUntil(() => LevelController.ActiveItems.Count > 0, 10));
+        Input.PressKey(KeyCode.Escape);
+        Assert.True(RunUntil(() => IsOn(Get<PausedDialog>(game, "pauseDialog")), 2));
+        Click(Get<PausedDialog>(game, "pauseDialog").transform.FindChild("endGameButton"));
+        Assert.True(RunUntil(() => IsOn(failed), 3));
+
+        Click(Get<ScaleScript>(failed, "buttonRetry"));
+        Assert.True(RunUntil(() => GameController.HZOnScreen, 2));
+        Assert.False(IsOn(Get<Dialog>(game, "playDialog")));
+        Assert.True(RunUntil(() => IsOn(Get<Dialog>(game, "playDialog")), 2));
+        Assert.False(GameController.HZOnScreen);
+    }
+
+    [Fact]
     public void Job11_FirstCutTutorialHoldsTheItemUnderTheHandAndSendsStarsToTheBar()
     {
         GameController game = Play(1);
