@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Play Games wrapper. The player is signed in once per run; achievements keep their increments and
-/// unlocks per id.
+/// Play Games wrapper, a plain stand-in here since the Play Games plug-in cannot be had: the player is
+/// signed in once per run; achievements keep their increments and unlocks per id.
 /// </summary>
 public class GooglePlayServices
 {
