@@ -1,25 +1,20 @@
-using System;
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
 /// The freeze bonus: while active (for a while after it is switched on) the game runs slower.
 /// </summary>
-public class ScriptBonusFreeze : MonoBehaviour
+public class ScriptBonusFreeze : ScriptBonusEffect
 {
     #region Fields
 
     private const float FreezeTimeScale = 0.5f;
 
-    public event Action<object> OnFinish;
-
-    /// <summary>
-    /// Seconds of game time the bonus lasts.
-    /// </summary>
-    [SerializeField]
-    private float duration = 4f;
-
     #endregion
+
+    public ScriptBonusFreeze()
+    {
+        duration = 4f;
+    }
 
     #region Properties
 
@@ -32,31 +27,4 @@ public class ScriptBonusFreeze : MonoBehaviour
     }
 
     #endregion
-
-    private void OnEnable()
-    {
-        StartCoroutine(WaitAndFinish());
-    }
-
-    /// <summary>
-    /// Ends a running bonus; does nothing when none runs.
-    /// </summary>
-    public void Finish()
-    {
-        if (!gameObject.activeSelf)
-        {
-            return;
-        }
-        gameObject.SetActive(false);
-        if (OnFinish != null)
-        {
-            OnFinish(this);
-        }
-    }
-
-    private IEnumerator WaitAndFinish()
-    {
-        yield return new WaitForSeconds(duration);
-        Finish();
-    }
 }
