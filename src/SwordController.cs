@@ -14,7 +14,7 @@ public class SwordController
     #region Fields
     private static SwordController sword;
 
-    // Unlock level (all before level 8, the last shipped, so each works there), then the value at
+    // Unlock level (all before level 8, so each works there), then the value at
     // ability levels 1, 2 and 3: seconds for the bonus effects and the pumpkin interval, counts for
     // deflects and lives, points for combos and criticals, coins per money bag, spring-wave size
     // for the egg, rebound percent for bubbles.

@@ -31,11 +31,11 @@ public class MenuMapTests : GameTest
     }
 
     /// <summary>
-    /// A sign-in file: user 100 with friend 101 (plays) and 102, 103 (do not), and keys for level 8 from these uids.
+    /// A sign-in file: user 100 with friend 101 (plays) and 102, 103 (do not), and keys for level 19 from these uids.
     /// </summary>
     private void SignIn(params string[] keysFrom)
     {
-        string requests = string.Join(",", keysFrom.Select(k => "{ \"from\": \"" + k + "\", \"type\": 5, \"data\": \"8\" }"));
+        string requests = string.Join(",", keysFrom.Select(k => "{ \"from\": \"" + k + "\", \"type\": 5, \"data\": \"19\" }"));
         EngineSettings.SignInFile = Path.Combine(DataDir, "signin.json");
         File.WriteAllText(EngineSettings.SignInFile, "{ \"id\": \"100\", \"name\": \"Ann Lee\", \"friends\": ["
             + "{ \"id\": \"101\", \"name\": \"Bob\", \"installed\": true }, { \"id\": \"102\", \"name\": \"Cid\" },"
@@ -236,7 +236,7 @@ public class MenuMapTests : GameTest
         Assert.Equal("no level", Sprite(Point(1), "PointInactive").spriteName);
         Assert.Equal("no level_bladepoint", Sprite(Point(5), "PointInactive").spriteName);
 
-        WayPointAttribs gate = Point(8);
+        WayPointAttribs gate = Point(19);
         Assert.Equal("avatar_101", Sprite(gate, "Lock/Gate/Photo0").spriteName);
         Assert.True(Sprite(gate, "Lock/Gate/Photo0").gameObject.activeSelf);
         Assert.Equal("gate_key_off", SceneParts.Get<tk2dSprite[]>(gate, "keyIcons")[1].spriteName);
@@ -259,14 +259,14 @@ public class MenuMapTests : GameTest
     public void Gate_IsPaidWithGoldLessAFriendKeyAndOpens()
     {
         SignIn("101");
-        Start("sceneMap", ("pd_scores", "300,300,300,300,300,300,300"), ("pd_gold", 3000), ("facebook_connect", 1));
+        Start("sceneMap", ("pd_scores", string.Join(",", Enumerable.Repeat(300, 18))), ("pd_gold", 3000), ("facebook_connect", 1));
         Tap("Gate");
         Tap("Gate");
         Assert.Equal(3000 - 1333, PlayerData.gold);
-        Assert.False(Point(8).IsOpen());
+        Assert.False(Point(19).IsOpen());
         EngineLoop.Run(4);
-        Assert.True(Point(8).IsOpen());
-        Assert.False(Point(8).transform.Find("Lock/Close").gameObject.activeSelf);
+        Assert.True(Point(19).IsOpen());
+        Assert.False(Point(19).transform.Find("Lock/Close").gameObject.activeSelf);
     }
 
     [Fact]
@@ -317,22 +317,21 @@ public class MenuMapTests : GameTest
     {
         SignIn(new[] { "101", "1", "998" }.Take(keys).ToArray());
         Start("sceneMap", ("pd_gold", gold), ("facebook_connect", 1));
-        Assert.Equal(price, Point(8).getUnlockPrice());
+        Assert.Equal(price, Point(19).getUnlockPrice());
     }
 
     [Fact]
     public void UnlockPrice_OnLevel19_ShortOfGold_IsGoldPlus10AndKept()
     {
         Start("sceneMap", ("pd_gold", 500));
-        WayPointAttribs gate = Point(8);
-        gate.Level = 19;
+        WayPointAttribs gate = Point(19);
         Assert.Equal(510, gate.getUnlockPrice());
         PlayerData.AddMoney(5000);
         Assert.Equal(510, gate.getUnlockPrice());
     }
 
     [Theory]
-    [InlineData("300,300,300,300,300,300,300,100", "You,Paolo,Giulia,Marco")]
+    [InlineData("300,300,300,300,300,300,300,300,300,300,300,300,300,300,300,300,300,100", "You,Paolo,Giulia,Marco")]
     [InlineData("300,100,100", "Paolo,You,Giulia,Marco")]
     public void Leaderboard_SortsByCups_OverallAndInACountry(string scores, string order)
     {
@@ -340,8 +339,8 @@ public class MenuMapTests : GameTest
         Tap("leaderboardButton");
         List<string> lists = EngineLoop.FindAll<LeaderboardCountrySetter>().OrderBy(c => c.Index).Take(3)
             .Select(c => string.Join(",", c.PlayersList.Select(f => f.Name))).ToList();
-        // The levels shipped are all in Italy; in the Usa nobody has cups, so the player stays first.
-        Assert.Equal(new[] { order, order, "You,Paolo,Giulia,Marco" }, lists);
+        // The Usa's one level shipped (19) is not played yet: its cup is Paolo's, the player is last.
+        Assert.Equal(new[] { order, order, "Paolo,Giulia,Marco,You" }, lists);
     }
 
     [Theory]
