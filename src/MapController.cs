@@ -6,6 +6,8 @@ using System.Collections;
 /// on a playable waypoint opens the play dialog, and playing loads that level through the loading
 /// scene. A closed gate on the current level opens for gold. The buttons open the leaderboards, the
 /// invites and the menu bar; Escape closes the top dialog, then the bar, then goes back to the menu.
+/// After a win and Next the player moves forward from the level just won: its lid opens, its cup
+/// grows, the marker walks to the new current level and a country's last level raises its flag.
 /// </summary>
 public class MapController : MonoBehaviour
 {
@@ -19,30 +21,34 @@ public class MapController : MonoBehaviour
 	[SerializeField] private tk2dUIItem inviteButton;
 	[SerializeField] private tk2dUIItem menuButton;
 	[SerializeField] private AudioClip music;
+	// The player's marker on the map.
+	[SerializeField] private Transform playerMarker;
 	#endregion Inspector
+
+	#region Constants
+	// The move after a win: the lid opens, the cup grows, then the marker walks (seconds each).
+	private const float LID_DURATION = 0.5f;
+	private const float CUP_DURATION = 0.5f;
+	private const float WALK_DURATION = 1f;
+	private const float LID_OPEN_ANGLE = -120f;
+	#endregion Constants
 
 	// A gate paid for stays open until its level is done: PlayerPrefs GATE_KEY + level = 1.
 	private const string GATE_KEY = "gate_open_";
 
 	private int selectedLevel;
+	// True while the player moves forward; taps wait until it has ended.
+	private bool moving;
 
 	IEnumerator Start()
 	{
+		// GameController sets "next" to 1 after a win and Next: the player moves on from that level.
+		int wonLevel = PlayerPrefs.GetInt("next", 0) == 1 ? PlayerPrefs.GetInt("level", 0) : 0;
+		moving = wonLevel > 0;
 		for (int level = 1; level <= wayPoints.GetTotalLevel(); level++)
 		{
 			WayPointAttribs point = wayPoints.GetWayPoint(level);
-			if (level < PlayerData.currentLevel)
-			{
-				point.SetState(WayPointAttribs.PointState.Complete);
-			}
-			else if (level == PlayerData.currentLevel)
-			{
-				point.SetState(WayPointAttribs.PointState.Active);
-			}
-			else
-			{
-				point.SetState(WayPointAttribs.PointState.Inactive);
-			}
+			ShowState(point, level != wonLevel);
 			point.GetComponent<tk2dUIItem>().OnClickUIItem += OnWayPointClick;
 
 			if (point.IsLocked())
@@ -51,9 +57,14 @@ public class MapController : MonoBehaviour
 				// A gate paid for on an earlier visit opens again.
 				if (!point.IsOpen() && PlayerPrefs.GetInt(GATE_KEY + level, 0) == 1)
 				{
-					StartCoroutine(point.UnlockGate());
+					StartCoroutine(OpenGate(point));
 				}
 			}
+		}
+		playerMarker.position = MarkerPosition(moving ? wonLevel : PlayerData.currentLevel);
+		if (moving)
+		{
+			StartCoroutine(MoveForward(wayPoints.GetWayPoint(wonLevel)));
 		}
 
 		playDialog.OnStatusChanged += OnPlayDialogStatusChanged;
@@ -66,6 +77,100 @@ public class MapController : MonoBehaviour
 		// dialogs.
 		yield return null;
 		leaderboardPanel.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// The waypoint's state from the player's progress; a finished last level of a country shows
+	/// its flag, unless it is to raise it now.
+	/// </summary>
+	private void ShowState(WayPointAttribs point, bool withFlag)
+	{
+		if (point.Level < PlayerData.currentLevel)
+		{
+			point.SetState(WayPointAttribs.PointState.Complete);
+			if (withFlag && point.IsLast())
+			{
+				point.EnableFlag();
+			}
+		}
+		else if (point.Level == PlayerData.currentLevel)
+		{
+			point.SetState(WayPointAttribs.PointState.Active);
+		}
+		else
+		{
+			point.SetState(WayPointAttribs.PointState.Inactive);
+		}
+	}
+
+	/// <summary>
+	/// The marker stands before the level's gate while it is closed, else on the level.
+	/// </summary>
+	private Vector3 MarkerPosition(int level)
+	{
+		WayPointAttribs point = wayPoints.GetWayPoint(level);
+		return (point.IsLocked() && !point.IsOpen() ? point.GatePlayerPosition : point.PlayerPosition).transform.position;
+	}
+
+	/// <summary>
+	/// The level just won shows its finished look with the lid shut, the lid opens, the cup grows
+	/// when the player is top there, the marker walks to the new current level, and a country's
+	/// last level raises its flag. Then every waypoint shows its state.
+	/// </summary>
+	private IEnumerator MoveForward(WayPointAttribs won)
+	{
+		won.SetStateFakeComplete();
+		won.InitAnim(0);
+		won.InitCupAnim();
+		for (float t = 0; t < 1; t += Time.deltaTime / LID_DURATION)
+		{
+			won.GetVrchnak().transform.localRotation = Quaternion.Euler(LID_OPEN_ANGLE * t, 0, 0);
+			yield return null;
+		}
+		won.InitAnim(LID_OPEN_ANGLE);
+
+		if (PlayerData.IsTopPlayer(won.Level))
+		{
+			won.GetCupParticles().Play();
+			for (float t = 0; t < 1; t += Time.deltaTime / CUP_DURATION)
+			{
+				won.GetCup().transform.localScale = myTween.easeOutBack(Vector3.zero, Vector3.one, t);
+				yield return null;
+			}
+		}
+		won.GetCup().transform.localScale = Vector3.one;
+
+		Vector3 from = playerMarker.position;
+		for (float t = 0; t < 1; t += Time.deltaTime / WALK_DURATION)
+		{
+			playerMarker.position = Vector3.Lerp(from, MarkerPosition(PlayerData.currentLevel), t);
+			yield return null;
+		}
+		playerMarker.position = MarkerPosition(PlayerData.currentLevel);
+
+		if (won.IsLast())
+		{
+			yield return StartCoroutine(won.AnimShowFlag());
+		}
+
+		PlayerPrefs.SetInt("next", 0);
+		for (int level = 1; level <= wayPoints.GetTotalLevel(); level++)
+		{
+			ShowState(wayPoints.GetWayPoint(level), true);
+		}
+		moving = false;
+	}
+
+	/// <summary>
+	/// A gate paid for opens, then the marker steps from before the gate onto its level.
+	/// </summary>
+	private IEnumerator OpenGate(WayPointAttribs point)
+	{
+		yield return StartCoroutine(point.UnlockGate());
+		if (!moving)
+		{
+			playerMarker.position = MarkerPosition(PlayerData.currentLevel);
+		}
 	}
 
 	void Update()
@@ -94,7 +199,7 @@ public class MapController : MonoBehaviour
 	{
 		WayPointAttribs point = item.GetComponent<WayPointAttribs>();
 		// Later levels and a closed gate cannot be played.
-		if (point.State == WayPointAttribs.PointState.Inactive || (point.IsLocked() && !point.IsOpen()) || Dialog.GetActiveDialog() != null)
+		if (moving || point.State == WayPointAttribs.PointState.Inactive || (point.IsLocked() && !point.IsOpen()) || Dialog.GetActiveDialog() != null)
 		{
 			return;
 		}
@@ -122,14 +227,14 @@ public class MapController : MonoBehaviour
 		WayPointAttribs point = item.transform.parent.parent.GetComponent<WayPointAttribs>();
 		int price = point.getUnlockPrice();
 		// A gate already paid for (maybe still opening) is not paid again.
-		if (point.Level != PlayerData.currentLevel || point.IsOpen() || PlayerPrefs.GetInt(GATE_KEY + point.Level, 0) == 1 || PlayerData.GetGold() < price)
+		if (moving || point.Level != PlayerData.currentLevel || point.IsOpen() || PlayerPrefs.GetInt(GATE_KEY + point.Level, 0) == 1 || PlayerData.GetGold() < price)
 		{
 			return;
 		}
 		PlayerData.RemoveMoney(price, item.transform.position);
 		Analytics.LogGateUnlockInterest("gold", "no", price);
 		PlayerPrefs.SetInt(GATE_KEY + point.Level, 1);
-		StartCoroutine(point.UnlockGate());
+		StartCoroutine(OpenGate(point));
 	}
 
 	private void OnLeaderboardClick(tk2dUIItem item)

@@ -243,6 +243,26 @@ public class MenuMapTests : GameTest
     }
 
     [Fact]
+    public void MapAfterNext_OpensTheWonLevelGrowsItsCupAndMovesTheMarkerToTheNextLevelsGate()
+    {
+        Start("sceneMenu", ("pd_scores", string.Join(",", Enumerable.Repeat(300, 18))), ("level", 18), ("next", 1));
+        EngineLoop.LoadScene("sceneMap");
+        EngineLoop.Run(0.3f);
+        Transform marker = SceneParts.Get<Transform>(One<MapController>(), "playerMarker");
+        WayPointAttribs won = Point(18);
+        Assert.Equal(won.PlayerPosition.transform.position, marker.position);
+        Assert.Equal(Vector3.zero, won.GetCup().transform.localScale);
+        Tap("WayPoint18");
+        Assert.Null(Dialog.GetActiveDialog());
+
+        EngineLoop.Run(5);
+        Assert.Equal(Point(19).GatePlayerPosition.transform.position, marker.position);
+        Assert.Equal(Vector3.one, won.GetCup().transform.localScale);
+        Assert.True(SceneParts.Get<ParticleSystem>(won, "FlagParticles").isPlaying);
+        Assert.Equal(0, PlayerPrefs.GetInt("next", 1));
+    }
+
+    [Fact]
     public void PlayFromMap_OpensThePlayDialogAndThatLevel()
     {
         Start("sceneMap", ("pd_scores", "300,100"));

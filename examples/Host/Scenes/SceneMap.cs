@@ -5,8 +5,10 @@ using static SceneParts;
 
 public static class SceneMap
 {
-    // The gate stands on level 19 as on the full map, or on the last level when fewer ship.
+    // The gate stands on level 19 as on the full map, or on the last level when fewer ship; a
+    // country's last level (every 18th) holds its flag.
     private const int GATE_LEVEL = 19;
+    private const int LEVELS_PER_COUNTRY = 18;
     private const float MAP_WIDTH = 1100;
 
     public static void Build()
@@ -64,7 +66,8 @@ public static class SceneMap
 
     /// <summary>
     /// A waypoint as WayPointAttribs finds its parts: nine mode materials, the lid and box it
-    /// colours, and the gate (Lock/Gate with three key photos, Lock/Close/Lock, Lock/Open).
+    /// colours, the gate (Lock/Gate with three key photos, Lock/Close/Lock, Lock/Open), the hidden
+    /// flag, and the marker's place before the gate.
     /// </summary>
     private static void WayPoint(WayPointsController wayPoints, int level, int levels, bool locked)
     {
@@ -73,6 +76,12 @@ public static class SceneMap
         point.gameObject.AddComponent<tk2dUIItem>();
         point.Level = level;
         Set(point, "Locked", locked);
+        Set(point, "LastLevel", level % LEVELS_PER_COUNTRY == 0);
+        SkeletonAnimation flag = Add<SkeletonAnimation>("FlagSprite", point);
+        flag.gameObject.SetActive(false);
+        Set(point, "FlagSprite", flag);
+        point.GatePlayerPosition = Child("GatePlayerPosition", point);
+        point.GatePlayerPosition.transform.localPosition = new Vector3(-40, 0, 0);
         Set(point, "materials", new Material[9]);
         Set(point, "keyIcons", new tk2dSprite[3]);
         Set(point, "GateAnimations", new tk2dSpriteAnimator[2]);
