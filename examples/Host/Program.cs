@@ -171,6 +171,23 @@ public static class Program
             Console.WriteLine("  pieces " + EngineLoop.FindAll<ScriptModelCut>().Count + ", splashes " + EngineLoop.FindAll<ScriptSplash>().Count
                 + ", chain " + chain.Level + ", bonuses [" + effects + "], time scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture));
         }
+        // In the map: each waypoint's state, cup, flag and gate, the level the player's marker stands on, the countries.
+        MapController map = EngineLoop.FindAll<MapController>().FirstOrDefault();
+        if (map != null)
+        {
+            Vector3 marker = SceneParts.Get<Transform>(map, "playerMarker").position;
+            string on = "moving";
+            foreach (WayPointAttribs w in EngineLoop.FindAll<WayPointAttribs>().OrderBy(x => x.Level))
+            {
+                Transform cup = w.GetCup().transform;
+                Console.WriteLine("  waypoint " + w.Level + " " + w.State + (cup.gameObject.activeSelf && cup.localScale.x > 0 ? " cup" : "")
+                    + (SceneParts.Get<SkeletonAnimation>(w, "FlagSprite").gameObject.activeSelf ? " flag" : "") + (w.IsLocked() ? (w.IsOpen() ? " gate open" : " gate closed") : ""));
+                if (marker == w.PlayerPosition.transform.position || marker == w.GatePlayerPosition.transform.position) on = "on level " + w.Level;
+            }
+            Console.WriteLine("  marker " + on);
+            foreach (LeaderboardCountrySetter c in EngineLoop.FindAll<LeaderboardCountrySetter>().OrderBy(x => x.Index))
+                Console.WriteLine("  country " + c.Country.CountryType + (c.IsLocked() ? " locked" : " open"));
+        }
         ScriptScorebar bar = EngineLoop.FindAll<ScriptScorebar>(true).FirstOrDefault();
         Console.WriteLine("  score " + (bar == null ? "-" : Try(() => bar.Score)) + ", gold " + Try(() => PlayerData.gold)
             + ", lives " + Try(() => PlayerData.Lives) + ", level " + Try(() => PlayerData.currentLevel));
