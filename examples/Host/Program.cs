@@ -150,6 +150,16 @@ public static class Program
         {
             Console.WriteLine("  row " + row.iPosition + " " + Try(() => row.transform.FindChild("Name").GetComponent<EasyFontTextMesh>().Text) + " " + row.iScore);
         }
+        // The map's leaderboard rows top first (rank, name, cups, score, medal, the player's frame), and the invite list.
+        foreach (LeaderboardFriendScript r in EngineLoop.FindAll<LeaderboardFriendScript>().OrderBy(r => -r.transform.localPosition.y))
+        {
+            Console.WriteLine(("  leaderboard " + string.Join(" ", new[] { "Position", "FriendName", "Cups", "Score" }.Select(c => Try(() => r.transform.FindChild(c).GetComponent<EasyFontTextMesh>().Text)))
+                + " " + string.Join(" ", new[] { "Trophy", "AvatarRamik" }.Select(c => r.transform.FindChild(c)).Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<tk2dSprite>().spriteName))).TrimEnd());
+        }
+        foreach (RequestData invite in EngineLoop.FindAll<RequestData>().Where(e => e.GetComponent<tk2dUIToggleControl>() != null))
+        {
+            Console.WriteLine("  invite " + invite.FriendUID + (invite.GetComponent<tk2dUIToggleControl>().IsOn ? " ticked" : ""));
+        }
         foreach (ScriptCook cook in EngineLoop.FindAll<ScriptCook>())
         {
             Transform cup = cook.transform.FindChild("cup");
