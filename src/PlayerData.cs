@@ -280,8 +280,8 @@ public static class PlayerData
     }
 
     /// <summary>
-    /// Called after a Facebook login: the uid, friends who play (Friends), all friends (AllFriends)
-    /// and the requests sent to the player.
+    /// Called after a Facebook login: the uid, friends who play (Friends) with their scores per
+    /// level, all friends (AllFriends) and the requests sent to the player.
     /// </summary>
     public static void LoadFriends()
     {
@@ -298,6 +298,7 @@ public static class PlayerData
         foreach (var f in FB.Friends)
         {
             Friend friend = new Friend(f.Id, f.Name, false, "");
+            friend.Scores = new Dictionary<int, int>(f.Scores);
             AllFriends.Add(friend);
             if (f.Installed)
             {

@@ -2,7 +2,8 @@
 // local user described by the JSON file EngineSettings.SignInFile (GAME_SIGNIN); no file (or a bad one) = login fails.
 // File format:
 //   { "id": "100", "name": "Ann",
-//     "friends":  [ { "id": "101", "name": "Bob", "installed": true } ],     // installed = already plays the game
+//     "friends":  [ { "id": "101", "name": "Bob", "installed": true,        // installed = already plays the game
+//                     "scores": { "1": 300, "2": 150 } } ],                  // best score per level
 //     "requests": [ { "from": "101", "type": 5, "data": "4" } ] }   // type and data as the game's RequestData.Type and Reserved
 // AppRequest records the invites sent (SentRequests).
 using System;
@@ -17,6 +18,7 @@ public static class FB
         public string Id;
         public string Name;
         public bool Installed;
+        public Dictionary<int, int> Scores = new Dictionary<int, int>();
     }
 
     public sealed class Request
@@ -57,7 +59,12 @@ public static class FB
                     UserId = user["id"];
                     UserName = user["name"];
                     foreach (JSONNode f in user["friends"].Childs)
-                        friends.Add(new Friend { Id = f["id"], Name = f["name"], Installed = f["installed"].Value == "true" });
+                    {
+                        Friend friend = new Friend { Id = f["id"], Name = f["name"], Installed = f["installed"].Value == "true" };
+                        foreach (JSONNode score in f["scores"].Childs)
+                            friend.Scores[int.Parse(score.Key)] = score.AsInt;
+                        friends.Add(friend);
+                    }
                     foreach (JSONNode r in user["requests"].Childs)
                         requests.Add(new Request { From = r["from"], Type = r["type"].AsInt, Data = r["data"] });
                     IsLoggedIn = true;

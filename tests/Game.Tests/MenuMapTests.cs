@@ -31,14 +31,14 @@ public class MenuMapTests : GameTest
     }
 
     /// <summary>
-    /// A sign-in file: user 100 with friend 101 (plays) and 102, 103 (do not), and keys for level 8 from these uids.
+    /// A sign-in file: user 100 with friend 101 (plays, 400 on level 2) and 102, 103 (do not), and keys for level 8 from these uids.
     /// </summary>
     private void SignIn(params string[] keysFrom)
     {
         string requests = string.Join(",", keysFrom.Select(k => "{ \"from\": \"" + k + "\", \"type\": 5, \"data\": \"8\" }"));
         EngineSettings.SignInFile = Path.Combine(DataDir, "signin.json");
         File.WriteAllText(EngineSettings.SignInFile, "{ \"id\": \"100\", \"name\": \"Ann Lee\", \"friends\": ["
-            + "{ \"id\": \"101\", \"name\": \"Bob\", \"installed\": true }, { \"id\": \"102\", \"name\": \"Cid\" },"
+            + "{ \"id\": \"101\", \"name\": \"Bob\", \"installed\": true, \"scores\": { \"2\": 400 } }, { \"id\": \"102\", \"name\": \"Cid\" },"
             + "{ \"id\": \"103\", \"name\": \"Dee\" } ], \"requests\": [" + requests + "] }");
     }
 
@@ -303,6 +303,15 @@ public class MenuMapTests : GameTest
         Assert.Equal(new[] { "102", "103" }, FB.SentRequests.Last().To);
         EngineLoop.Run(1);
         Assert.Null(Dialog.GetActiveDialog());
+    }
+
+    [Fact]
+    public void Leaderboard_ListsFriendsByTheirScoresFromTheSignIn()
+    {
+        SignIn();
+        Start("sceneMap", ("pd_scores", "300,100,300"), ("facebook_connect", 1));
+        Tap("leaderboardButton");
+        Assert.Equal(new[] { "1 Paolo medal_g", "2 Ann Lee medal_s map_border1", "3 Bob medal_b" }, Rows());
     }
 
     #endregion Map jobs
