@@ -281,7 +281,8 @@ public static class PlayerData
 
     /// <summary>
     /// Called after a Facebook login: the uid, friends who play (Friends) with their scores per
-    /// level, all friends (AllFriends) and the requests sent to the player.
+    /// level, all friends (AllFriends, the playing ones first in Friends' order, as InviteDialog
+    /// expects) and the requests sent to the player.
     /// </summary>
     public static void LoadFriends()
     {
@@ -299,10 +300,14 @@ public static class PlayerData
         {
             Friend friend = new Friend(f.Id, f.Name, false, "");
             friend.Scores = new Dictionary<int, int>(f.Scores);
-            AllFriends.Add(friend);
             if (f.Installed)
             {
+                AllFriends.Insert(Friends.Count, friend);
                 Friends.Add(friend);
+            }
+            else
+            {
+                AllFriends.Add(friend);
             }
         }
 

@@ -31,7 +31,8 @@ public class MenuMapTests : GameTest
     }
 
     /// <summary>
-    /// A sign-in file: user 100 with friend 101 (plays, 400 on level 2) and 102, 103 (do not), and keys for level 8 from these uids.
+    /// A sign-in file: user 100 with friends 101 (plays, 400 on level 2), 102, 103 (do not) and 104 (plays), and keys for
+    /// level 8 from these uids.
     /// </summary>
     private void SignIn(params string[] keysFrom)
     {
@@ -39,7 +40,7 @@ public class MenuMapTests : GameTest
         EngineSettings.SignInFile = Path.Combine(DataDir, "signin.json");
         File.WriteAllText(EngineSettings.SignInFile, "{ \"id\": \"100\", \"name\": \"Ann Lee\", \"friends\": ["
             + "{ \"id\": \"101\", \"name\": \"Bob\", \"installed\": true, \"scores\": { \"2\": 400 } }, { \"id\": \"102\", \"name\": \"Cid\" },"
-            + "{ \"id\": \"103\", \"name\": \"Dee\" } ], \"requests\": [" + requests + "] }");
+            + "{ \"id\": \"103\", \"name\": \"Dee\" }, { \"id\": \"104\", \"name\": \"Eve\", \"installed\": true } ], \"requests\": [" + requests + "] }");
     }
 
     private static GameObject Tap(string name)
