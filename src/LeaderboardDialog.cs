@@ -157,8 +157,9 @@ public class LeaderboardDialog : ScrollableDialog
 
     private void OnClickConnectButton(tk2dUIItem clickedUIItem)
     {
-        SocialWrapper.Login(SocialWrapper.ConnectLocation.Leaderboard);
+        // Set before the login, whose end reads it.
         PlayerData.LoginFromMap = true;
+        SocialWrapper.Login(SocialWrapper.ConnectLocation.Leaderboard);
     }
 
     /// <summary>

@@ -68,6 +68,15 @@ public static class SocialWrapper
             {
                 facebookDialog.ShowDialog();
             }
+            // A connect from the map's leaderboard: the map loads again to show the signed-in player.
+            if (PlayerData.LoginFromMap)
+            {
+                PlayerData.LoginFromMap = false;
+                if (success)
+                {
+                    Application.LoadLevel("sceneMap");
+                }
+            }
         });
     }
 
