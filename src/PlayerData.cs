@@ -280,8 +280,9 @@ public static class PlayerData
     }
 
     /// <summary>
-    /// Called after a Facebook login: the uid, friends who play (Friends), all friends (AllFriends)
-    /// and the requests sent to the player.
+    /// Called after a Facebook login: the uid, friends who play (Friends) with their scores per
+    /// level, all friends (AllFriends, the playing ones first in Friends' order, as InviteDialog
+    /// expects) and the requests sent to the player.
     /// </summary>
     public static void LoadFriends()
     {
@@ -298,10 +299,15 @@ public static class PlayerData
         foreach (var f in FB.Friends)
         {
             Friend friend = new Friend(f.Id, f.Name, false, "");
-            AllFriends.Add(friend);
+            friend.Scores = new Dictionary<int, int>(f.Scores);
             if (f.Installed)
             {
+                AllFriends.Insert(Friends.Count, friend);
                 Friends.Add(friend);
+            }
+            else
+            {
+                AllFriends.Add(friend);
             }
         }
 
