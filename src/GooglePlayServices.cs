@@ -1,21 +1,19 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using GooglePlayGames;
 using UnityEngine;
 
 /// <summary>
-/// Play Games wrapper, a plain stand-in here since the Play Games plug-in cannot be had: the player is
-/// signed in once per run; achievements keep their increments and unlocks per id.
+/// Play Games wrapper: the Play Games plug-in is made the active social platform; the player signs in through
+/// Social.localUser; unlocks go through Social.ReportProgress, increments through the plug-in's platform.
 /// </summary>
 public class GooglePlayServices
 {
     #region Fields
     private static GooglePlayServices singleton;
 
-    private bool isConnected = false;
-    private MonoBehaviour signIn;
-    private Dictionary<string, int> achievementSteps = new Dictionary<string, int>();
-    private HashSet<string> unlockedAchievements = new HashSet<string>();
+    private bool isConnecting = false;
     #endregion Fields
 
     #region Properties
@@ -26,6 +24,11 @@ public class GooglePlayServices
     #endregion Properties
 
     #region Methods
+    private GooglePlayServices()
+    {
+        PlayGamesPlatform.Activate();
+    }
+
     public static GooglePlayServices getSingleton()
     {
         if (singleton == null)
@@ -37,58 +40,32 @@ public class GooglePlayServices
 
     public bool ShouldAutoConnect()
     {
-        return !isConnected && signIn == null;
+        return !Social.localUser.authenticated && !isConnecting;
     }
 
     /// <summary>
-    /// Signing in answers on a later frame, as the Play Games sign-in does; the caller goes on meanwhile.
+    /// Signing in answers on a later frame; the caller goes on meanwhile.
     /// </summary>
     public void Connect(string reason)
     {
-        GameObject holder = new GameObject("PlayGamesSignIn");
-        UnityEngine.Object.DontDestroyOnLoad(holder);
-        signIn = holder.AddComponent<MonoBehaviour>();
-        signIn.StartCoroutine(SignIn(reason));
-    }
-
-    private IEnumerator SignIn(string reason)
-    {
-        yield return null;
-        isConnected = true;
-        Debug.Log("Play Games connected (" + reason + ")");
-        Analytics.LogGoogleConnect(reason);
-        UnityEngine.Object.Destroy(signIn.gameObject);
+        isConnecting = true;
+        Social.localUser.Authenticate((bool success) => {
+            isConnecting = false;
+            if (success)
+            {
+                Analytics.LogGoogleConnect(reason);
+            }
+        });
     }
 
     public void AchievementIncrement(string id, int value)
     {
-        int steps;
-        achievementSteps.TryGetValue(id, out steps);
-        achievementSteps[id] = steps + value;
-        Debug.Log("Achievement " + id + " +" + value + " = " + achievementSteps[id]);
+        PlayGamesPlatform.Instance.IncrementAchievement(id, value, (bool success) => { });
     }
 
     public void AchievementUnlock(string id)
     {
-        if (unlockedAchievements.Add(id))
-        {
-            Debug.Log("Achievement " + id + " unlocked");
-        }
-    }
-
-    /// <summary>
-    /// The steps incremented so far for an achievement id (for the host and tests).
-    /// </summary>
-    public int GetAchievementSteps(string id)
-    {
-        int steps;
-        achievementSteps.TryGetValue(id, out steps);
-        return steps;
-    }
-
-    public bool IsAchievementUnlocked(string id)
-    {
-        return unlockedAchievements.Contains(id);
+        Social.ReportProgress(id, 100.0, (bool success) => { });
     }
     #endregion Methods
 }

@@ -1,5 +1,6 @@
-// Stand-in for Unity 4's device side: SystemInfo, QualitySettings, UnityEngine.UI.Text, the SocialPlatforms
-// namespace and Game Center's achievement reset. Values come from EngineSettings and this machine.
+// Stand-in for Unity 4's device side: SystemInfo, QualitySettings, UnityEngine.UI.Text, Social (which passes its
+// calls to the active social platform, set by the platform's plug-in), the SocialPlatforms interfaces and Game
+// Center's achievement reset. Values come from EngineSettings and this machine.
 using System;
 using System.Runtime.InteropServices;
 
@@ -34,10 +35,33 @@ namespace UnityEngine.UI
     }
 }
 
+namespace UnityEngine
+{
+    public static class Social
+    {
+        public static SocialPlatforms.ISocialPlatform Active { get; set; }
+        public static SocialPlatforms.ILocalUser localUser => Active.localUser;
+
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            Active.ReportProgress(achievementID, progress, callback);
+        }
+    }
+}
+
 namespace UnityEngine.SocialPlatforms
 {
-    // Only the namespace is needed (imported by Achievement.cs); no type from it is used.
-    public interface ISocialPlatform { }
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+    }
+
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+        void Authenticate(Action<bool> callback);
+    }
 }
 
 namespace UnityEngine.SocialPlatforms.GameCenter

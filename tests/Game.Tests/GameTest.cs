@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
         typeof(ScriptBlade), typeof(LeaderboardCountryController), typeof(VibrationManager), typeof(NotificationManager),
         typeof(FB), typeof(Heyzap.HeyzapAds), typeof(Heyzap.HZInterstitialAd), typeof(Heyzap.HZIncentivizedAd),
         typeof(AndroidDevice), typeof(UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform),
+        typeof(Social), typeof(GooglePlayGames.PlayGamesPlatform),
     };
     static readonly FieldInfo[] Settings = typeof(EngineSettings).GetFields(BindingFlags.Static | BindingFlags.Public);
     static readonly object[] SettingsAtStart = Array.ConvertAll(Settings, f => f.GetValue(null));

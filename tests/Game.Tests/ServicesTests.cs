@@ -1,6 +1,7 @@
 // Services and shared parts (jobs 17-25): run from where the program starts them, read from the game's state.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -143,7 +144,7 @@ public class ServicesTests : GameTest
         EngineSettings.SignInFile = signIn;
         StartMenu();
         Tap("facebookButton");
-        Assert.True(GooglePlayServices.getSingleton().IsAchievementUnlocked(Achievement.ID_SPL_FACEBOOKCONNECT));
+        Assert.Contains(Achievement.ID_SPL_FACEBOOKCONNECT, GooglePlayGames.PlayGamesPlatform.Instance.Unlocked);
 
         // Level 2 throws a bomb early; a swipe across it ends the level.
         PlayerData.SetScore(1, 120);
@@ -156,7 +157,7 @@ public class ServicesTests : GameTest
         Input.SetMouse(screen + new Vector3(100, 0, 0), true);
         EngineLoop.Step();
         Input.SetMouse(screen, false);
-        RunUntil(() => GooglePlayServices.getSingleton().GetAchievementSteps("ACHIEVEMENT_ID_RESIST_MASTER") == 1);
+        RunUntil(() => GooglePlayGames.PlayGamesPlatform.Instance.Steps.GetValueOrDefault("ACHIEVEMENT_ID_RESIST_MASTER") == 1);
 
         int resets = UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform.ResetCount;
         Achievement.Reset();
