@@ -4,15 +4,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The device's vibration; the last request is kept for the host to show.
+/// The device's vibration, through Android's vibrator service.
 /// </summary>
 public static class VibrationManager
 {
-    public static long LastVibration { get; private set; }
-
     public static void Vibrate(long milliseconds)
     {
-        LastVibration = milliseconds;
-        Debug.Log("Vibrate " + milliseconds + " ms");
+        using (var playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (var activity = playerClass.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (var vibrator = activity.Call<AndroidJavaObject>("getSystemService", "vibrator"))
+            vibrator.Call("vibrate", milliseconds);
     }
 }

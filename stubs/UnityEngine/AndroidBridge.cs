@@ -2,6 +2,7 @@
 // the game makes: the activity's package name and version name (from EngineSettings), the window's decor view
 // (records the UI visibility flags) and the game's notification bridge (a class named *.UnityBridge: records
 // scheduled notifications and clears them). Any other call throws AndroidJavaException.
+// The activity's vibrator service (getSystemService("vibrator")) logs each vibration it is asked for.
 using System;
 using System.Collections.Generic;
 
@@ -44,6 +45,11 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
+            if (kind == "vibrator" && methodName == "vibrate" && args.Length == 1)
+            {
+                Debug.Log("vibrate " + args[0] + " ms");
+                return;
+            }
             if (kind == "decorView" && methodName == "setSystemUiVisibility")
                 AndroidDevice.SystemUiVisibility = (int)args[0];
             else
@@ -57,6 +63,7 @@ namespace UnityEngine
             {
                 case "activity.getPackageName": result = EngineSettings.BundleIdentifier; break;
                 case "activity.getPackageManager": result = new AndroidJavaObject("packageManager"); break;
+                case "activity.getSystemService" when "vibrator".Equals(args[0]): result = new AndroidJavaObject("vibrator"); break;
                 case "activity.getWindow": result = new AndroidJavaObject("window"); break;
                 case "packageManager.getPackageInfo": result = new AndroidJavaObject("packageInfo"); break;
                 case "window.getDecorView": result = new AndroidJavaObject("decorView"); break;

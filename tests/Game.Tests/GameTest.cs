@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
         typeof(Dialog), typeof(LevelController), typeof(GameController), typeof(LevelCompletedDialog),
         typeof(SwordController), typeof(ScriptScorebar), typeof(ScriptFeature), typeof(PizzaMenuController),
         typeof(LoadingScript), typeof(PanelArea), typeof(BuyDialog), typeof(VideoButton), typeof(SwordPanel),
-        typeof(ScriptBlade), typeof(LeaderboardCountryController), typeof(VibrationManager), typeof(NotificationManager),
+        typeof(ScriptBlade), typeof(LeaderboardCountryController), typeof(NotificationManager),
         typeof(FB), typeof(Heyzap.HeyzapAds), typeof(Heyzap.HZInterstitialAd), typeof(Heyzap.HZIncentivizedAd),
         typeof(AndroidDevice), typeof(UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform),
         typeof(Social), typeof(GooglePlayGames.PlayGamesPlatform),
