@@ -24,9 +24,10 @@ public abstract class GameTest : IDisposable
         typeof(Dialog), typeof(LevelController), typeof(GameController), typeof(LevelCompletedDialog),
         typeof(SwordController), typeof(ScriptScorebar), typeof(ScriptFeature), typeof(PizzaMenuController),
         typeof(LoadingScript), typeof(PanelArea), typeof(BuyDialog), typeof(VideoButton), typeof(SwordPanel),
-        typeof(ScriptBlade), typeof(LeaderboardCountryController), typeof(VibrationManager), typeof(NotificationManager),
+        typeof(ScriptBlade), typeof(LeaderboardCountryController), typeof(NotificationManager),
         typeof(FB), typeof(Heyzap.HeyzapAds), typeof(Heyzap.HZInterstitialAd), typeof(Heyzap.HZIncentivizedAd),
         typeof(AndroidDevice), typeof(UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform),
+        typeof(Social), typeof(GooglePlayGames.PlayGamesPlatform),
     };
     static readonly FieldInfo[] Settings = typeof(EngineSettings).GetFields(BindingFlags.Static | BindingFlags.Public);
     static readonly object[] SettingsAtStart = Array.ConvertAll(Settings, f => f.GetValue(null));
