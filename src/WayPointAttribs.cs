@@ -126,8 +126,7 @@ public class WayPointAttribs : MonoBehaviour {
 		if( State != PointState.Inactive ) {
 			// current level mode
 			LevelController level = ScriptLevelUpdater.GetLevel(Level);
-			// materials needs at least nine entries. Target and Count share index 5, and a mode
-			// not listed keeps the previous material.
+			// materials needs at least nine entries. Target and Count share index 5.
 			Mode = level.LevelMode;
 			if( Mode == LevelController.ModeType.Energy ) {
 				Vrchnak.renderer.material = materials[1];
