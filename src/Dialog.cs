@@ -7,6 +7,7 @@ using UnityEngine;
 /// Modal dialog base. ShowDialog slides the dialog on from above its rest position, setting
 /// ResultState slides it off again. Both slides run in real time, so they also play while the game
 /// is paused with Time.timeScale zero. OnStatusChanged is raised on every state change.
+/// A dialog given cook types with InitCook shows its cook, of the first type, while it is open.
 /// </summary>
 public class Dialog : MonoBehaviour
 {
@@ -16,6 +17,7 @@ public class Dialog : MonoBehaviour
     #region Constants
     private const float SLIDE_DURATION = 0.3f;
     private const float SLIDE_OFFSET = 800f;
+    private const float COOK_POS_X = -490f;
     #endregion Constants
 
     #region Fields
@@ -27,6 +29,8 @@ public class Dialog : MonoBehaviour
     private bool hasRestPosition = false;
     private Vector3 restPosition;
     private int slideCounter = 0;
+
+    [SerializeField] private ScriptCook cook;
     #endregion Fields
 
     public event Action<Dialog> OnStatusChanged;
@@ -91,6 +95,11 @@ public class Dialog : MonoBehaviour
         result = Result.None;
         SetState(State.SlidingOn);
         OnShow();
+        if (CookTypes != null)
+        {
+            cook.Init(CookTypes[0], COOK_POS_X, false);
+            cook.ShowCook(null);
+        }
         StartCoroutine(SlideOn());
     }
 
@@ -158,6 +167,10 @@ public class Dialog : MonoBehaviour
         int slide = ++slideCounter;
         SetState(State.SlidingOff);
         OnHide();
+        if (CookTypes != null)
+        {
+            cook.HideCook();
+        }
 
         Vector3 startPosition = transform.localPosition;
         Vector3 finalPosition = restPosition + Vector3.up * SLIDE_OFFSET;

@@ -204,7 +204,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void Job9_LivesLostThenClosingCostsALifeAndRetryWithoutLivesOpensTheNoLivesDialog()
+    public void Job9_LivesLostThenClosingCostsALifeShowsTheNoLivesCookAndRetryOpensTheNoLivesDialog()
     {
         Progress(0, 1, 400, 400, 400, 400, 400, 400);
         GameController game = Play(6);
@@ -221,6 +221,9 @@ public class GameSceneTests : GameTest
         Assert.Equal(0, PlayerData.Lives);
 
         RunUntil(() => false, 3);
+        ScriptCook cook = Get<ScriptCook>(failed, "cook");
+        Assert.Equal((ScriptCook.Type.NoLives, ScriptCook.State.On), (cook.CookType, cook.CurrentState));
+        Assert.True(cook.gameObject.activeInHierarchy);
         Click(Get<ScaleScript>(failed, "buttonRetry"));
         Assert.True(RunUntil(() => IsOn(Get<Dialog>(failed, "noLivesDialog")), 2));
         Assert.Equal("sceneGame", Application.loadedLevelName);
