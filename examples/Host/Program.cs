@@ -61,10 +61,8 @@ public static class Program
             case "tap":
                 GameObject item = Target(string.Join(" ", w.Skip(1)));
                 if (item == null) break;
-                MethodInfo click = typeof(tk2dUIItem).GetMethod("SimulateClick", Type.EmptyTypes);
-                tk2dUIItem ui = item.GetComponent<tk2dUIItem>();
-                if (click != null && ui != null) click.Invoke(ui, null);
-                else item.SendMessage("SimulateClick");
+                // As in Unity, a disabled collider takes no tap; sent as a message, an exception is logged and the run goes on.
+                if (item.collider == null || item.collider.enabled) item.SendMessage("SimulateClick");
                 EngineLoop.Step();
                 break;
             case "swipe":
