@@ -113,6 +113,10 @@ public static class SceneGame
             }
         }
 
+        // The cook's bubble holds one icon (level 8's bomb).
+        ScriptCook cook = Get<ScriptCook>(game, "tutorialKuchar");
+        Set(cook, "bubbleIcons", new[] { Add<tk2dSprite>("bubbleIcon", Get<GameObject>(cook, "bubble").transform) });
+
         // Buttons on the parts the fill made.
         Button(Get<ScaleScript>(completedDialog, "buttonNext").gameObject, completedDialog, "OnNextPressed");
         Button(Get<ScaleScript>(completedDialog, "buttonRetry").gameObject, completedDialog, "OnRetryPressed");
