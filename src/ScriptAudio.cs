@@ -62,6 +62,7 @@ public static class ScriptAudio
 
 	public static void StopMusic()
 	{
+		_coroutineObject.StopAllCoroutines();
 		audioSource.clip = null;
 		audioSource.Stop();
 	}

@@ -213,6 +213,22 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
+    public void Audio_MusicSwitchedOffDuringTheMapsCrossFadeStaysOff()
+    {
+        PlayerData.SetScore(1, 120);
+        StartMenu();
+        EngineLoop.Find("SceneMenuController").SendMessage("Play");
+        RunUntil(() => Application.loadedLevelName == "sceneMap");
+        EngineLoop.Run(0.5f);
+
+        EngineLoop.FindAll<ScriptMenuBar>(true).Single().Show();
+        EngineLoop.Run(1);
+        Tap("musicButton");
+        EngineLoop.Run(4);
+        Assert.False(Music().isPlaying);
+    }
+
+    [Fact]
     public void PizzaMenu_UnlockedByCurrentLevel_NewPizzaAtItsLevel()
     {
         for (int level = 1; level <= 4; level++) PlayerData.SetScore(level, 100);
