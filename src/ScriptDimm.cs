@@ -15,18 +15,6 @@ public class ScriptDimm : MonoBehaviour
 
     private float alpha = 0f;
 
-    #region Properties
-
-    /// <summary>
-    /// The alpha the dimming has, or goes to.
-    /// </summary>
-    public float Alpha
-    {
-        get { return alpha; }
-    }
-
-    #endregion Properties
-
     public void Show(float alpha)
     {
         float startAlpha = this.alpha;

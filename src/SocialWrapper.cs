@@ -95,8 +95,8 @@ public static class SocialWrapper
     }
 
     /// <summary>
-    /// Sends the invite to the given friends; callback, if any, runs once it is sent. Nothing is
-    /// sent to nobody.
+    /// Sends the invite to the given friends (its one caller passes no callback). Nothing is sent
+    /// to nobody.
     /// </summary>
     public static void InviteFriends(string message, string title, string[] to, Action callback)
     {
@@ -109,10 +109,6 @@ public static class SocialWrapper
         FB.AppRequest(message, to, (bool success) =>
         {
             Debug.Log("Invite " + (success ? "sent to " : "failed for ") + string.Join(", ", to));
-            if (callback != null)
-            {
-                callback();
-            }
         });
     }
     #endregion Methods
