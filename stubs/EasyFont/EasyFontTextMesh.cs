@@ -28,10 +28,6 @@ public class EasyFontTextMesh : MonoBehaviour
         set { size = value; }
     }
 
-    public Color FontColor { get { return fontColor; } }
-
-    public Color ShadowColor { get { return shadowColor; } }
-
     // Replaces only the alpha of the font colour.
     public float FontColorAlpha
     {

@@ -72,7 +72,7 @@ public static class FB
             callback(IsLoggedIn);
     }
 
-    public static void Logout()
+    static void Logout()
     {
         IsLoggedIn = false;
         UserId = null;

@@ -1,4 +1,4 @@
-// Stand-in for the Heyzap ads SDK: start is recorded; fetch makes an ad available; show (when one is available)
+// Stand-in for the Heyzap ads SDK: start needs nothing here; fetch makes an ad available; show (when one is available)
 // reports "show" and then "hide" to the display listener on the next frames (the incentivized ad reports
 // "incentivized_result_complete" between them); show without an ad reports "failed". A hidden runner object
 // (created on demand, kept across scenes) delivers the reports frame by frame.
@@ -11,12 +11,8 @@ namespace Heyzap
     public class HeyzapAds
     {
         public const int FLAG_NO_OPTIONS = 0;
-        public static string PublisherId { get; private set; }
 
-        public static void start(string publisher_id, int options)
-        {
-            PublisherId = publisher_id;
-        }
+        public static void start(string publisher_id, int options) { }
     }
 
     public class HZInterstitialAd

@@ -1,5 +1,5 @@
-// Stand-in for the Mixpanel analytics SDK: keeps super properties and the user profile, records events and
-// charges (each also appended as one line to mixpanel.log in the persistent data folder and raised on Logged),
+// Stand-in for the Mixpanel analytics SDK: keeps super properties and the user profile, records events, and
+// appends each event and charge as one line to mixpanel.log in the persistent data folder (raised on Logged),
 // and keeps a DistinctID generated once in that folder (mixpanel_id).
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,6 @@ public static class Mixpanel
     static readonly Dictionary<string, object> superProperties = new Dictionary<string, object>();
     static readonly Dictionary<string, object> profile = new Dictionary<string, object>();
     static readonly List<TrackedEvent> events = new List<TrackedEvent>();
-    static readonly List<float> charges = new List<float>();
     static string distinctId;
     static string distinctIdFolder;
 
@@ -30,7 +29,6 @@ public static class Mixpanel
     public static event Action<string> Logged;
 
     public static IReadOnlyList<TrackedEvent> Events => events;
-    public static IReadOnlyList<float> Charges => charges;
     public static IReadOnlyDictionary<string, object> SuperProperties => superProperties;
     public static IReadOnlyDictionary<string, object> Profile => profile;
 
@@ -94,7 +92,6 @@ public static class Mixpanel
 
     public static void TrackCharge(float amount)
     {
-        charges.Add(amount);
         Log("charge " + amount.ToString(CultureInfo.InvariantCulture));
     }
 
@@ -104,7 +101,6 @@ public static class Mixpanel
         superProperties.Clear();
         profile.Clear();
         events.Clear();
-        charges.Clear();
         distinctId = null;
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for the Spine runtime: a skeleton animation keeps its skeleton's colour and the animation set on each track.
-using System.Collections.Generic;
+// Stand-in for the Spine runtime: a skeleton animation keeps its skeleton's colour; its animation state takes
+// the animation to play (nothing here draws it).
 using UnityEngine;
 
 public class SkeletonAnimation : MonoBehaviour
@@ -32,25 +32,6 @@ namespace Spine
 
     public class AnimationState
     {
-        // The current animation of each track: its name and whether it loops.
-        public class TrackEntry
-        {
-            public string Name { get; internal set; }
-            public bool Loop { get; internal set; }
-        }
-
-        private readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
-
-        public void SetAnimation(int trackIndex, string animationName, bool loop)
-        {
-            tracks[trackIndex] = new TrackEntry { Name = animationName, Loop = loop };
-        }
-
-        // Null when nothing was set on that track.
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            TrackEntry entry;
-            return tracks.TryGetValue(trackIndex, out entry) ? entry : null;
-        }
+        public void SetAnimation(int trackIndex, string animationName, bool loop) { }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Android bridge (AndroidJavaClass/Object/Exception): a device that answers the Java calls
 // the game makes: the activity's package name and version name (from EngineSettings), the window's decor view
-// (records the UI visibility flags) and the game's notification bridge (a class named *.UnityBridge: records
+// (takes the UI visibility flags) and the game's notification bridge (a class named *.UnityBridge: records
 // scheduled notifications and clears them). Any other call throws AndroidJavaException.
 using System;
 using System.Collections.Generic;
@@ -13,8 +13,6 @@ namespace UnityEngine
         public static readonly List<string> Notifications = new List<string>();
         // Raised for each notification scheduled and for each clearing (the host prints it).
         public static event Action<string> NotificationLogged;
-        // Last flags given to the decor view's setSystemUiVisibility.
-        public static int SystemUiVisibility;
 
         internal static void Schedule(object type, object title, object text, object seconds)
         {
@@ -45,7 +43,7 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             if (kind == "decorView" && methodName == "setSystemUiVisibility")
-                AndroidDevice.SystemUiVisibility = (int)args[0];
+                return;
             else
                 throw Unknown(methodName);
         }

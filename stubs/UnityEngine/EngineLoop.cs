@@ -492,20 +492,18 @@ namespace UnityEngine
         static Vector3 pos, nextPos;
         static bool button, wasButton, nextButton;
         static HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
-        static Touch[] current = new Touch[0], next = new Touch[0];
+        // No touches here: the host and tests drive the mouse.
+        static readonly Touch[] current = new Touch[0];
 
         /// <summary>Mouse position in screen pixels and left button state, from the next frame on (kept until changed).</summary>
         public static void SetMouse(Vector3 screenPos, bool buttonDown) { nextPos = screenPos; nextButton = buttonDown; }
         /// <summary>The key is down during the next frame only.</summary>
         public static void PressKey(KeyCode key) => nextKeys.Add(key);
-        /// <summary>The touches of the next frame only.</summary>
-        public static void SetTouches(params Touch[] touches) => next = touches ?? new Touch[0];
 
         internal static void NextFrame()
         {
             wasButton = button; button = nextButton; pos = nextPos;
             keys = nextKeys; nextKeys = new HashSet<KeyCode>();
-            current = next; next = new Touch[0];
         }
 
         internal static void Reset()
@@ -513,7 +511,6 @@ namespace UnityEngine
             pos = nextPos = Vector3.zero;
             button = wasButton = nextButton = false;
             keys.Clear(); nextKeys.Clear();
-            current = next = new Touch[0];
         }
 
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
@@ -532,7 +529,6 @@ namespace UnityEngine
         int m_FingerId;
         Vector2 m_Position;
         TouchPhase m_Phase;
-        public Touch(int fingerId, Vector2 position, TouchPhase phase) { m_FingerId = fingerId; m_Position = position; m_Phase = phase; }
         public int fingerId => m_FingerId;
         public Vector2 position => m_Position;
         public TouchPhase phase => m_Phase;

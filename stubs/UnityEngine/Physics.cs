@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float farClipPlane = 1000f;
-        public bool orthographic = true;
 
         public static Camera main => EngineLoop.FindMainCamera();
         public float aspect => (float)Screen.width / Screen.height;

@@ -20,8 +20,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
     private bool playing;
     private float clipTime;
 
-    public bool Playing { get { return playing; } }
-
     public void Play()
     {
         playing = true;
