@@ -15,7 +15,8 @@ namespace Heyzap
         public static void start(string publisher_id, int options) { }
     }
 
-    public class HZInterstitialAd
+    // The interstitial and the incentivized ad: one ad each, with its own availability and listener.
+    public class HZAd<T>
     {
         public delegate void AdDisplayListener(string state, string tag);
         static bool available;
@@ -23,7 +24,7 @@ namespace Heyzap
 
         public static void fetch() { available = true; }
         public static bool isAvailable() => available;
-        public static void setDisplayListener(AdDisplayListener listener) { HZInterstitialAd.listener = listener; }
+        public static void setDisplayListener(AdDisplayListener listener) { HZAd<T>.listener = listener; }
 
         public static void show()
         {
@@ -33,31 +34,16 @@ namespace Heyzap
                 return;
             }
             available = false;
-            HZAdRunner.Report(s => listener?.Invoke(s, ""), "show", "hide");
+            if (typeof(T) == typeof(HZIncentivizedAd))
+                HZAdRunner.Report(s => listener?.Invoke(s, ""), "show", "incentivized_result_complete", "hide");
+            else
+                HZAdRunner.Report(s => listener?.Invoke(s, ""), "show", "hide");
         }
     }
 
-    public class HZIncentivizedAd
-    {
-        public delegate void AdDisplayListener(string state, string tag);
-        static bool available;
-        static AdDisplayListener listener;
+    public class HZInterstitialAd : HZAd<HZInterstitialAd> { }
 
-        public static void fetch() { available = true; }
-        public static bool isAvailable() => available;
-        public static void setDisplayListener(AdDisplayListener listener) { HZIncentivizedAd.listener = listener; }
-
-        public static void show()
-        {
-            if (!available)
-            {
-                HZAdRunner.Report(s => listener?.Invoke(s, ""), "failed");
-                return;
-            }
-            available = false;
-            HZAdRunner.Report(s => listener?.Invoke(s, ""), "show", "incentivized_result_complete", "hide");
-        }
-    }
+    public class HZIncentivizedAd : HZAd<HZIncentivizedAd> { }
 
     // Delivers queued ad reports one per frame.
     internal sealed class HZAdRunner : MonoBehaviour

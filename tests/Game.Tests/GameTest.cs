@@ -25,7 +25,7 @@ public abstract class GameTest : IDisposable
         typeof(SwordController), typeof(ScriptScorebar), typeof(ScriptFeature), typeof(PizzaMenuController),
         typeof(LoadingScript), typeof(PanelArea), typeof(BuyDialog), typeof(VideoButton), typeof(SwordPanel),
         typeof(ScriptBlade), typeof(LeaderboardCountryController), typeof(VibrationManager), typeof(NotificationManager),
-        typeof(FB), typeof(Heyzap.HeyzapAds), typeof(Heyzap.HZInterstitialAd), typeof(Heyzap.HZIncentivizedAd),
+        typeof(FB), typeof(Heyzap.HZAd<Heyzap.HZInterstitialAd>), typeof(Heyzap.HZAd<Heyzap.HZIncentivizedAd>),
         typeof(AndroidDevice), typeof(UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform),
     };
     static readonly FieldInfo[] Settings = typeof(EngineSettings).GetFields(BindingFlags.Static | BindingFlags.Public);
