@@ -116,7 +116,7 @@ public class ScriptFeature : MonoBehaviour
     /// The body first shows after startDelay seconds of running, stays for duration and hides for
     /// delay, again and again.
     /// </summary>
-    protected void InitCycle(float startDelay, float duration, float delay)
+    public void Init(float startDelay, float duration, float delay)
     {
         hasCycle = true;
         cycleTime = -startDelay;

@@ -4,8 +4,4 @@
 /// </summary>
 public class ScriptFlameHole : ScriptFeature
 {
-    public void Init(float startDelay, float duration, float delay)
-    {
-        InitCycle(startDelay, duration, delay);
-    }
 }

@@ -3,8 +3,4 @@
 /// </summary>
 public class ScriptHak : ScriptFeature
 {
-    public void Init(float startDelay, float duration, float delay)
-    {
-        InitCycle(startDelay, duration, delay);
-    }
 }
