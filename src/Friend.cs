@@ -78,6 +78,23 @@ public class Friend
         return total;
     }
 
+    /// <summary>
+    /// Cups on the country's levels that exist; countryIndex as in GetScoreInCountry.
+    /// </summary>
+    public int GetCupsInCountry(int countryIndex)
+    {
+        int cups = 0;
+        int firstLevel = countryIndex * LEVELS_PER_COUNTRY + 1;
+        for (int level = firstLevel; level < firstLevel + LEVELS_PER_COUNTRY; level++)
+        {
+            if (ScriptLevelUpdater.GetLevel(level) != null && IsTopOn(level))
+            {
+                cups++;
+            }
+        }
+        return cups;
+    }
+
     public int GetScoreByLevel(int level)
     {
         int score;

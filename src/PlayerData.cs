@@ -15,7 +15,6 @@ public static class PlayerData
     public const int MAX_LIVES = 5;
     // One life comes back after this wait; the wait restarts for the next one.
     public const int LIFE_REFILL_SECONDS = 30 * 60;
-    public const int LEVELS_PER_COUNTRY = 18;
     public const int MAX_LEVELS = 72;
 
     private const string GUEST_UID = "guest";
@@ -446,21 +445,7 @@ public static class PlayerData
     /// </summary>
     public static List<Friend> SortFriendsByCupsInCountry(int countryIndex)
     {
-        int firstLevel = (countryIndex - 1) * LEVELS_PER_COUNTRY + 1;
-        List<Friend> everyone = GetLeaderboardFriends();
-        Dictionary<string, int> cups = everyone.ToDictionary(f => f.UID, f => 0);
-        for (int level = firstLevel; level < firstLevel + LEVELS_PER_COUNTRY; level++)
-        {
-            if (ScriptLevelUpdater.GetLevel(level) != null)
-            {
-                Friend top = GetTopPlayer(level);
-                if (top.GetScoreByLevel(level) > 0)
-                {
-                    cups[top.UID]++;
-                }
-            }
-        }
-        return everyone.OrderByDescending(f => cups[f.UID])
+        return GetLeaderboardFriends().OrderByDescending(f => f.GetCupsInCountry(countryIndex - 1))
                        .ThenByDescending(f => f.GetScoreInCountry(countryIndex - 1)).ToList();
     }
 
