@@ -34,7 +34,7 @@ public class PanelArea : MonoBehaviour
         shownGold = PlayerData.gold;
         goldText.Text = shownGold.ToString();
         livesText.Text = PlayerData.Lives.ToString();
-        StartCoroutine(AnimScale(Vector3.one, false));
+        StartCoroutine(myTween.AnimScale(transform, Vector3.one, SLIDE_TIME, false));
     }
 
     public void HidePanel()
@@ -43,7 +43,7 @@ public class PanelArea : MonoBehaviour
         {
             StopAllCoroutines();
             isCounting = false;
-            StartCoroutine(AnimScale(Vector3.zero, true));
+            StartCoroutine(myTween.AnimScale(transform, Vector3.zero, SLIDE_TIME, true));
         }
     }
 
@@ -79,25 +79,6 @@ public class PanelArea : MonoBehaviour
         if (shownGold == PlayerData.gold)
         {
             AnimationEnded = true;
-        }
-    }
-
-    private IEnumerator AnimScale(Vector3 finalScale, bool deactivate)
-    {
-        Vector3 startScale = transform.localScale;
-        float startTime = Time.realtimeSinceStartup;
-        float t = 0;
-        while (t < 1)
-        {
-            transform.localScale = Vector3.Lerp(startScale, finalScale, t);
-            yield return null;
-            t = (Time.realtimeSinceStartup - startTime) / SLIDE_TIME;
-        }
-        transform.localScale = finalScale;
-
-        if (deactivate)
-        {
-            gameObject.SetActive(false);
         }
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// The in-game pause button. It only shows and hides itself; the tap reaches the game through
@@ -14,7 +13,7 @@ public class PauseButton : MonoBehaviour
     {
         gameObject.SetActive(true);
         StopAllCoroutines();
-        StartCoroutine(AnimScale(Vector3.one, false));
+        StartCoroutine(myTween.AnimScale(transform, Vector3.one, ANIM_TIME, false));
     }
 
     public void Hide()
@@ -22,29 +21,7 @@ public class PauseButton : MonoBehaviour
         if (gameObject.activeInHierarchy)
         {
             StopAllCoroutines();
-            StartCoroutine(AnimScale(Vector3.zero, true));
-        }
-    }
-
-    /// <summary>
-    /// Real time, so the button also moves while the game's time is stopped.
-    /// </summary>
-    private IEnumerator AnimScale(Vector3 finalScale, bool deactivate)
-    {
-        Vector3 startScale = transform.localScale;
-        float startTime = Time.realtimeSinceStartup;
-        float t = 0;
-        while (t < 1)
-        {
-            transform.localScale = Vector3.Lerp(startScale, finalScale, t);
-            yield return null;
-            t = (Time.realtimeSinceStartup - startTime) / ANIM_TIME;
-        }
-        transform.localScale = finalScale;
-
-        if (deactivate)
-        {
-            gameObject.SetActive(false);
+            StartCoroutine(myTween.AnimScale(transform, Vector3.zero, ANIM_TIME, true));
         }
     }
 }

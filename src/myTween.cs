@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Easing helper for the menu and dialog animations. Every curve takes t from 0 to 1 and returns
@@ -57,4 +58,31 @@ public static class myTween
     }
 
     #endregion Curves
+
+    #region Animations
+
+    /// <summary>
+    /// Scales the transform from its scale to finalScale in duration seconds of real time, so it
+    /// also runs while the game's time is stopped; then deactivates its object if asked.
+    /// </summary>
+    public static IEnumerator AnimScale(Transform transform, Vector3 finalScale, float duration, bool deactivate)
+    {
+        Vector3 startScale = transform.localScale;
+        float startTime = Time.realtimeSinceStartup;
+        float t = 0;
+        while (t < 1)
+        {
+            transform.localScale = Vector3.Lerp(startScale, finalScale, t);
+            yield return null;
+            t = (Time.realtimeSinceStartup - startTime) / duration;
+        }
+        transform.localScale = finalScale;
+
+        if (deactivate)
+        {
+            transform.gameObject.SetActive(false);
+        }
+    }
+
+    #endregion Animations
 }
