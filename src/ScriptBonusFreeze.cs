@@ -11,11 +11,6 @@ public class ScriptBonusFreeze : ScriptBonusEffect
 
     #endregion
 
-    public ScriptBonusFreeze()
-    {
-        duration = 4f;
-    }
-
     #region Properties
 
     /// <summary>

@@ -28,7 +28,8 @@ public static class SceneGame
         Root(roots, "CountBar").AddComponent<ScriptCountbar>();
         Root(roots, "LifeBar").AddComponent<ScriptLifebar>();
         Root(roots, "OrdersBar").AddComponent<OrdersController>();
-        Root(roots, "BonusFreeze").AddComponent<ScriptBonusFreeze>();
+        // The freeze's duration is its inspector value; the other bonuses keep the field's default.
+        Set(Root(roots, "BonusFreeze").AddComponent<ScriptBonusFreeze>(), "duration", 4f);
         Root(roots, "BonusDouble").AddComponent<ScriptBonusDouble>();
         Root(roots, "BonusFreedom").AddComponent<ScriptBonusFreedom>();
         Root(roots, "BonusFrenzy").AddComponent<ScriptBonusFrenzy>();
