@@ -71,7 +71,7 @@ namespace UnityEngine
             finally { EndDefer(); }
         }
 
-        /// <summary>The placeholder fill of CONTRACT.md on every component under root.</summary>
+        /// <summary>The placeholder fill (Serial) on every component under root.</summary>
         public static void Fill(GameObject root) => Serial.Fill(root);
 
         /// <summary>Runs frames for that much unscaled time (60 frames a second); stops early on Quit.</summary>
