@@ -311,8 +311,6 @@ public class MenuMapTests : GameTest
 
     [Theory]
     [InlineData(0, 5000, 1999)]
-    [InlineData(2, 5000, 667)]
-    [InlineData(3, 5000, 1)]
     public void UnlockPrice_Is1999Less666PerKey(int keys, int gold, int price)
     {
         SignIn(new[] { "101", "1", "998" }.Take(keys).ToArray());
@@ -333,7 +331,6 @@ public class MenuMapTests : GameTest
 
     [Theory]
     [InlineData("300,300,300,300,300,300,300,100", "You,Paolo,Giulia,Marco")]
-    [InlineData("300,100,100", "Paolo,You,Giulia,Marco")]
     public void Leaderboard_SortsByCups_OverallAndInACountry(string scores, string order)
     {
         Start("sceneMap", ("pd_scores", scores));

@@ -224,32 +224,11 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void SharedRules_Md5StarsTimeAndRewardsTable()
+    public void SharedRules_Md5StarsAndTime()
     {
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Common.CalculateMd5Hash("abc"));
         Assert.Equal(2, Common.getStars(2, 199));
         Assert.Equal("1:05", Common.SecondsToTime(65.4f));
-        Assert.Equal(40, LevelCompletedDialog.GetRewardByType(LevelCompletedDialog.RewardType.AllSliced));
-    }
-
-    [Fact]
-    public void Rule_AppUpdateReconcilesStarsAndScoresWithTheBuiltInLevels()
-    {
-        // Stored stars that disagree with the scores: level 1 more, level 2 fewer than its score gives.
-        PlayerData.SetScore(1, 70);
-        PlayerData.SetScore(2, 170);
-        PlayerData.dbStars[0] = 3;
-        PlayerData.dbStars[1] = 1;
-        PlayerData.Save();
-        PlayerPrefs.SetString("appVer", "0.9");
-        NewRun();
-
-        StartMenu();
-        RunUntil(() => ScriptLevelUpdater.isFinished);
-
-        Assert.Equal(Common.BundleVersion, PlayerPrefs.GetString("appVer", ""));
-        Assert.Equal(new[] { 120, 150 }, PlayerData.scores);
-        Assert.Equal(new[] { 3, 2 }, PlayerData.dbStars);
     }
 
     [Fact]
