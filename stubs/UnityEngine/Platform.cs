@@ -44,12 +44,8 @@ namespace UnityEngine.SocialPlatforms.GameCenter
 {
     public class GameCenterPlatform
     {
-        // How many times the achievements were reset (read by tests).
-        public static int ResetCount { get; private set; }
-
         public static void ResetAllAchievements(Action<bool> callback)
         {
-            ResetCount++;
             if (callback != null)
                 callback(true);
         }

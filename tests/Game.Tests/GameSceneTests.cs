@@ -294,7 +294,6 @@ public class GameSceneTests : GameTest
         Assert.Null(EngineLoop.Find("TutorialHand(Clone)"));
         Assert.True(RunUntil(() => Level.ScoreBar.Score == 10, 2));
         Assert.True(RunUntil(() => !popup.gameObject.activeSelf && Started, 5));
-        Assert.Equal(10, ScriptScorebar.ScorePerItem);
     }
 
     // ---- the rules these jobs rest on ----

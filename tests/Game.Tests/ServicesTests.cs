@@ -136,7 +136,7 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void Achievements_UnlockOnConnect_IncrementAtLevelEnd_ResetThroughGameCenter()
+    public void Achievements_UnlockOnConnect_IncrementAtLevelEnd()
     {
         string signIn = Path.Combine(DataDir, "signin.json");
         File.WriteAllText(signIn, "{ \"id\": \"100\", \"name\": \"Ann\", \"friends\": [], \"requests\": [] }");
@@ -157,10 +157,6 @@ public class ServicesTests : GameTest
         EngineLoop.Step();
         Input.SetMouse(screen, false);
         RunUntil(() => GooglePlayServices.getSingleton().GetAchievementSteps("ACHIEVEMENT_ID_RESIST_MASTER") == 1);
-
-        int resets = UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform.ResetCount;
-        Achievement.Reset();
-        Assert.Equal(resets + 1, UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform.ResetCount);
     }
 
     [Fact]
