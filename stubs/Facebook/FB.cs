@@ -79,7 +79,7 @@ public static class FB
             callback(IsLoggedIn);
     }
 
-    public static void Logout()
+    static void Logout()
     {
         IsLoggedIn = false;
         UserId = null;

@@ -1,4 +1,4 @@
-// Stand-in for the Heyzap ads SDK: start is recorded; fetch makes an ad available; show (when one is available)
+// Stand-in for the Heyzap ads SDK: start needs nothing here; fetch makes an ad available; show (when one is available)
 // reports "show" and then "hide" to the display listener on the next frames (the incentivized ad reports
 // "incentivized_result_complete" between them); show without an ad reports "failed". A hidden runner object
 // (created on demand, kept across scenes) delivers the reports frame by frame.
@@ -11,15 +11,12 @@ namespace Heyzap
     public class HeyzapAds
     {
         public const int FLAG_NO_OPTIONS = 0;
-        public static string PublisherId { get; private set; }
 
-        public static void start(string publisher_id, int options)
-        {
-            PublisherId = publisher_id;
-        }
+        public static void start(string publisher_id, int options) { }
     }
 
-    public class HZInterstitialAd
+    // The interstitial and the incentivized ad: one ad each, with its own availability and listener.
+    public class HZAd<T>
     {
         public delegate void AdDisplayListener(string state, string tag);
         static bool available;
@@ -27,7 +24,7 @@ namespace Heyzap
 
         public static void fetch() { available = true; }
         public static bool isAvailable() => available;
-        public static void setDisplayListener(AdDisplayListener listener) { HZInterstitialAd.listener = listener; }
+        public static void setDisplayListener(AdDisplayListener listener) { HZAd<T>.listener = listener; }
 
         public static void show()
         {
@@ -37,31 +34,16 @@ namespace Heyzap
                 return;
             }
             available = false;
-            HZAdRunner.Report(s => listener?.Invoke(s, ""), "show", "hide");
+            if (typeof(T) == typeof(HZIncentivizedAd))
+                HZAdRunner.Report(s => listener?.Invoke(s, ""), "show", "incentivized_result_complete", "hide");
+            else
+                HZAdRunner.Report(s => listener?.Invoke(s, ""), "show", "hide");
         }
     }
 
-    public class HZIncentivizedAd
-    {
-        public delegate void AdDisplayListener(string state, string tag);
-        static bool available;
-        static AdDisplayListener listener;
+    public class HZInterstitialAd : HZAd<HZInterstitialAd> { }
 
-        public static void fetch() { available = true; }
-        public static bool isAvailable() => available;
-        public static void setDisplayListener(AdDisplayListener listener) { HZIncentivizedAd.listener = listener; }
-
-        public static void show()
-        {
-            if (!available)
-            {
-                HZAdRunner.Report(s => listener?.Invoke(s, ""), "failed");
-                return;
-            }
-            available = false;
-            HZAdRunner.Report(s => listener?.Invoke(s, ""), "show", "incentivized_result_complete", "hide");
-        }
-    }
+    public class HZIncentivizedAd : HZAd<HZIncentivizedAd> { }
 
     // Delivers queued ad reports one per frame.
     internal sealed class HZAdRunner : MonoBehaviour
