@@ -141,12 +141,13 @@ public class MapController : MonoBehaviour
 		won.GetCup().transform.localScale = Vector3.one;
 
 		Vector3 from = playerMarker.position;
+		Vector3 to = MarkerPosition(PlayerData.currentLevel);
 		for (float t = 0; t < 1; t += Time.deltaTime / WALK_DURATION)
 		{
-			playerMarker.position = Vector3.Lerp(from, MarkerPosition(PlayerData.currentLevel), t);
+			playerMarker.position = Vector3.Lerp(from, to, t);
 			yield return null;
 		}
-		playerMarker.position = MarkerPosition(PlayerData.currentLevel);
+		playerMarker.position = to;
 
 		if (won.IsLast())
 		{
