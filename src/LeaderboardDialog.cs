@@ -157,9 +157,8 @@ public class LeaderboardDialog : ScrollableDialog
 
     private void OnClickConnectButton(tk2dUIItem clickedUIItem)
     {
-        // Set before the login, whose end reads it.
-        PlayerData.LoginFromMap = true;
         SocialWrapper.Login(SocialWrapper.ConnectLocation.Leaderboard);
+        PlayerData.LoginFromMap = true;
     }
 
     /// <summary>

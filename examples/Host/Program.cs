@@ -194,7 +194,7 @@ public static class Program
             }
             Console.WriteLine("  marker " + on);
             foreach (LeaderboardCountrySetter c in EngineLoop.FindAll<LeaderboardCountrySetter>().OrderBy(x => x.Index))
-                Console.WriteLine("  country " + c.Country.CountryType + (c.IsLocked() ? " locked" : " open"));
+                Console.WriteLine("  country " + Try(() => c.Country.CountryType + (c.IsLocked() ? " locked" : " open")));
         }
         ScriptScorebar bar = EngineLoop.FindAll<ScriptScorebar>(true).FirstOrDefault();
         Console.WriteLine("  score " + (bar == null ? "-" : Try(() => bar.Score)) + ", gold " + Try(() => PlayerData.gold)

@@ -1,5 +1,6 @@
-// Stand-in for the Facebook SDK's FB class: a sign-in stand-in. Logged out until Login, which signs in the
-// local user described by the JSON file EngineSettings.SignInFile (GAME_SIGNIN); no file (or a bad one) = login fails.
+// Stand-in for the Facebook SDK's FB class: a sign-in stand-in. Logged out until Login, which answers on a later
+// frame (after the SDK's login screen) and signs in the local user described by the JSON file
+// EngineSettings.SignInFile (GAME_SIGNIN); no file (or a bad one) = login fails.
 // File format:
 //   { "id": "100", "name": "Ann",
 //     "friends":  [ { "id": "101", "name": "Bob", "installed": true,        // installed = already plays the game
@@ -7,6 +8,7 @@
 //     "requests": [ { "from": "101", "type": 5, "data": "4" } ] }   // type and data as the game's RequestData.Type and Reserved
 // AppRequest records the invites sent (SentRequests).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using SimpleJSON;
@@ -47,6 +49,14 @@ public static class FB
 
     public static void Login(Action<bool> callback)
     {
+        var holder = new UnityEngine.GameObject("FacebookLogin");
+        UnityEngine.Object.DontDestroyOnLoad(holder);
+        holder.AddComponent<UnityEngine.MonoBehaviour>().StartCoroutine(SignIn(holder, callback));
+    }
+
+    static IEnumerator SignIn(UnityEngine.GameObject holder, Action<bool> callback)
+    {
+        yield return null;
         Logout();
         string path = UnityEngine.EngineSettings.SignInFile;
         if (!string.IsNullOrEmpty(path) && File.Exists(path))
@@ -75,6 +85,7 @@ public static class FB
                 Logout();
             }
         }
+        UnityEngine.Object.Destroy(holder);
         if (callback != null)
             callback(IsLoggedIn);
     }
