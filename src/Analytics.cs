@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.IO;
 using SimpleJSON;
 using System.Collections.Generic;
@@ -29,6 +30,7 @@ public static class Analytics
 	}
 
     private const string FILENAME = "/analytics.data";
+    private const string DATE_FORMAT = "yyyy-MM-dd";
 
     /// <summary>
     /// Defaults to now for a new install. Load overwrites it when a saved file exists.
@@ -182,7 +184,7 @@ public static class Analytics
             mixPanelProfile.Add("$name", profile["first_name"] + " " + profile["last_name"]);
 
             if (profile.ContainsKey("birthday"))
-                mixPanelProfile.Add("DemographicDataAge", Mathf.RoundToInt((float)(DateTime.Now - DateTime.Parse(profile["birthday"].ToString())).TotalDays / 365f));
+                mixPanelProfile.Add("DemographicDataAge", Mathf.RoundToInt((float)(DateTime.Now - DateTime.Parse(profile["birthday"].ToString(), CultureInfo.InvariantCulture)).TotalDays / 365f));
             if (profile.ContainsKey("gender"))
                 mixPanelProfile.Add("DemographicDataGender", profile["gender"]);
             if (profile.ContainsKey("email"))
@@ -804,13 +806,13 @@ public static class Analytics
     {
         JSONClass J = new JSONClass();
 		J["DistinctId"] = Mixpanel.DistinctID;
-        // Dates are stored as short date strings in the current culture, so the time of day is
-        // dropped and SetData reads them back with DateTime.Parse. An unset connect date
-        // round-trips to the date part of MinValue, which still compares equal to MinValue and is
-        // reported as "Never".
-        J["DateFirstUse"]          = DateFirstUse.ToShortDateString();
-		J["DateFacebookConnect"]   = DateFacebookConnect.ToShortDateString();
-		J["DateGoogleConnect"]     = DateGoogleConnect.ToShortDateString();
+        // Dates are stored as yyyy-MM-dd whatever the device's culture, so the time of day is
+        // dropped and SetData reads them back with ParseDate. An unset connect date round-trips to
+        // the date part of MinValue, which still compares equal to MinValue and is reported as
+        // "Never".
+        J["DateFirstUse"]          = DateFirstUse.ToString(DATE_FORMAT, CultureInfo.InvariantCulture);
+		J["DateFacebookConnect"]   = DateFacebookConnect.ToString(DATE_FORMAT, CultureInfo.InvariantCulture);
+		J["DateGoogleConnect"]     = DateGoogleConnect.ToString(DATE_FORMAT, CultureInfo.InvariantCulture);
 		
 		J["SessionsCounter"].AsInt = SessionsCounter;
 
@@ -847,13 +849,13 @@ public static class Analytics
 			Mixpanel.DistinctID = (string)N["DistinctId"];
 
 		if (N["DateFirstUse"] != null)
-			DateFirstUse = DateTime.Parse((string)N["DateFirstUse"]);  
+			DateFirstUse = ParseDate((string)N["DateFirstUse"]);  
 		
 		if (N["DateFacebookConnect"] != null)
-			DateFacebookConnect = DateTime.Parse((string)N["DateFacebookConnect"]); 
+			DateFacebookConnect = ParseDate((string)N["DateFacebookConnect"]); 
 		
 		if (N["DateGoogleConnect"] != null)
-			DateGoogleConnect = DateTime.Parse((string)N["DateGoogleConnect"]); 
+			DateGoogleConnect = ParseDate((string)N["DateGoogleConnect"]); 
 		
 		if (N["SessionsCounter"] != null)
 			SessionsCounter = N["SessionsCounter"].AsInt;
@@ -869,6 +871,15 @@ public static class Analytics
 		
 		// Republishes all derived and lifetime values after any load or sync.
 		RefreshSuperProperties();
+    }
+
+    /// <summary>
+    /// Files saved before DATE_FORMAT hold short dates in the device's culture: those are read in it.
+    /// </summary>
+    static DateTime ParseDate(string date)
+    {
+        DateTime parsed;
+        return DateTime.TryParseExact(date, DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed) ? parsed : DateTime.Parse(date);
     }
 
     #endregion SavePersist Functions

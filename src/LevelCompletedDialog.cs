@@ -101,6 +101,7 @@ public class LevelCompletedDialog : Dialog {
 	private AudioClip rewardSound;
 
 	private int rewardCounter = 0;
+	private int rewardsCounted = 0;
 	private bool firstTimeMultiplier;
 	private float rewardIncrement = 0;
 	private int totalReward = 0;
@@ -240,12 +241,14 @@ public class LevelCompletedDialog : Dialog {
 
 
 	/// <summary>
-	/// This must run before AddReward. It clears the three reward slots and the counter, and moves
-	/// Next to the centre when there is no Retry button.
+	/// This must run before AddReward. It clears the three reward slots, the counter and a skip of
+	/// the last animation, and moves Next to the centre when there is no Retry button.
 	/// </summary>
 	public void Init(bool hasRetry, bool firstTimeMultiplier) {
         firstShow = true;
+        skipAnimation = false;
         rewardCounter = 0;
+        rewardsCounted = 0;
 		this.firstTimeMultiplier = firstTimeMultiplier;
 		rewardIncrement = 0;
 		totalReward = 0;
@@ -328,6 +331,7 @@ public class LevelCompletedDialog : Dialog {
 			}
 			rewardItems[i].Show(skipAnimation, delegate(LevelRewardItem sender) {
 				TotalReward += sender.RewardValue;
+				rewardsCounted++;
 				
 				if(!skipAnimation) {
 					StartCoroutine(AnimShake(10, 0.4f));
@@ -337,6 +341,10 @@ public class LevelCompletedDialog : Dialog {
 			if(!skipAnimation) {
 				yield return new WaitForSeconds(0.2f);
 			}
+		}
+		// A skip can come while a reward still fades in: it is counted before the total is paid.
+		while (rewardsCounted < rewardCounter) {
+			yield return null;
 		}
 		if(!skipAnimation) {
 			yield return new WaitForSeconds(1f);

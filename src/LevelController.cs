@@ -1032,12 +1032,13 @@ private IEnumerator FormationController()
 				yield return 0;
 			}
 		}
-		// If no wave was thrown in a pass, the loop would spin forever without yielding. Setting
-		// the pause flag makes the next pass wait at the pause loop instead.
+		// If no wave was thrown in a pass, no later pass throws one either (no waves, or only
+		// group-zero waves), and the loop would spin forever without yielding: it ends here.
 		if (currentWaveIndex == 0)
 		{
 			Debug.LogError("Nie je co vyhadzovat!");
 			isPausedFormations = true;
+			yield break;
 		}
 		leaveWavesWithGroupZero = true;
 	}

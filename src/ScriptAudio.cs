@@ -45,7 +45,7 @@ public static class ScriptAudio
 		GameObject obj = new GameObject("AudioObject");
 		obj.AddComponent<AudioListener>();
 		audioSource = obj.AddComponent<AudioSource>();
-		_coroutineObject = obj.AddComponent<MonoBehaviour>();
+		_coroutineObject = obj.AddComponent<CoroutineHolder>();
 		Object.DontDestroyOnLoad(obj);
 	}
 	

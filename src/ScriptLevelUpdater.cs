@@ -90,7 +90,7 @@ public static class ScriptLevelUpdater
             {
                 GameObject LevelLoaderInstanceHolder = new GameObject("LevelUpdater");
                 UnityEngine.Object.DontDestroyOnLoad(LevelLoaderInstanceHolder);
-                _coroutineObject = LevelLoaderInstanceHolder.AddComponent<MonoBehaviour>();
+                _coroutineObject = LevelLoaderInstanceHolder.AddComponent<CoroutineHolder>();
             }
             _coroutineObject.StartCoroutine(OpenUrl());
         }
@@ -127,7 +127,8 @@ public static class ScriptLevelUpdater
         bundle = fileUrl.assetBundle;
 				
 		int newVersion = GetNewVersionCode(newUrl);
-		if(PlayerPrefs.GetInt(ID_VER,0)!=newVersion){
+		// A failed download keeps the old version, so the bundle is asked for again next time.
+		if(bundle!=null && PlayerPrefs.GetInt(ID_VER,0)!=newVersion){
 			PlayerPrefs.SetInt(ID_VER, GetNewVersionCode(newUrl));
 			currentLevelVersion = PlayerPrefs.GetInt(ID_VER, 0);		
 			

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using SimpleJSON;
 
 public static class ScriptPriceUpdater
@@ -21,7 +22,7 @@ public static class ScriptPriceUpdater
 		{			
 			GameObject LevelLoaderInstanceHolder = new GameObject("PriceUpdater");
 			UnityEngine.Object.DontDestroyOnLoad(LevelLoaderInstanceHolder);
-			_coroutineObject = LevelLoaderInstanceHolder.AddComponent<MonoBehaviour>();
+			_coroutineObject = LevelLoaderInstanceHolder.AddComponent<CoroutineHolder>();
 		}
 		
 		isLoading = true;
@@ -50,7 +51,7 @@ public static class ScriptPriceUpdater
                     foreach(JSONNode entry in data.Childs)
                     {
                         float val = 0f;
-                        if (float.TryParse(entry.Value, out val))
+                        if (float.TryParse(entry.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
                         {
                             LocalPrice.Add(entry.Key, val);
                         }

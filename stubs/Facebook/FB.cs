@@ -51,8 +51,10 @@ public static class FB
     {
         var holder = new UnityEngine.GameObject("FacebookLogin");
         UnityEngine.Object.DontDestroyOnLoad(holder);
-        holder.AddComponent<UnityEngine.MonoBehaviour>().StartCoroutine(SignIn(holder, callback));
+        holder.AddComponent<LoginRunner>().StartCoroutine(SignIn(holder, callback));
     }
+
+    sealed class LoginRunner : UnityEngine.MonoBehaviour { }
 
     static IEnumerator SignIn(UnityEngine.GameObject holder, Action<bool> callback)
     {

@@ -47,6 +47,8 @@ namespace GooglePlayGames
             callback?.Invoke(user.authenticated);
         }
 
+        sealed class SignInRunner : MonoBehaviour { }
+
         sealed class LocalUser : ILocalUser
         {
             public bool authenticated { get; private set; }
@@ -55,7 +57,7 @@ namespace GooglePlayGames
             {
                 var holder = new GameObject("PlayGamesSignIn");
                 UnityEngine.Object.DontDestroyOnLoad(holder);
-                holder.AddComponent<MonoBehaviour>().StartCoroutine(SignIn(holder, callback));
+                holder.AddComponent<SignInRunner>().StartCoroutine(SignIn(holder, callback));
             }
 
             IEnumerator SignIn(GameObject holder, Action<bool> callback)

@@ -183,6 +183,12 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
+            // As in Unity, the bare MonoBehaviour is no script of its own: nothing is added.
+            if (type == typeof(MonoBehaviour))
+            {
+                Debug.LogError("AddComponent: the bare MonoBehaviour can't be added to " + name);
+                return null;
+            }
             AddRequired(type);
             Component c = AddRaw(type);
             EngineLoop.ComponentAdded(c);

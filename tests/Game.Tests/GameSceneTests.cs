@@ -376,6 +376,27 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
+    public void Rewards_ATapThatSkipsTheAnimationWhileALineFadesInPaysTheWholeTotal()
+    {
+        Progress(0, 5, 400, 400);
+        GameController game = Play(3);
+        Assert.True(RunUntil(() => Started, 5));
+        LevelCompletedDialog dialog = Get<LevelCompletedDialog>(game, "levelCompletedDialog");
+        GameObject firstLine = Get<tk2dSprite>(Get<LevelRewardItem[]>(dialog, "rewardItems")[0], "cointsSprite").transform.parent.gameObject;
+        Level.ScoreBar.Score = Level.ScoreTarget;
+        Assert.True(RunUntil(() => dialog.isFinalAnim && firstLine.activeSelf, 20));
+        RunUntil(() => false, 0.1f);
+
+        Input.SetMouse(new Vector3(640, 360, 0), true);
+        EngineLoop.Step();
+        Input.SetMouse(new Vector3(640, 360, 0), false);
+        Assert.True(RunUntil(() => IsOn(dialog) && !dialog.isFinalAnim, 20));
+        RunUntil(() => false, 1);
+        Assert.Equal(dialog.GetTotalReward(), PlayerData.gold);
+        Assert.Equal(PlayerData.gold.ToString(), Get<EasyFontTextMesh>(dialog, "totalRewardValue").Text);
+    }
+
+    [Fact]
     public void Continue_Costs3440GoldAndOpensTheStoreWhenThereIsLess()
     {
         Progress(3439, 5, 400, 400, 400, 400, 400, 400);

@@ -2,6 +2,7 @@
 // the process started with, and the game's static state as a new process has it.
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -15,6 +16,8 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    // A test may set the device's language; the next test gets the one the process started with.
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
     // Classes whose statics live as long as the app: cleared and their static constructors run again.
     static readonly Type[] AppStatics =
@@ -73,6 +76,7 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         EngineLoop.Reset();
+        CultureInfo.CurrentCulture = culture;
         try { Directory.Delete(DataDir, true); } catch (IOException) { }
     }
 }

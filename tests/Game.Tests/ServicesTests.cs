@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -60,9 +62,48 @@ public class ServicesTests : GameTest
         Assert.Equal(24, EngineLoop.FindAll<ScriptCountbar>().Single().LevelCount);
     }
 
+    /// <summary>A server folder whose level update names this bundle, which holds level 2 when given.</summary>
+    void UpdateServer(string bundle, string level2 = null)
+    {
+        EngineSettings.Server = Path.Combine(DataDir, "server");
+        string pns = Path.Combine(EngineSettings.Server, "pns");
+        Directory.CreateDirectory(Path.Combine(pns, "levels"));
+        File.WriteAllText(Path.Combine(pns, "script.php"), "{\"data\":\"http://levels.example/pns/levels/" + bundle + "\"}");
+        if (level2 == null) return;
+        using (ZipArchive zip = ZipFile.Open(Path.Combine(pns, "levels", bundle), ZipArchiveMode.Create))
+        using (StreamWriter entry = new StreamWriter(zip.CreateEntry("level-2.json").Open()))
+            entry.Write(level2);
+    }
+
+    [Fact]
+    public void LevelUpdate_AFailedBundleDownloadKeepsTheOldVersion()
+    {
+        UpdateServer("3.zip");
+        StartMenu();
+        RunUntil(() => ScriptLevelUpdater.isFinished);
+        Assert.Equal(0, PlayerPrefs.GetInt(ScriptLevelUpdater.ID_VER, 0));
+    }
+
+    [Fact]
+    public void LevelUpdate_ALevelWithNoWavesStartsAndThrowsNothing()
+    {
+        UpdateServer("5.zip", "{\"name\":\"level-2\",\"components\":[{\"type\":\"LevelController\",\"enviroment\":\"Italy\",\"levelMode\":\"Count\"," +
+            "\"scoreTarget1\":100,\"scoreTarget2\":150,\"scoreTarget3\":200,\"waves\":[],\"itemsCount\":24,\"scoreTarget\":100}]}");
+        PlayerData.SetScore(1, 120);
+        StartMenu();
+        RunUntil(() => ScriptLevelUpdater.isFinished);
+
+        // Formations with nothing to throw must still let the frame end.
+        Assert.True(Task.Run(() => { PlayLevel(2); EngineLoop.Run(5); }).Wait(20000));
+        Assert.Equal(24, EngineLoop.FindAll<ScriptCountbar>().Single().LevelCount);
+        Assert.Empty(LevelController.ActiveItems);
+    }
+
     [Fact]
     public void LocalPrices_ComeFromTheServerAtMenuStart()
     {
+        // A device whose decimal separator is a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         StartMenu();
         RunUntil(() => ScriptPriceUpdater.isInitialised);
 
@@ -115,6 +156,18 @@ public class ServicesTests : GameTest
         Assert.DoesNotContain("Install", Events());
         Assert.Equal(2, Mixpanel.SuperProperties["Sessions Counter"]);
         Assert.NotEqual("Never", Mixpanel.SuperProperties["Facebook Connect"]);
+    }
+
+    [Fact]
+    public void Analytics_DatesSavedInOneLanguageAreRestoredInAnother()
+    {
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        StartMenu();
+        NewRun();
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+        StartMenu();
+        Assert.Equal(DateTime.Today.ToString("s"), Mixpanel.SuperProperties["First Use"]);
+        Assert.Equal(2, Mixpanel.SuperProperties["Sessions Counter"]);
     }
 
     [Fact]
