@@ -94,7 +94,9 @@ public class ServicesTests : GameTest
         RunUntil(() => ScriptLevelUpdater.isFinished);
 
         // Formations with nothing to throw must still let the frame end.
-        Assert.True(Task.Run(() => { PlayLevel(2); EngineLoop.Run(5); }).Wait(20000));
+        Thread play = new Thread(() => { PlayLevel(2); EngineLoop.Run(5); }) { IsBackground = true };
+        play.Start();
+        Assert.True(play.Join(20000));
         Assert.Equal(24, EngineLoop.FindAll<ScriptCountbar>().Single().LevelCount);
         Assert.Empty(LevelController.ActiveItems);
     }
