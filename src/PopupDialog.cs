@@ -61,7 +61,7 @@ public class PopupDialog : MonoBehaviour
             yield return null;
             // A factor of 3.2 makes the slide-on take about 0.31 seconds. Slide-off uses 4.4,
             // which is about 0.23 seconds.
-            t = 3.2f * (Time.realtimeSinceStartup - st);
+            t = DefsAnimation.SPEED_DIALOG_ON * (Time.realtimeSinceStartup - st);
         }
 
 		this.transform.localPosition = slideOnPosition;
@@ -96,7 +96,7 @@ public class PopupDialog : MonoBehaviour
             this.transform.localPosition = myTween.easeInBack(slideOnPosition, startPosition, t);
             
             yield return null;
-            t = 4.4f * (Time.realtimeSinceStartup - st);
+            t = DefsAnimation.SPEED_DIALOG_OFF * (Time.realtimeSinceStartup - st);
         }
 		
 		this.transform.localPosition = startPosition;

@@ -40,23 +40,23 @@ public class SceneMenuController : MonoBehaviour {
 	{		
 		if (SystemInfo.graphicsMemorySize <= 128) {
 			QualitySettings.masterTextureLimit = 1;
-			Time.fixedDeltaTime = 0.016666668f;
+			Time.fixedDeltaTime = 1f / 60f;
 			Application.targetFrameRate = 30;
 		}else{
 			if (SystemInfo.graphicsMemorySize <= 256){
 				if(SystemInfo.processorCount>2){
 					QualitySettings.masterTextureLimit = 0;
-					Time.fixedDeltaTime = 0.00833333354f;
+					Time.fixedDeltaTime = 1f / 120f;
 					Application.targetFrameRate = 60;
 
 				}else{
 					QualitySettings.masterTextureLimit = 1;
-					Time.fixedDeltaTime = 0.016666668f;
+					Time.fixedDeltaTime = 1f / 60f;
 					Application.targetFrameRate = 30;
 				}
 			}else{
 				QualitySettings.masterTextureLimit = 0;
-				Time.fixedDeltaTime = 0.00833333354f;
+				Time.fixedDeltaTime = 1f / 120f;
 				Application.targetFrameRate = 60;
 			}
 		}
@@ -256,7 +256,7 @@ public class SceneMenuController : MonoBehaviour {
 		while(t < 1) {
 			playButton.transform.localPosition = myTween.easeInBack(startPosition, finalPosition, t);
 			yield return null;
-			t += 4f*Time.deltaTime;
+			t += DefsAnimation.SPEED_MENU_BUTTONS*Time.deltaTime;
 		}
 		// t overshoots 1 on the last frame, so the end position is set exactly.
 		playButton.transform.localPosition = finalPosition;
@@ -269,7 +269,7 @@ public class SceneMenuController : MonoBehaviour {
 		while(t < 1) {
 			playButton.transform.localPosition = myTween.easeOutBack(startPosition, finalPosition, t);
 			yield return null;
-			t += 4f*Time.deltaTime;
+			t += DefsAnimation.SPEED_MENU_BUTTONS*Time.deltaTime;
 		}
 		playButton.transform.localPosition = finalPosition;
 	}
@@ -281,7 +281,7 @@ public class SceneMenuController : MonoBehaviour {
 		while(t < 1) {
 			facebookButton.transform.localPosition = myTween.easeInBack(startPosition, finalPosition, t);
 			yield return null;
-			t += 4f*Time.deltaTime;
+			t += DefsAnimation.SPEED_MENU_BUTTONS*Time.deltaTime;
 		}
 		facebookButton.transform.localPosition = finalPosition;
 	}
@@ -293,7 +293,7 @@ public class SceneMenuController : MonoBehaviour {
 		while(t < 1) {
 			facebookButton.transform.localPosition = myTween.easeOutBack(startPosition, finalPosition, t);
 			yield return null;
-			t += 4f*Time.deltaTime;
+			t += DefsAnimation.SPEED_MENU_BUTTONS*Time.deltaTime;
 		}
 		facebookButton.transform.localPosition = finalPosition;
 	}
@@ -305,7 +305,7 @@ public class SceneMenuController : MonoBehaviour {
 			gameLogo.transform.localPosition = myTween.easeOutBack(startPosition, finalPosition, t);
 			yield return null;
 			// Rate 2.8 makes the move take about 0.36 s.
-			t += 2.8f*Time.deltaTime;
+			t += DefsAnimation.SPEED_MENU_LOGO_MOVE*Time.deltaTime;
 		}
 		gameLogo.transform.localPosition = finalPosition;
 	}
@@ -318,7 +318,7 @@ public class SceneMenuController : MonoBehaviour {
 			clouds.renderer.material.color = Color.Lerp(startColor, finalColor, t);
 			yield return null;
 			// The clouds fade to transparent in 0.5 s.
-			t += 2f*Time.deltaTime;
+			t += DefsAnimation.SPEED_MENU_CLOUDS*Time.deltaTime;
 		}
 		clouds.renderer.material.color = finalColor;
 	}

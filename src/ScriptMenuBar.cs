@@ -103,7 +103,7 @@ public class ScriptMenuBar : MonoBehaviour
         Vector3 finalPosition = new Vector3(0, startPosition.y, startPosition.z);  
         
         // At 4 per second the slide takes about 0.25 s, which is roughly 15 frames at 60 fps.
-        for (float t = 0f; t < 1f; t += 4f * Time.deltaTime)
+        for (float t = 0f; t < 1f; t += DefsAnimation.SPEED_MENU_BAR * Time.deltaTime)
         {
             transform.localPosition = myTween.easeOutBack(startPosition, finalPosition, t);
 
@@ -148,7 +148,7 @@ public class ScriptMenuBar : MonoBehaviour
         Vector3 startPosition = transform.localPosition;        
         Vector3 finalPosition = new Vector3(-230, startPosition.y, startPosition.z);
         
-        for (float t = 0f; t < 1f; t += 4f * Time.deltaTime)
+        for (float t = 0f; t < 1f; t += DefsAnimation.SPEED_MENU_BAR * Time.deltaTime)
         {
             transform.localPosition = myTween.easeInBack(startPosition, finalPosition, t);
 

@@ -70,7 +70,7 @@ public class ScriptMenuButton : MonoBehaviour
     {
         Vector3 startPosition = transform.localPosition;
         // At 4 per second the slide takes 0.25 s, as the menu bar's.
-        for (float t = 0f; t < 1f; t += 4f * Time.deltaTime)
+        for (float t = 0f; t < 1f; t += DefsAnimation.SPEED_MENU_SMALLBTN * Time.deltaTime)
         {
             transform.localPosition = deactivate ? myTween.easeInBack(startPosition, finalPosition, t) : myTween.easeOutBack(startPosition, finalPosition, t);
             yield return null;

@@ -61,7 +61,7 @@ public class ScriptScaleDialogItems : MonoBehaviour {
 		while(t < 1f){
 			item.GetGameObject.transform.localScale = myTween.easeOutBack(new Vector3(0f, 0f, 1f), new Vector3(1f, 1f, 1f), t);
 			yield return null;
-			t += 2.5f*Time.deltaTime;
+			t += DefsAnimation.SPEED_DIALOG_ITEM_SCALE*Time.deltaTime;
 		}
 
 		item.GetGameObject.transform.localScale = new Vector3(1f, 1f, 1f);
