@@ -42,7 +42,7 @@ public static class Analytics
     static DateTime DateFacebookConnect = DateTime.MinValue;
     static DateTime DateGoogleConnect = DateTime.MinValue;
     static float StoreCumulateUSDSpent = 0f;
-    static int TotalGoldAccmulated = 0;
+    static int TotalGoldAccumulated = 0;
     static int TotalGoldSpent = 0;
 
     /// <summary>
@@ -98,17 +98,17 @@ public static class Analytics
         string googleConnect = (DateGoogleConnect == DateTime.MinValue ? "Never" : DateGoogleConnect.ToString("s"));
         // Whole days since first use, counted from 1. First use 2.5 days ago gives (int)2.5 + 1 =
         // 3, and the same day gives 1.
-        int daysSinceFirstuse = (((int)(DateTime.Now - DateFirstUse).TotalDays) + 1);
+        int daysSinceFirstUse = (((int)(DateTime.Now - DateFirstUse).TotalDays) + 1);
 
 		Mixpanel.SetSuperProperty("First Use", DateFirstUse.ToString("s"));
 		Mixpanel.SetSuperProperty("Facebook Connect", facebookConnect);
 		Mixpanel.SetSuperProperty("Google Connect", googleConnect);
-		Mixpanel.SetSuperProperty("Days In App", daysSinceFirstuse);
+		Mixpanel.SetSuperProperty("Days In App", daysSinceFirstUse);
 		Mixpanel.SetSuperProperty("Sessions Counter", SessionsCounter);
 		Mixpanel.SetSuperProperty("Current Level", PlayerData.scores.Count + 1);
 		Mixpanel.SetSuperProperty("Current Lives", PlayerData.Lives);
 		Mixpanel.SetSuperProperty("Current Gold", PlayerData.gold);
-		Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccmulated);
+		Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccumulated);
 		Mixpanel.SetSuperProperty("Total Gold Spent", TotalGoldSpent);
 		Mixpanel.SetSuperProperty("Cumulate USD Spent", StoreCumulateUSDSpent);
 
@@ -117,12 +117,12 @@ public static class Analytics
 			{ "First Use", DateFirstUse.ToString("s") },
             { "Facebook Connect", facebookConnect },
             { "Google Connect", googleConnect },
-			{ "Days In App", daysSinceFirstuse },
+			{ "Days In App", daysSinceFirstUse },
 			{ "Sessions Counter", SessionsCounter },
 			{ "Current Level", PlayerData.scores.Count + 1 },
 			{ "Current Lives", PlayerData.Lives },
 			{ "Current Gold", PlayerData.gold },
-			{ "Total Gold Accmulated", TotalGoldAccmulated },
+			{ "Total Gold Accmulated", TotalGoldAccumulated },
 			{ "Total Gold Spent", TotalGoldSpent },
 			{ "Cumulate USD Spent", StoreCumulateUSDSpent }
 		});
@@ -287,9 +287,9 @@ public static class Analytics
 	}
 
 	public static void LogLevelResult(int level, int tryCount, int continueCount, bool hasWon, string videoAvailable, 
-		int totalScore, int bonusScore, int bonusIngredinetsCount, int comboCount, int wrongHits, int bombHits, 
+		int totalScore, int bonusScore, int bonusIngredientsCount, int comboCount, int wrongHits, int bombHits, 
 		int chainMax, int chainCount, int criticalCount, int leaderBoardPosition, string failedType, float percOfIssue,
-		List<LevelCompletedDialog.RewardType> rewards = null, int goldAccmulated = 0)
+		List<LevelCompletedDialog.RewardType> rewards = null, int goldAccumulated = 0)
 	{
 		Dictionary<string, object> MixPanelIncrementProfile = new Dictionary<string, object>();
 		Dictionary<string, object> MixPanelSetProfile = new Dictionary<string, object>();
@@ -334,7 +334,7 @@ public static class Analytics
 		MixPanelEvent.Add("VideoAvailable", videoAvailable);
 		MixPanelEvent.Add("PointsTotal", totalScore);
 		MixPanelEvent.Add("PointsBonus", bonusScore);
-		MixPanelEvent.Add("BonusIngredinetsCount", bonusIngredinetsCount);
+		MixPanelEvent.Add("BonusIngredinetsCount", bonusIngredientsCount);
 		MixPanelEvent.Add("ComboCount", comboCount);
 		MixPanelEvent.Add("CriticalCount", criticalCount);
 		MixPanelEvent.Add("WrongHits", wrongHits);
@@ -344,7 +344,7 @@ public static class Analytics
 		MixPanelEvent.Add("LeaderBoardPosition", leaderBoardPosition);
 		MixPanelEvent.Add("Try", tryCount);
 		MixPanelEvent.Add("PercOfIssue", percOfIssue);
-		MixPanelEvent.Add("Reward", goldAccmulated);
+		MixPanelEvent.Add("Reward", goldAccumulated);
 
 		if(rewards != null)
 		{
@@ -355,15 +355,15 @@ public static class Analytics
 			}
 		}
 
-		if(goldAccmulated > 0)
+		if(goldAccumulated > 0)
 		{
-			TotalGoldAccmulated += goldAccmulated;
+			TotalGoldAccumulated += goldAccumulated;
 
 			Mixpanel.SetSuperProperty("Current Gold", PlayerData.gold);
-			Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccmulated);
+			Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccumulated);
 
 			MixPanelSetProfile.Add("Current Gold", PlayerData.gold);
-			MixPanelSetProfile.Add("Total Gold Accmulated", TotalGoldAccmulated);
+			MixPanelSetProfile.Add("Total Gold Accmulated", TotalGoldAccumulated);
 
 			Save();
 		}
@@ -429,7 +429,7 @@ public static class Analytics
                                                                                      { "Location", storeLocation } });
 	}
 
-    public static void LogStorePurchaseCompletions(string itemId, float valueUSD, string storeLocation, int goldAccmulated)
+    public static void LogStorePurchaseCompletions(string itemId, float valueUSD, string storeLocation, int goldAccumulated)
     {
 		// Zero or negative prices return before anything is tracked, saved or counted.
 		if(valueUSD <= 0)
@@ -448,11 +448,11 @@ public static class Analytics
             { "Store [" + itemId + "] Purchase Completed", 1 }, { "Purchase Completions", 1 } });
 
 		//track accmulated for the charge
-		if(goldAccmulated > 0)
+		if(goldAccumulated > 0)
 		{
-			TotalGoldAccmulated += goldAccmulated;
-			Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccmulated);
-			MixPanelUserUpdates.Add("Total Gold Accmulated", TotalGoldAccmulated);
+			TotalGoldAccumulated += goldAccumulated;
+			Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccumulated);
+			MixPanelUserUpdates.Add("Total Gold Accmulated", TotalGoldAccumulated);
 
 			Mixpanel.SetSuperProperty("Current Gold", PlayerData.gold);
 			MixPanelUserUpdates.Add("Current Gold", PlayerData.gold);
@@ -692,19 +692,19 @@ public static class Analytics
         Mixpanel.SendEvent("ShareViewNotifications");
 	}
 
-	public static void LogDailyRewardClaimed(int dailyRewardDay, int goldAccmulated)
+	public static void LogDailyRewardClaimed(int dailyRewardDay, int goldAccumulated)
 	{
 		Dictionary<string, object> MixPanelUserUpdates = new Dictionary<string, object>();
 
-		if(goldAccmulated > 0)
+		if(goldAccumulated > 0)
 		{
-			TotalGoldAccmulated += goldAccmulated;
+			TotalGoldAccumulated += goldAccumulated;
 
 			Mixpanel.SetSuperProperty("Current Gold", PlayerData.gold);
-			Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccmulated);
+			Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccumulated);
 
 			MixPanelUserUpdates.Add("Current Gold", PlayerData.gold);
-			MixPanelUserUpdates.Add("Total Gold Accmulated", TotalGoldAccmulated);
+			MixPanelUserUpdates.Add("Total Gold Accmulated", TotalGoldAccumulated);
 
 			Save();
 		}
@@ -717,22 +717,22 @@ public static class Analytics
         Mixpanel.ModifyUserProfile(Mixpanel.ProfileOperation.set, MixPanelUserUpdates);
 
 		Mixpanel.SendEvent("DailyRewardClaimed", new Dictionary<string, object> {
-			{ "RewardDay", dailyRewardDay }, { "RewardClaimed", goldAccmulated } });
+			{ "RewardDay", dailyRewardDay }, { "RewardClaimed", goldAccumulated } });
 	}
 
-	public static void LogPizzeryRewardClaimed(int goldAccmulated)
+	public static void LogPizzeryRewardClaimed(int goldAccumulated)
 	{
 		Dictionary<string, object> MixPanelUserUpdates = new Dictionary<string, object>();
 
-		if(goldAccmulated > 0)
+		if(goldAccumulated > 0)
 		{
-			TotalGoldAccmulated += goldAccmulated;
+			TotalGoldAccumulated += goldAccumulated;
 
 			Mixpanel.SetSuperProperty("Current Gold", PlayerData.gold);
-			Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccmulated);
+			Mixpanel.SetSuperProperty("Total Gold Accmulated", TotalGoldAccumulated);
 
 			MixPanelUserUpdates.Add("Current Gold", PlayerData.gold);
-			MixPanelUserUpdates.Add("Total Gold Accmulated", TotalGoldAccmulated);
+			MixPanelUserUpdates.Add("Total Gold Accmulated", TotalGoldAccumulated);
 
 			Save();
 		}
@@ -741,7 +741,7 @@ public static class Analytics
 		MixPanelUserUpdates.Add("Current Lives", PlayerData.Lives);
 		Mixpanel.ModifyUserProfile(Mixpanel.ProfileOperation.set, MixPanelUserUpdates);
 		
-		Mixpanel.SendEvent("PizzeryRewardClaimed", new Dictionary<string, object>{ { "Value", goldAccmulated } });
+		Mixpanel.SendEvent("PizzeryRewardClaimed", new Dictionary<string, object>{ { "Value", goldAccumulated } });
 	}
 
 	public static void LogVideoWatched(bool finished, string type)
@@ -818,7 +818,7 @@ public static class Analytics
 
 		J["StoreCumulateUSDSpent"].AsFloat = StoreCumulateUSDSpent;
 
-		J["TotalGoldAccmulated"].AsInt = TotalGoldAccmulated;
+		J["TotalGoldAccmulated"].AsInt = TotalGoldAccumulated;
 		J["TotalGoldSpent"].AsInt = TotalGoldSpent;
 
         return J;
@@ -864,7 +864,7 @@ public static class Analytics
 			StoreCumulateUSDSpent = N["StoreCumulateUSDSpent"].AsFloat;
 
 		if (N["TotalGoldAccmulated"] != null)
-			TotalGoldAccmulated = N["TotalGoldAccmulated"].AsInt;
+			TotalGoldAccumulated = N["TotalGoldAccmulated"].AsInt;
 
 		if (N["TotalGoldSpent"] != null)
 			TotalGoldSpent = N["TotalGoldSpent"].AsInt;

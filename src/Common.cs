@@ -166,7 +166,7 @@ public class Common
 		}
 	}
 
-	public static float GetRandomGausian (double mu, double sigma)
+	public static float GetRandomGaussian (double mu, double sigma)
 	{
 		return (float)(sigma * Math.Acos(UnityEngine.Random.Range(-1f,1f)) / Mathf.PI + mu - sigma / 2.0);
 	}

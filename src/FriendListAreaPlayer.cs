@@ -27,7 +27,7 @@ public class FriendListAreaPlayer : MonoBehaviour {
         iPosition = position;
         this.Position.Text = position.ToString();
         // Names are cut to 9 characters, and to 5 in first place, where the medal takes part of
-        // the row. For example, "Alexandria" shows as "Alexa" in first place and as "Alexandr"
+        // the row. For example, "Alexandria" shows as "Alexa" in first place and as "Alexandri"
         // otherwise.
         if (name.Length > 9) {
             name = name.Substring(0, 9);

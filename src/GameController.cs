@@ -64,7 +64,7 @@ public class GameController : MonoBehaviour
     private int moneyBagCount = 0;
     private int freezedModelHit = 0;
     private int burnedModelHit = 0;
-    private int bonusIngredinetsCount = 0;
+    private int bonusIngredientsCount = 0;
     private int bonusIngredientsCut = 0;
     private int oliveCut = 0;
     private int totalItemsCut = 0;
@@ -274,7 +274,7 @@ public class GameController : MonoBehaviour
                     PlayerData.RemoveLife(levelNumber);
 
                     Analytics.LogLevelResult(levelNumber, PlayerData.GetTryCharge(levelNumber), levelController.continue_used, false, (sender as ExpiredDialog).hasVideo,
-                                             levelController.ScoreBar.Score, levelController.ScoreBar.BonusScore, bonusIngredinetsCount,
+                                             levelController.ScoreBar.Score, levelController.ScoreBar.BonusScore, bonusIngredientsCount,
                                              comboCount, wrongHits, bombHits, blitzEffect.MaxChain, blitzEffect.ChainStartCount, criticalCount,
 											 levelController.GetVirtualLeaderboardPosition(), "classic", GetPercOfIssue());
 
@@ -301,7 +301,7 @@ public class GameController : MonoBehaviour
                 else if (sender.CurrentState == Dialog.State.Off)
                 {
                     // The callback runs after the continue completes. p is set in
-                    // OnCountElapsedCouroutine when lives had already run out. In that case the
+                    // OnCountElapsedCoroutine when lives had already run out. In that case the
                     // count-elapsed flow drives what happens next, so the Go text and Resume are
                     // skipped here.
                     levelController.PlayOn(() => 
@@ -335,7 +335,7 @@ public class GameController : MonoBehaviour
                 else if (sender.CurrentState == Dialog.State.Off)
                 {
                     // Same as PlayOn, but after a refill. The p check applies for the same reason.
-                    levelController.Refil(() =>
+                    levelController.Refill(() =>
                     {
                         if (!p)
                         {
@@ -557,7 +557,7 @@ public class GameController : MonoBehaviour
     {
         // The ingredients left on the count bar become the size of the bonus wave. The same number
         // is used later for the bonus-wave rewards.
-        bonusIngredinetsCount = levelController.Countbar.LevelCount;
+        bonusIngredientsCount = levelController.Countbar.LevelCount;
         // With nothing left over there is no bonus wave, and the completed dialog opens directly.
         if (levelController.Countbar.LevelCount > 0)
         {
@@ -579,13 +579,13 @@ public class GameController : MonoBehaviour
 
     private void OnCountElapsed(ScriptCountbar sender)
     {
-        StartCoroutine(OnCountElapsedCouroutine());
+        StartCoroutine(OnCountElapsedCoroutine());
     }
 
     /// <summary>
     /// Runs when the ingredient count reaches zero, once the last items on screen are gone.
     /// </summary>
-    private IEnumerator OnCountElapsedCouroutine()
+    private IEnumerator OnCountElapsedCoroutine()
     {
         while (LevelController.ActiveItems.Count > 0)
         {
@@ -800,7 +800,7 @@ public class GameController : MonoBehaviour
             PlayerData.RemoveLife(levelNumber);
 
             Analytics.LogLevelResult(levelNumber, PlayerData.GetTryCharge(levelNumber), levelController.continue_used, false, "irrelevant",
-                                     levelController.ScoreBar.Score, levelController.ScoreBar.BonusScore, bonusIngredinetsCount, 
+                                     levelController.ScoreBar.Score, levelController.ScoreBar.BonusScore, bonusIngredientsCount, 
                                      comboCount, wrongHits, bombHits, blitzEffect.MaxChain, blitzEffect.ChainStartCount, criticalCount,
 									levelController.GetVirtualLeaderboardPosition(), "bomb", GetPercOfIssue());
 
@@ -926,7 +926,7 @@ public class GameController : MonoBehaviour
         {
             int chargeCount = PlayerData.GetTryCharge(levelNumber);
             Analytics.LogLevelResult(levelNumber, chargeCount, levelController.continue_used, true, (expiredDialog as ExpiredDialog).hasVideo,
-                                     levelController.ScoreBar.Score, levelController.ScoreBar.BonusScore, bonusIngredinetsCount, 
+                                     levelController.ScoreBar.Score, levelController.ScoreBar.BonusScore, bonusIngredientsCount, 
                                      comboCount, wrongHits, bombHits, blitzEffect.MaxChain, blitzEffect.ChainStartCount, criticalCount,
 									levelController.GetVirtualLeaderboardPosition(), string.Empty, GetPercOfIssue(), rewardList, (levelCompletedDialog as LevelCompletedDialog).GetTotalReward());
 
@@ -1055,19 +1055,19 @@ public class GameController : MonoBehaviour
         else
             rewardList.Add(LevelCompletedDialog.RewardType.YouPassedTheLevel);
 
-        if (bonusIngredinetsCount >= 35)
+        if (bonusIngredientsCount >= 35)
         {
             rewardList.Add(LevelCompletedDialog.RewardType.BonusWaveMaster);
         }
-        else if (bonusIngredinetsCount >= 25)
+        else if (bonusIngredientsCount >= 25)
         {
             rewardList.Add(LevelCompletedDialog.RewardType.InBonusWave25);
         }
-        else if (bonusIngredinetsCount >= 15)
+        else if (bonusIngredientsCount >= 15)
         {
             rewardList.Add(LevelCompletedDialog.RewardType.InBonusWave15);
         }
-        else if (bonusIngredinetsCount > 0)
+        else if (bonusIngredientsCount > 0)
         {
             rewardList.Add(LevelCompletedDialog.RewardType.TinyBonusWave);
         }
@@ -1310,7 +1310,7 @@ public class GameController : MonoBehaviour
             rewardList.Add(LevelCompletedDialog.RewardType.PumpkinBombs4);
         }
 
-        if ((bonusIngredinetsCount > 0) && (bonusIngredientsCut >= bonusIngredinetsCount))
+        if ((bonusIngredientsCount > 0) && (bonusIngredientsCut >= bonusIngredientsCount))
         {
             rewardList.Add(LevelCompletedDialog.RewardType.WholeBonusWaveSliced);
             // Records the number of bonus items cut as this reward's value. The sort below reads
@@ -2012,12 +2012,12 @@ public class GameController : MonoBehaviour
         ScriptAudio.PlaySound(CriticalSound);
 
         // Without the Critical sword feature, a critical hit is worth 7 points.
-        int scorePerScritical = SwordController.GetSword().HasFeature(SwordController.Type.Critical) ? 
+        int scorePerCritical = SwordController.GetSword().HasFeature(SwordController.Type.Critical) ? 
             SwordController.GetSword().GetFeature(SwordController.Type.Critical).GetIntValue() : 7;
 
         Instantiate(criticalFlash, position, rotation);
-        textController.CreateCriticalText(position, scorePerScritical);
-        AddScore(scorePerScritical);
+        textController.CreateCriticalText(position, scorePerCritical);
+        AddScore(scorePerCritical);
     }
 
     private void OnCombo(ScriptBlade sender)
@@ -2098,7 +2098,7 @@ public class GameController : MonoBehaviour
     bool skipFinalAnimation = false;
 
     /// <summary>
-    /// Set only in OnCountElapsedCouroutine. Read by the continue callbacks in OnExpiredDialogHide.
+    /// Set only in OnCountElapsedCoroutine. Read by the continue callbacks in OnExpiredDialogHide.
     /// </summary>
     private bool p;
 
@@ -2129,7 +2129,7 @@ public class GameController : MonoBehaviour
                     
                     // Position saved before the loop, because the item is gone by the time the
                     // coin animation plays.
-                    Vector3 modelPositon = LevelController.ActiveItems[0].transform.position;
+                    Vector3 modelPosition = LevelController.ActiveItems[0].transform.position;
 
                     popupDialog.Text = LanguageManager.Instance.GetTextValue("Game.Tutorial1");
                     popupDialog.TimeToHide = 0;
@@ -2144,7 +2144,7 @@ public class GameController : MonoBehaviour
 
                     Destroy(tutorialHand.gameObject);
 
-                    CoinsScript Anim = (CoinsScript)Instantiate(CoinsAnimPrefab, modelPositon, Quaternion.identity);
+                    CoinsScript Anim = (CoinsScript)Instantiate(CoinsAnimPrefab, modelPosition, Quaternion.identity);
                     Anim.Init(CoinsScript.Type.Stars, true, levelController.ScoreBar.TargetSpritePosition, 12);
 
                     popupDialog.CloseDialog();

@@ -15,7 +15,7 @@ public class InviteDialog : Dialog
     private tk2dUIToggleControl CheckAllButton;
     public GameObject FriendInstantiate;
 
-    #endregion Insoector
+    #endregion Inspector
 
     #region Private Vars
 
@@ -114,31 +114,31 @@ public class InviteDialog : Dialog
     {
         float height = 0;
         int counter = 0;
-        int messageConter = 0;
+        int friendIndex = 0;
         destroyAllChildren();
         List<Friend> friends = new List<Friend>();
         if (PlayerData.AllFriends != null)
         {
-            for (messageConter = 0; messageConter < PlayerData.AllFriends.Count; messageConter++)
+            for (friendIndex = 0; friendIndex < PlayerData.AllFriends.Count; friendIndex++)
             {
-                friends.Add(PlayerData.AllFriends[messageConter]);
+                friends.Add(PlayerData.AllFriends[friendIndex]);
             }
             // Friends is indexed by the same counter as AllFriends, so this loop assumes Friends
             // is no longer than AllFriends.
-            for (messageConter = 0; messageConter < PlayerData.Friends.Count; messageConter++)
+            for (friendIndex = 0; friendIndex < PlayerData.Friends.Count; friendIndex++)
             {
-                if (PlayerData.Friends[messageConter].UID.Equals(PlayerData.AllFriends[messageConter].UID))
+                if (PlayerData.Friends[friendIndex].UID.Equals(PlayerData.AllFriends[friendIndex].UID))
                 {
-                    friends.Remove(PlayerData.Friends[messageConter]);
+                    friends.Remove(PlayerData.Friends[friendIndex]);
                 }
             }
-            messageConter = 0;
+            friendIndex = 0;
 
-            for (counter = 0; counter < 10 && messageConter < friends.Count; counter++)
+            for (counter = 0; counter < 10 && friendIndex < friends.Count; counter++)
             {
                 height += 75;
 
-                for (int i = 0; i < 2 && messageConter < friends.Count; i++)
+                for (int i = 0; i < 2 && friendIndex < friends.Count; i++)
                 {
                     GameObject friend = (GameObject)Instantiate(FriendInstantiate.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                     friend.transform.parent = ScrollableArea.transform;
@@ -146,16 +146,16 @@ public class InviteDialog : Dialog
                     tk2dSprite Avatar = friend.transform.FindChild("Content").FindChild("Ramcek").FindChild("Avatar").GetComponent<tk2dSprite>();
                     LocalizedTextMesh Name = friend.transform.FindChild("Content").FindChild("Name").GetComponent<LocalizedTextMesh>();
 
-                    string name = friends[messageConter].Name;
+                    string name = friends[friendIndex].Name;
 
                     //! Init messages
-                    setRequestData(friend, friends, messageConter);
-                    SetMessageContent(Avatar, Name, friends[messageConter].UID, name);
+                    setRequestData(friend, friends, friendIndex);
+                    SetMessageContent(Avatar, Name, friends[friendIndex].UID, name);
 
                     // Content length is the height of the rows minus 300. With four rows it is 0,
                     // so the list does not scroll.
                     Scroll.ContentLength = height - 300;
-                    messageConter++;
+                    friendIndex++;
                 }
             }
         }

@@ -120,7 +120,7 @@ public class LeaderboardCountryPanel : Area
     }
     private void SelectItem(int indexOfNewItem)
     {
-        CountryItems[SelectedItem].SetDeseleceted();
+        CountryItems[SelectedItem].SetDeselected();
         SelectedItem = indexOfNewItem;
         CountryItems[SelectedItem].SetSelected();
     }

@@ -39,7 +39,7 @@ public class LeaderboardCountrySetter : MonoBehaviour
 
     #endregion Private vars
 
-    #region Public ndProperties
+    #region Public Properties
 
     public int Index { get; private set; }
     public tk2dSlicedSprite Background { get; private set; }
@@ -109,7 +109,7 @@ public class LeaderboardCountrySetter : MonoBehaviour
         InitGraphics();
     }
 
-    public void SetDeseleceted()
+    public void SetDeselected()
     {
         IsSelected = false;
 

@@ -333,8 +333,8 @@ void PushItem(bool rightSide = false)
 	}
 	// The first argument is clipped to the types that exist, but the index lookup uses the raw
 	// default mask. The two agree only when the default mask holds no extra bits.
-	int chcked_count = Common.getCheckedCount((int)(defaultItemTypeMask & FormationItem.ItemTypeEverything));
-	int item_type_index = Common.getIndexFromMask((int)defaultItemTypeMask, UnityEngine.Random.Range(0, chcked_count));
+	int checked_count = Common.getCheckedCount((int)(defaultItemTypeMask & FormationItem.ItemTypeEverything));
+	int item_type_index = Common.getIndexFromMask((int)defaultItemTypeMask, UnityEngine.Random.Range(0, checked_count));
 	// The type enum is a bit flag, so the prefab index is the bit position. This depends on
 	// itemsFullPrefab being sorted by ItemType in Awake.
 	FormationItem.ItemType item_type = (FormationItem.ItemType)(1 << item_type_index);
@@ -377,8 +377,8 @@ public void ThrowItem(int item_type_mask, Vector3 position, Vector3 force, bool 
 		}
 	}
 
-	int chcked_count = Common.getCheckedCount(item_type_mask);
-	int item_type_index = Common.getIndexFromMask(item_type_mask, UnityEngine.Random.Range(0, chcked_count));
+	int checked_count = Common.getCheckedCount(item_type_mask);
+	int item_type_index = Common.getIndexFromMask(item_type_mask, UnityEngine.Random.Range(0, checked_count));
 	FormationItem.ItemType item_type = (FormationItem.ItemType)(1 << item_type_index);
     position.z = GetFreeIndent(item_type, FormationItem.BonusType.None);
 	
@@ -706,7 +706,7 @@ public void PlayOn(ScriptLifebar.LifebarDelegate callback)
     continue_used++;
     if (this.LevelMode == ModeType.LivesByCount)
     {
-        Lifebar.Refil(3, () => { 
+        Lifebar.Refill(3, () => { 
 		if (callback != null) 
 		{
 			callback.Invoke();
@@ -714,7 +714,7 @@ public void PlayOn(ScriptLifebar.LifebarDelegate callback)
     }
     else if (this.LevelMode == ModeType.Count)
     {
-        Countbar.Refil(20, () => { 
+        Countbar.Refill(20, () => { 
 		if (callback != null) 
 		{
 			callback.Invoke();
@@ -722,7 +722,7 @@ public void PlayOn(ScriptLifebar.LifebarDelegate callback)
     }
     else if (this.LevelMode == ModeType.OrderByCount)
     {
-        Countbar.Refil(20, () => { 
+        Countbar.Refill(20, () => { 
 		if (callback != null) 
 		{
 			callback.Invoke();
@@ -732,13 +732,13 @@ public void PlayOn(ScriptLifebar.LifebarDelegate callback)
 /// <summary>
 /// A smaller continue refills 1 life, or 10 throws in count modes.
 /// </summary>
-public void Refil(ScriptLifebar.LifebarDelegate callback)
+public void Refill(ScriptLifebar.LifebarDelegate callback)
 {
     isLevelFinished = false;
     continue_used++;
     if (this.LevelMode == ModeType.LivesByCount)
     {
-        Lifebar.Refil(1, () => { 
+        Lifebar.Refill(1, () => { 
 		if (callback != null) 
 		{
 			callback.Invoke();
@@ -746,7 +746,7 @@ public void Refil(ScriptLifebar.LifebarDelegate callback)
     }
     else if (this.LevelMode == ModeType.Count)
     {
-        Countbar.Refil(10, () => { 
+        Countbar.Refill(10, () => { 
 		if (callback != null) 
 		{
 			callback.Invoke();
@@ -754,7 +754,7 @@ public void Refil(ScriptLifebar.LifebarDelegate callback)
     }
     else if (this.LevelMode == ModeType.OrderByCount)
     {
-        Countbar.Refil(10, () => { 
+        Countbar.Refill(10, () => { 
 		if (callback != null) 
 		{
 			callback.Invoke();
@@ -1289,8 +1289,8 @@ private IEnumerator AnimSpringWave(int itemsCount, bool rightSide = false)
 		GetFreeIndent(FormationItem.ItemType.Ananas, FormationItem.BonusType.None));
 	for (int i = 0;i < itemsCount;i++) 
 	{
-		int chcked_count = Common.getCheckedCount(defaultItemTypeMask);
-		int item_type_index = Common.getIndexFromMask((int)defaultItemTypeMask, UnityEngine.Random.Range(0, chcked_count));
+		int checked_count = Common.getCheckedCount(defaultItemTypeMask);
+		int item_type_index = Common.getIndexFromMask((int)defaultItemTypeMask, UnityEngine.Random.Range(0, checked_count));
 		FormationItem.ItemType item_type = (FormationItem.ItemType)(1 << item_type_index);
 		if (item_type == FormationItem.ItemType.Oliva) OliveCount++;
 

@@ -90,9 +90,9 @@ public class SceneMenuController : MonoBehaviour {
 			
 			Analytics.LogApplicationStart();
 			
-			GameObject crsscontroller = new GameObject("CrossSceneController");
-			crsscontroller.AddComponent<CrossSceneController>();
-			DontDestroyOnLoad(crsscontroller);
+			GameObject crossSceneController = new GameObject("CrossSceneController");
+			crossSceneController.AddComponent<CrossSceneController>();
+			DontDestroyOnLoad(crossSceneController);
 			
 			if(isOldVersion) {
 				StartCoroutine(ShowResetDataDialog());

@@ -10,7 +10,7 @@ public class ScriptCountbar : MonoBehaviour
 {
     #region Fields
 
-    private const float RefilTime = 0.8f;
+    private const float RefillTime = 0.8f;
 
     public event Action<ScriptCountbar> OnElapsed;
 
@@ -43,12 +43,12 @@ public class ScriptCountbar : MonoBehaviour
     /// <summary>
     /// Adds throws (a continue), then calls onFinished once the bar has counted them up.
     /// </summary>
-    public void Refil(int count, Action onFinished)
+    public void Refill(int count, Action onFinished)
     {
         LevelCount += count;
         if (gameObject.activeInHierarchy)
         {
-            StartCoroutine(WaitAndCall(RefilTime, onFinished));
+            StartCoroutine(WaitAndCall(RefillTime, onFinished));
         }
         else if (onFinished != null)
         {

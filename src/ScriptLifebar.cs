@@ -17,7 +17,7 @@ public class ScriptLifebar : MonoBehaviour
     private const int BonusPerLife = 50;
     private const float BonusTime = 0.8f;
     private const float ShowTime = 0.5f;
-    private const float RefilTime = 0.8f;
+    private const float RefillTime = 0.8f;
     private const float GrowScale = 1.3f;
 
     public event Action<object> OnLivesLost;
@@ -47,12 +47,12 @@ public class ScriptLifebar : MonoBehaviour
     /// <summary>
     /// Gives lives back (a continue), then calls onFinished.
     /// </summary>
-    public void Refil(int lives, LifebarDelegate onFinished)
+    public void Refill(int lives, LifebarDelegate onFinished)
     {
         SetLives(Math.Min(this.lives + lives, MaxLives));
         if (gameObject.activeInHierarchy)
         {
-            StartCoroutine(WaitAndCall(RefilTime, () =>
+            StartCoroutine(WaitAndCall(RefillTime, () =>
             {
                 if (onFinished != null)
                 {

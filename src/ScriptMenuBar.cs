@@ -12,7 +12,7 @@ public class ScriptMenuBar : MonoBehaviour
         
     public enum State { Off, Showing, On, Closing }
     
-    // Variabels sertilesable in the UnityEngine.
+    // Variables serializable in the UnityEngine.
     
     [SerializeField] private SettingsDialog settingsDialog;
     [SerializeField] private ScriptMenuButton backButton;
@@ -27,7 +27,7 @@ public class ScriptMenuBar : MonoBehaviour
     
     public State state { get; private set; }
     
-    // Vabiables.
+    // Variables.
     
     private OnHideAction onHideAction;
 
