@@ -192,18 +192,18 @@ public class Common
 	public static string CalculateMd5Hash(string input)
 	{
 		// step 1, calculate MD5 hash from input
-		System.Text.UTF8Encoding uE = new System.Text.UTF8Encoding();
-		Byte[] b = uE.GetBytes(input);
-		System.Security.Cryptography.MD5CryptoServiceProvider sMD5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-		Byte[] hash = sMD5.ComputeHash(b);
+		System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
+		Byte[] bytes = encoding.GetBytes(input);
+		System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+		Byte[] hash = md5.ComputeHash(bytes);
 
 		// step 2, convert byte array to hex string
-		string rEs = String.Empty;
+		string hashString = String.Empty;
 		for (int i = 0; i < hash.Length; i++)
 		{
-			rEs += Convert.ToString(hash[i], 16).PadLeft(2, '0');
+			hashString += Convert.ToString(hash[i], 16).PadLeft(2, '0');
 		}
-		return rEs.PadLeft(32, '0');
+		return hashString.PadLeft(32, '0');
 	}
 
 	public static float Angle(Vector3 delta)
@@ -219,15 +219,15 @@ public class Common
 
 	public static int getCheckedCount(int mask)
 	{
-		int rEs = 0;
+		int count = 0;
 		for (int i = 0; i < 32; i++)
 		{
 			if ((mask & 1) != 0)
-				rEs++;
+				count++;
 
 			mask >>= 1;
 		}
-		return rEs;
+		return count;
 	}
 
 

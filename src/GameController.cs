@@ -300,13 +300,13 @@ public class GameController : MonoBehaviour
                 }
                 else if (sender.CurrentState == Dialog.State.Off)
                 {
-                    // The callback runs after the continue completes. p is set in
+                    // The callback runs after the continue completes. livesOutWhenCountElapsed is set in
                     // OnCountElapsedCoroutine when lives had already run out. In that case the
                     // count-elapsed flow drives what happens next, so the Go text and Resume are
                     // skipped here.
                     levelController.PlayOn(() => 
                     {
-                        if (!p)
+                        if (!livesOutWhenCountElapsed)
                         {
                             pauseButton.collider.enabled = true;
                             ScriptText goText = Instantiate(goTextPrefab) as ScriptText;
@@ -334,10 +334,10 @@ public class GameController : MonoBehaviour
                 }
                 else if (sender.CurrentState == Dialog.State.Off)
                 {
-                    // Same as PlayOn, but after a refill. The p check applies for the same reason.
+                    // Same as PlayOn, but after a refill. The livesOutWhenCountElapsed check applies for the same reason.
                     levelController.Refill(() =>
                     {
-                        if (!p)
+                        if (!livesOutWhenCountElapsed)
                         {
                             pauseButton.collider.enabled = true;
                             ScriptText goText = Instantiate(goTextPrefab) as ScriptText;
@@ -561,9 +561,9 @@ public class GameController : MonoBehaviour
         // With nothing left over there is no bonus wave, and the completed dialog opens directly.
         if (levelController.Countbar.LevelCount > 0)
         {
-            ScriptText magicHandText = Instantiate(finalTextPrefab) as ScriptText;
-            magicHandText.Text = LanguageManager.Instance.GetTextValue("Game.BonusWave");
-            magicHandText.OnStateChanged += (ScriptText sender2) =>
+            ScriptText bonusWaveText = Instantiate(finalTextPrefab) as ScriptText;
+            bonusWaveText.Text = LanguageManager.Instance.GetTextValue("Game.BonusWave");
+            bonusWaveText.OnStateChanged += (ScriptText sender2) =>
             {
                 if (sender2.CurrentState == ScriptText.State.On)
                 {
@@ -597,8 +597,8 @@ public class GameController : MonoBehaviour
         if (levelController.LevelMode == LevelController.ModeType.LivesByCount)
         {
             // Records whether lives had already run out before the wait. The PlayOn and Refill
-            // callbacks read p to avoid starting a second Go sequence.
-            p = levelController.Lifebar.Lives <= 0;
+            // callbacks read livesOutWhenCountElapsed to avoid starting a second Go sequence.
+            livesOutWhenCountElapsed = levelController.Lifebar.Lives <= 0;
             // Waits here until lives become positive again, for example after a continue or a
             // refill from the expired dialog.
             while (levelController.Lifebar.Lives <= 0)
@@ -608,7 +608,7 @@ public class GameController : MonoBehaviour
 
             // Gives the restore animation 1.5 seconds to finish when lives were restored rather
             // than already positive.
-            if (p)
+            if (livesOutWhenCountElapsed)
             {
                 yield return new WaitForSeconds(1.5f);
             }
@@ -624,9 +624,9 @@ public class GameController : MonoBehaviour
                 {
                     if (levelController.Lifebar.Lives > 0)
                     {
-                        ScriptText magicHandText = Instantiate(finalTextPrefab) as ScriptText;
-                        magicHandText.Text = LanguageManager.Instance.GetTextValue("Game.BonusPoints");
-                        magicHandText.OnStateChanged += (ScriptText sender2) =>
+                        ScriptText bonusPointsText = Instantiate(finalTextPrefab) as ScriptText;
+                        bonusPointsText.Text = LanguageManager.Instance.GetTextValue("Game.BonusPoints");
+                        bonusPointsText.OnStateChanged += (ScriptText sender2) =>
                         {
                             if (sender2.CurrentState == ScriptText.State.On)
                             {
@@ -1437,7 +1437,7 @@ public class GameController : MonoBehaviour
         panel.gameObject.SetActive(false);
 
         pauseDialog.gameObject.SetActive(false);
-        // The first-level tutorial starts with blades off. TutorialController1 turns them back on
+        // The first-level tutorial starts with blades off. TutorialCoroutine turns them back on
         // when the tutorial item is paused.
         if ((levelNumber == PlayerData.currentLevel) && (levelNumber == 1))
         {
@@ -1549,7 +1549,7 @@ public class GameController : MonoBehaviour
         if (sender.CurrentState == ScriptText.State.On)
         {
             levelController.Resume();
-            StartCoroutine(TutorialController1());
+            StartCoroutine(TutorialCoroutine());
         }
     }
 
@@ -2100,9 +2100,9 @@ public class GameController : MonoBehaviour
     /// <summary>
     /// Set only in OnCountElapsedCoroutine. Read by the continue callbacks in OnExpiredDialogHide.
     /// </summary>
-    private bool p;
+    private bool livesOutWhenCountElapsed;
 
-    private IEnumerator TutorialController1()
+    private IEnumerator TutorialCoroutine()
     {
         if (levelNumber == PlayerData.currentLevel)
         {

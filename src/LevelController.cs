@@ -385,9 +385,9 @@ public void ThrowItem(int item_type_mask, Vector3 position, Vector3 force, bool 
 
 	// These two environments run with inverted gravity, set in Awake. Spawn height and launch
 	// force are mirrored so items still arc into view.
-	bool isLabel = enviroment == EnviromentType.Australia || enviroment == EnviromentType.Brazilia;
+	bool isGravityInverted = enviroment == EnviromentType.Australia || enviroment == EnviromentType.Brazilia;
 
-	if (isLabel)
+	if (isGravityInverted)
 	{
 		position.y = -position.y;
 		force.y = -force.y;
@@ -845,12 +845,12 @@ private void Init()
 private void InitBars()
 {
 	Friend fr = PlayerData.GetTopPlayer(this.LevelNumber);
-	int scoreLanguage = 0;
+	int topPlayerScore = 0;
 	if (fr != null)
 	{
-		scoreLanguage = fr.GetScoreByLevel(this.LevelNumber);
+		topPlayerScore = fr.GetScoreByLevel(this.LevelNumber);
 	}
-	ScoreBar.Init(scoreLanguage, 0);
+	ScoreBar.Init(topPlayerScore, 0);
 	switch (LevelMode)
 	{
 		case ModeType.Order:
@@ -1060,9 +1060,9 @@ private void InitCollections(bool leaveWavesWithGroupZero)
 		if (waves[i].GroupID > 0)
         {
 			int nextWaveIndex = 0;
-			for (int iii = i + 1; iii < waves.Length; iii++)
+			for (int j = i + 1; j < waves.Length; j++)
 			{
-				if (waves[iii].GroupID == waves[i].GroupID)
+				if (waves[j].GroupID == waves[i].GroupID)
 				{
 					// This is a forward random shuffle within a group. The wave at i swaps with a
 					// later same-group wave with probability 100 / (count seen so far + later
@@ -1073,8 +1073,8 @@ private void InitCollections(bool leaveWavesWithGroupZero)
 						// The swap happens before waves[i] is initialised below. The wave that
 						// ends up at slot i is the one that gets Init.
 						Wave wv = waves[i];
-						waves[i] = waves[iii];
-						waves[iii] = wv;
+						waves[i] = waves[j];
+						waves[j] = wv;
 					}
 					nextWaveIndex++;
 				}

@@ -29,14 +29,14 @@ public class PopupDialog : MonoBehaviour
         set
         {
             localizedTextMesh.ChangeText(value);
-            Bounds size = localizedTextMesh.GetEstimatedMeshBoundsForString(value);
+            Bounds bounds = localizedTextMesh.GetEstimatedMeshBoundsForString(value);
 		
 			// The width uses extents (half the text width) because each half of the background
 			// covers one side.
-			Vector3 dimensions = new Vector3(size.extents.x + 20, size.size.y + 40);
+			Vector3 dimensions = new Vector3(bounds.extents.x + 20, bounds.size.y + 40);
 			bgLeft.dimensions = dimensions;
 			bgRight.dimensions = dimensions;
-            slideOnPosition = new Vector3(0, size.size.y + 20, transform.localPosition.z);
+            slideOnPosition = new Vector3(0, bounds.size.y + 20, transform.localPosition.z);
         }
     }
 

@@ -350,9 +350,9 @@ public class ScriptModel : MonoBehaviour
             }
             else if(isBurned)
             {
-                ParticleSystem burned = (Instantiate(burned_cut, transform.position, Quaternion.Euler(angle+180, -90, 0))) as ParticleSystem;
-                burned.startSpeed *= 1 + distance.magnitude/100;
-                Destroy(burned.gameObject,burned.duration);
+                ParticleSystem burnedCut = (Instantiate(burned_cut, transform.position, Quaternion.Euler(angle+180, -90, 0))) as ParticleSystem;
+                burnedCut.startSpeed *= 1 + distance.magnitude/100;
+                Destroy(burnedCut.gameObject,burnedCut.duration);
             }
             else
             {

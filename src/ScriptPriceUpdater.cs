@@ -20,9 +20,9 @@ public static class ScriptPriceUpdater
     {
 		if(_coroutineObject == null)
 		{			
-			GameObject LevelLoaderInstanceHolder = new GameObject("PriceUpdater");
-			UnityEngine.Object.DontDestroyOnLoad(LevelLoaderInstanceHolder);
-			_coroutineObject = LevelLoaderInstanceHolder.AddComponent<CoroutineHolder>();
+			GameObject PriceUpdaterInstanceHolder = new GameObject("PriceUpdater");
+			UnityEngine.Object.DontDestroyOnLoad(PriceUpdaterInstanceHolder);
+			_coroutineObject = PriceUpdaterInstanceHolder.AddComponent<CoroutineHolder>();
 		}
 		
 		isLoading = true;
