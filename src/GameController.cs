@@ -1648,7 +1648,7 @@ public class GameController : MonoBehaviour
     {
         // A mouse press first skips the end animation and then, if blades are enabled, starts a
         // blade.
-        if ((Input.GetMouseButtonDown(0)))
+        if (Input.GetMouseButtonDown(0))
         {
             if ((levelCompletedDialog as LevelCompletedDialog).isFinalAnim)
             {
@@ -2158,13 +2158,13 @@ public class GameController : MonoBehaviour
                     tutorialKuchar.Init(ScriptCook.Type.RukaHore, 250, false);
                     tutorialKuchar.AddBubble(LanguageManager.Instance.GetTextValue("TutorialSliceMore"));
 
-                    tutorialKuchar.ShowCook(((ScriptCook sender) =>
+                    tutorialKuchar.ShowCook((ScriptCook sender) =>
                     {
                         if (sender.CurrentState == ScriptCook.State.On)
                         {
                             levelController.Resume();
                         }
-                    }));
+                    });
                 }
             }
             else if (SwordController.GetSword().HasFeature(SwordController.Type.Double, levelController.LevelNumber) && 

@@ -46,7 +46,7 @@ public class InviteDialog : Dialog
         List<string> requestIds = new List<string>();
         for(int i = 0;i < ScrollableArea.transform.childCount;i++)
         {
-            if(ScrollableArea.transform.GetChild(i).GetComponent<tk2dUIToggleControl>().IsOn == true)
+            if(ScrollableArea.transform.GetChild(i).GetComponent<tk2dUIToggleControl>().IsOn)
             {
                 RequestData rd = ScrollableArea.transform.GetChild(i).GetComponent<RequestData>();
                 requestIds.Add(rd.FriendUID);

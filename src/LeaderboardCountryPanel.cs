@@ -79,7 +79,7 @@ public class LeaderboardCountryPanel : Area
             // Assumes each country row is 154 units tall, and excludes the global row from the
             // scrolling content.
             ScrollArea.ContentLength = (LeaderboardCountryController.Countries.Count-1) * 154f;
-            ScrollArea.VisibleAreaLength = CameraHeight - WoodTop.renderer.bounds.size.y - WoodBottom.renderer.bounds.size.y - CountryItems[0].GetHeight(); ;
+            ScrollArea.VisibleAreaLength = CameraHeight - WoodTop.renderer.bounds.size.y - WoodBottom.renderer.bounds.size.y - CountryItems[0].GetHeight();
             ScrollArea.SetScrollPercentWithoutEvent(0);
         }
         else 

@@ -333,13 +333,13 @@ void PushItem(bool rightSide = false)
 	}
 	// The first argument is clipped to the types that exist, but the index lookup uses the raw
 	// default mask. The two agree only when the default mask holds no extra bits.
-	int checked_count = Common.getCheckedCount((int)(defaultItemTypeMask & FormationItem.ItemTypeEverything));
-	int item_type_index = Common.getIndexFromMask((int)defaultItemTypeMask, UnityEngine.Random.Range(0, checked_count));
+	int checked_count = Common.getCheckedCount(defaultItemTypeMask & FormationItem.ItemTypeEverything);
+	int item_type_index = Common.getIndexFromMask(defaultItemTypeMask, UnityEngine.Random.Range(0, checked_count));
 	// The type enum is a bit flag, so the prefab index is the bit position. This depends on
 	// itemsFullPrefab being sorted by ItemType in Awake.
 	FormationItem.ItemType item_type = (FormationItem.ItemType)(1 << item_type_index);
 	if (item_type == FormationItem.ItemType.Oliva) OliveCount++;
-	ScriptModel model = (ScriptModel)Instantiate((UnityEngine.Object)itemsFullPrefab[item_type_index], startPosition, Quaternion.identity);
+	ScriptModel model = (ScriptModel)Instantiate(itemsFullPrefab[item_type_index], startPosition, Quaternion.identity);
 	ActiveItems.Add(model);
 	model.rigidbody.AddTorque(0, UnityEngine.Random.Range(-350000, 350000), UnityEngine.Random.Range(-350000, 350000), ForceMode.Force);
 	model.rigidbody.AddForce(force, ForceMode.Impulse);
@@ -363,7 +363,7 @@ public void ThrowItem(int item_type_mask, Vector3 position, Vector3 force, bool 
 	}
     if (item_type_mask == 0)
     {
-        item_type_mask = (int)defaultItemTypeMask & FormationItem.ItemTypeEverything;
+        item_type_mask = defaultItemTypeMask & FormationItem.ItemTypeEverything;
     }
 	if (LevelMode == ModeType.OrderByCount)
 	{
@@ -393,7 +393,7 @@ public void ThrowItem(int item_type_mask, Vector3 position, Vector3 force, bool 
 		force.y = -force.y;
 	}
 
-	ScriptModel model = (ScriptModel)Instantiate((UnityEngine.Object)itemsFullPrefab[item_type_index], position, Quaternion.identity);
+	ScriptModel model = (ScriptModel)Instantiate(itemsFullPrefab[item_type_index], position, Quaternion.identity);
 	model.rigidbody.AddForce(force, ForceMode.Impulse);
 	
 	// Only non-fruit, non-bomb, non-balloon items count toward TotalItems here. PushItem and
@@ -479,10 +479,8 @@ private bool isFreeIndent(float indent)
 {
 	foreach (ScriptModel m in ActiveItems)
 	{
-		float a = indent;
-		Vector3 b = m.gameObject.transform.localPosition;
 		// Only depth is compared; x and y are ignored.
-		if(Mathf.Abs(a - b.z) < 150f)
+		if(Mathf.Abs(indent - m.gameObject.transform.localPosition.z) < 150f)
 		{
 			return false;
 		}
@@ -1126,7 +1124,7 @@ private IEnumerator BonusController()
 			if (BonusPrefabs.Length > 1)
 				this.lastBonus = bonusPrefab.BonusType;
 			
-			ScriptModel model = (ScriptModel)Instantiate((UnityEngine.Object)bonusPrefab, 
+			ScriptModel model = (ScriptModel)Instantiate(bonusPrefab, 
 				getBonusStartPosition(bonusPrefab.BonusType), Quaternion.Euler(0, 0, 90));
 			ActiveItems.Add(model);
 			Vector3 bonusForce = getBonusForce(model.transform.position);
@@ -1201,7 +1199,7 @@ private IEnumerator PumpkinController()
 			}
 			yield return 0;
 		}
-		ScriptModel model = (ScriptModel)Instantiate((UnityEngine.Object)PumpkinBonus, 
+		ScriptModel model = (ScriptModel)Instantiate(PumpkinBonus, 
 			new Vector3(0, -560f,
 				GetFreeIndent(default(FormationItem.ItemType), FormationItem.BonusType.Pumpkin)), Quaternion.identity);
 		ActiveItems.Add(model);
@@ -1224,7 +1222,7 @@ private IEnumerator DragonEggController()
 			}
 			yield return 0;
 		}
-		ScriptModel model = (ScriptModel)Instantiate((UnityEngine.Object)DragonEggBonus, 
+		ScriptModel model = (ScriptModel)Instantiate(DragonEggBonus, 
 			new Vector3(0, -560f,
 				GetFreeIndent(default(FormationItem.ItemType), FormationItem.BonusType.Pumpkin)), Quaternion.identity);
 		ActiveItems.Add(model);
@@ -1246,7 +1244,7 @@ private IEnumerator MoneyBagController()
 			}
 			yield return 0;
 		}
-		ScriptModel model = (ScriptModel)Instantiate((UnityEngine.Object)MoneyBagBonus, 
+		ScriptModel model = (ScriptModel)Instantiate(MoneyBagBonus, 
 			new Vector3(0, -560f,
 				GetFreeIndent(default(FormationItem.ItemType), FormationItem.BonusType.Pumpkin)), Quaternion.identity);
 		ActiveItems.Add(model);
@@ -1290,13 +1288,13 @@ private IEnumerator AnimSpringWave(int itemsCount, bool rightSide = false)
 	for (int i = 0;i < itemsCount;i++) 
 	{
 		int checked_count = Common.getCheckedCount(defaultItemTypeMask);
-		int item_type_index = Common.getIndexFromMask((int)defaultItemTypeMask, UnityEngine.Random.Range(0, checked_count));
+		int item_type_index = Common.getIndexFromMask(defaultItemTypeMask, UnityEngine.Random.Range(0, checked_count));
 		FormationItem.ItemType item_type = (FormationItem.ItemType)(1 << item_type_index);
 		if (item_type == FormationItem.ItemType.Oliva) OliveCount++;
 
         startPosition.z = GetFreeIndent(item_type, FormationItem.BonusType.None);
 
-		ScriptModel model = (ScriptModel)Instantiate((UnityEngine.Object)itemsFullPrefab[item_type_index], startPosition, Quaternion.identity);
+		ScriptModel model = (ScriptModel)Instantiate(itemsFullPrefab[item_type_index], startPosition, Quaternion.identity);
 
 		TotalItems++;
 		model.rigidbody.AddForce(Vector3.up * 1450, ForceMode.Impulse);

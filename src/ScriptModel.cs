@@ -200,7 +200,7 @@ public class ScriptModel : MonoBehaviour
     }
     public bool isBonus
     {
-        get { return !(bonusType == FormationItem.BonusType.None); }
+        get { return bonusType != FormationItem.BonusType.None; }
     }
 
     public bool Rebounded

@@ -41,7 +41,7 @@ namespace SmartLocalization.Editor
         {
             // Unsubscribes only while a manager exists, so teardown never goes through Instance
             // when there is none.
-            if (LanguageManager.HasInstance == true) {
+            if (LanguageManager.HasInstance) {
                 // Unsubscribe from the change language event
                 LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
             }
