@@ -1,4 +1,4 @@
-// The game scene (jobs 6-11) through the scene the host builds: a level started by loading sceneGame,
+// The game scene through the scene the host builds: a level started by loading sceneGame,
 // swipes fed as mouse input frame by frame, buttons clicked, the app paused; results read from the game.
 using System;
 using System.Collections.Generic;
@@ -108,12 +108,12 @@ public class GameSceneTests : GameTest
         return done();
     }
 
-    private static bool Started => Level.isPausedFormations == false;
+    private static bool Started => !Level.isPausedFormations;
 
-    // ---- one test per job ----
+    // ---- the level from start to end ----
 
     [Fact]
-    public void Job6_LevelStartsWithItsBarsCookGoWavesFeaturesAndBonuses()
+    public void LevelStartsWithItsBarsCookGoWavesFeaturesAndBonuses()
     {
         Progress(0, 5, 400, 400, 400, 400, 400, 400, 400);
         GameController game = Play(8);
@@ -148,7 +148,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void Job7_ASwipeAcrossThreeItemsCutsThemWithPiecesSplashesAndCombo()
+    public void ASwipeAcrossThreeItemsCutsThemWithPiecesSplashesAndCombo()
     {
         Progress(0, 5, 400, 400, 400);
         GameController game = Play(3);
@@ -177,7 +177,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void Job8_WinningPaysTheRewardsSavesScoreAndStarsMovesThePlayerUpAndNextOpensTheMap()
+    public void WinningPaysTheRewardsSavesScoreAndStarsMovesThePlayerUpAndNextOpensTheMap()
     {
         Progress(100, 5, 400, 400, 100);
         GameController game = Play(3);
@@ -204,7 +204,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void Job9_LivesLostThenClosingCostsALifeShowsTheNoLivesCookAndRetryOpensTheNoLivesDialog()
+    public void LivesLostThenClosingCostsALifeShowsTheNoLivesCookAndRetryOpensTheNoLivesDialog()
     {
         Progress(0, 1, 400, 400, 400, 400, 400, 400);
         GameController game = Play(6);
@@ -230,7 +230,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void Job10_PauseStopsTimeClosingResumesAndEndGameCostsALife()
+    public void PauseStopsTimeClosingResumesAndEndGameCostsALife()
     {
         Progress(0, 5, 400, 400, 400);
         GameController game = Play(3);
@@ -278,7 +278,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void Job11_FirstCutTutorialHoldsTheItemUnderTheHandAndSendsStarsToTheBar()
+    public void FirstCutTutorialHoldsTheItemUnderTheHandAndSendsStarsToTheBar()
     {
         GameController game = Play(1);
         PopupDialog popup = Get<PopupDialog>(game, "popupDialog");
@@ -299,7 +299,7 @@ public class GameSceneTests : GameTest
         Assert.True(RunUntil(() => !popup.gameObject.activeSelf && Started, 5));
     }
 
-    // ---- the rules these jobs rest on ----
+    // ---- the rules the level rests on ----
 
     /// <summary>Ends a started Target level as reaching its target does, and waits for the paid rewards.</summary>
     private static LevelCompletedDialog Complete(GameController game)

@@ -1,4 +1,4 @@
-// The menu and map jobs (1-5, 12-16), each from where Unity starts it, and the menu's and map's rules.
+// The menu and the map, each from where Unity starts it, and the menu's and map's rules.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -94,7 +94,7 @@ public class MenuMapTests : GameTest
 
     #endregion Helpers
 
-    #region Menu jobs
+    #region Menu
 
     [Fact]
     public void FirstStart_SetsQualityChecksTheOldSavePaysCompensationOnceAndKeepsTheController()
@@ -218,9 +218,9 @@ public class MenuMapTests : GameTest
         Assert.True(FB.IsLoggedIn);
     }
 
-    #endregion Menu jobs
+    #endregion Menu
 
-    #region Map jobs
+    #region Map
 
     [Fact]
     public void Map_ShowsStatesCupsModesFeatureMarksAndGateKeys()
@@ -335,7 +335,7 @@ public class MenuMapTests : GameTest
         Assert.Equal(new[] { "1 Paolo medal_g", "2 Ann Lee medal_s map_border1", "3 Bob medal_b" }, Rows());
     }
 
-    #endregion Map jobs
+    #endregion Map
 
     #region Rules
 

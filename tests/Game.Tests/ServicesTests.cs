@@ -1,4 +1,4 @@
-// Services and shared parts (jobs 17-25): run from where the program starts them, read from the game's state.
+// Services and shared parts: run from where the program starts them, read from the game's state.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -134,10 +134,10 @@ public class ServicesTests : GameTest
             {
                 while (true)
                 {
-                    HttpListenerContext request = await server.GetContextAsync();
-                    requests.Enqueue(WebUtility.UrlDecode(request.Request.Url.PathAndQuery));
-                    request.Response.StatusCode = 404;
-                    request.Response.Close();
+                    HttpListenerContext context = await server.GetContextAsync();
+                    requests.Enqueue(WebUtility.UrlDecode(context.Request.Url.PathAndQuery));
+                    context.Response.StatusCode = 404;
+                    context.Response.Close();
                 }
             });
 
